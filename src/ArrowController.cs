@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ArrowController : MimelixMonoBehaviour {
+
+	public ArrowController()
+	{
+
+	}
+
+}

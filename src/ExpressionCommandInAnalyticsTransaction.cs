@@ -1,0 +1,42 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Expression;
+using UnityEngine;
+
+
+public class ExpressionCommandInAnalyticsTransaction : ExpressionCommand
+{
+	private TemplateInAnalytics mTemplate = null;
+
+	public ExpressionCommandInAnalyticsTransaction () 
+	{
+	}
+
+	protected override void OnParse(Expression.Interpreter interpreter)
+	{
+		base.OnParse(interpreter);
+		// Looked up once at parse time; there is no null check before it is used later.
+		mTemplate = TemplateRoot.Instance.FindTemplate<TemplateInAnalytics>();
+	}
+
+	protected override void OnExecute(IEnumerable<IParameter> input, IParameter result) 
+	{
+		if (input.Count() == 3)
+		{
+			// The amount is read as an integer, so any fraction is lost before it becomes a
+			// decimal.
+			AppAnalyticsTransaction(input.ElementAt(0).ValueAsString, (decimal)input.ElementAt(1).ValueAsInteger, input.ElementAt(2).ValueAsString);
+		}
+		else
+		{
+			Debug.LogError(string.Format("ExpressionCommandAppAnalyticsTransaction '{0}' has incorrect parameters", name));
+		}
+	}
+
+	public void AppAnalyticsTransaction(string id, decimal amount, string currency)
+	{
+		mTemplate.LogTransaction(id, amount, currency);
+	}
+}

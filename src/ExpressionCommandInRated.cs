@@ -1,0 +1,22 @@
+using System.Collections;
+using System.Collections.Generic;
+using Expression;
+using UnityEngine;
+
+
+public class ExpressionCommandInRated : ExpressionCommand
+{
+	public ExpressionCommandInRated () 
+	{
+	}
+
+	protected override void OnExecute(IEnumerable<IParameter> input, IParameter result) 
+	{
+		// Looks the template up on Owner each time; if it is missing, the command does nothing.
+		var rate = Owner.FindTemplate<TemplateInRate>();
+		if (rate != null) 
+		{
+			rate.IsRated = true;
+		}
+	}
+}

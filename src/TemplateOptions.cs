@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// Options screen that edits local copies of shared parameters, then commits them on Apply or
+/// restores them on Cancel when it is disabled.
+/// </summary>
+public class TemplateOptions : TemplateUiMenu
+{
+	private TemplateOptions.State mCurrentState = TemplateOptions.State.UNKNOWN;
+	private List<IParameter> mGeneralParameters = new List<IParameter>();
+	private List<IParameter> mLocalParameters = new List<IParameter>();
+	private List<IParameter> mCacheParameters = new List<IParameter>();
+	private List<IBinding> mGeneralBindings = new List<IBinding>();
+	private List<IBinding> mChacheBindings = new List<IBinding>();
+
+	public override void OnStart()
+	{
+		UnityEngine.Debug.Log((object) "IT IS START OF TemplateOptions __________");
+		// Each child parameter is paired by name with the parent's parameter, so every local name
+		// must resolve in the parent.
+		this.mLocalParameters.AddRange(this.GetChildrenTemplate<TemplateUtParameter>().Cast<IParameter>());
+		foreach (IParameter utParameter in this.mLocalParameters)
+		{
+			string name = utParameter.Name;
+			TemplateUtParameter templateUtParameter = this.Parent.ResolveTemplate<TemplateUtParameter>(name);
+			this.mGeneralParameters.Add((IParameter) templateUtParameter);
+			BindingAuto bindingAuto = new BindingAuto((IParameter) templateUtParameter, utParameter);
+			this.mGeneralBindings.Add((IBinding) bindingAuto);
+			bindingAuto.ApplyPrimary();
+		}
+		// A snapshot of each local value is taken so Cancel can restore what was shown when the
+		// screen opened.
+		foreach (IParameter otherParameter in this.mLocalParameters)
+		{
+			ParameterBase parameterBase = new ParameterBase();
+			parameterBase.Name = otherParameter.Name;
+			this.mCacheParameters.Add((IParameter) parameterBase);
+			BindingManual bindingManual = new BindingManual(otherParameter, (IParameter) parameterBase);
+			this.mChacheBindings.Add((IBinding) bindingManual);
+			bindingManual.ApplyPrimary();
+		}
+	}
+
+	public void Apply()
+	{
+		this.mCurrentState = TemplateOptions.State.APPLY;
+	}
+
+	public void Cancel()
+	{
+		this.mCurrentState = TemplateOptions.State.CANCEL;
+	}
+
+	/// <summary>
+	/// Reopening clears any earlier Apply or Cancel and retakes the snapshot of the current local
+	/// values.
+	/// </summary>
+	private void OnEnable()
+	{
+		this.mCurrentState = TemplateOptions.State.UNKNOWN;
+		this.mChacheBindings.ForEach((Action<IBinding>) (b => b.ApplyPrimary()));
+	}
+
+	/// <summary>
+	/// Closing without Apply or Cancel leaves the shared parameters and local values untouched.
+	/// </summary>
+	private void OnDisable()
+	{
+		if (this.mCurrentState == TemplateOptions.State.APPLY)
+		{
+			// Local values are pushed to the shared parameters first, and then the snapshot is
+			// refreshed to match them.
+			this.mGeneralBindings.ForEach((Action<IBinding>) (b => b.ApplySecondary()));
+			this.mChacheBindings.ForEach((Action<IBinding>) (b => b.ApplyPrimary()));
+		}
+		else
+		{
+			if (this.mCurrentState != TemplateOptions.State.CANCEL)
+				return;
+			// Cancel writes the snapshot back over the local values.
+			this.mChacheBindings.ForEach((Action<IBinding>) (b => b.ApplySecondary()));
+		}
+	}
+
+	private enum State
+	{
+		UNKNOWN,
+		APPLY,
+		CANCEL,
+	}
+}

@@ -1,0 +1,14 @@
+public class TemplateUiMarketMoreDialogClose : TemplateUiButton
+{
+	private TemplateUiMarketMoreDialog mDialog;
+
+	public void SetDialog(TemplateUiMarketMoreDialog templateMarketStoreMoreDialog)
+	{
+		this.mDialog = templateMarketStoreMoreDialog;
+	}
+
+	protected override void ActionOnPress()
+	{
+		this.mDialog.Close();
+	}
+}

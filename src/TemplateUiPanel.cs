@@ -1,0 +1,4 @@
+/// <summary>
+/// Panel template with no behaviour beyond the base template.
+/// </summary>
+public class TemplateUiPanel : TemplateBase {}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Sprite template that does nothing beyond logging on start.
+/// </summary>
+public class TemplateUiSprite : TemplateBase
+{
+	private void Start()
+	{
+		UnityEngine.Debug.Log((object) "IT IS START OF TemplateUiSprite __________");
+	}
+
+	private void Update()
+	{
+	}
+}

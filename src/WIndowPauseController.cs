@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class WindowPauseController : MimelixMonoBehaviour
+{
+    public WindowPauseController()
+    {
+    }
+    void Awake()
+    {
+    }
+}

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Keeps two parameters equal in both directions through their change events; it never
 /// unsubscribes, so both parameters keep this binding reachable.
 /// </summary>
-public class Binding
+public class Binding : IBinding
 {
   private IParameter mPrimary;
   private IParameter mSecondary;

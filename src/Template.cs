@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 
-using UTXmlParser;
+using Tag = UTXmlParser.Tag;
 using Attribute = UTXmlParser.Attribute;
 
 public abstract class TemplateBase : MonoBehaviour

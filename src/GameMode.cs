@@ -1,0 +1,9 @@
+public enum GameMode
+{
+    NormalMode,
+    TimerMode,
+    BlitzMode,
+    LimitMoveMode,
+    TimeGenerationMode,
+    SpeedGenerationMode
+}

@@ -1,0 +1,8 @@
+public enum GameStatus
+{
+    Start,
+    Playing,
+    Pause,
+    Win,
+    Loose
+}

@@ -1,0 +1,4 @@
+public interface IExpression
+{
+    void Execute();
+}

@@ -1,0 +1,7 @@
+public enum PerkState
+{
+    None,
+    Bounce,
+    Multiply,
+    Destroying
+}

@@ -1,0 +1,7 @@
+public enum PressStates
+{
+    UnPressed,
+    Down,
+    Stay,
+    Up
+}

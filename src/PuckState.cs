@@ -1,0 +1,10 @@
+public enum PuckState
+{
+    Init,
+    GetVelocity,
+    Move,
+    Normal,
+    Absorption,
+    FinalMerge,
+    Destroing
+}

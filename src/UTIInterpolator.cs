@@ -1,0 +1,9 @@
+/// <summary>
+/// A curve through added (x, y) points; Length is the x of the last point.
+/// </summary>
+public interface UTIInterpolator
+{
+    float Length { get; }
+    void Add(float x, float y);
+    float Interpolatate(float x);
+}

@@ -1,0 +1,6 @@
+public enum WallState
+{
+    Init,
+    Normal,
+    Destroying
+}

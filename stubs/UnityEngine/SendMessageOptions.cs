@@ -1,0 +1,9 @@
+// Stand-in for Unity's SendMessageOptions (UnityEngine): whether a message must find a receiver.
+namespace UnityEngine
+{
+    public enum SendMessageOptions
+    {
+        RequireReceiver = 0,
+        DontRequireReceiver = 1
+    }
+}

@@ -80,14 +80,13 @@ namespace UnityEngine
 
         public bool GetCharacterInfo(char ch, out CharacterInfo info)
         {
-            info = new CharacterInfo { index = ch, glyphWidth = GlyphWidth };
+            info = new CharacterInfo { glyphWidth = GlyphWidth };
             return true;
         }
     }
 
     public struct CharacterInfo
     {
-        public int index;
         public int glyphWidth;
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
         // Lifecycle state kept by Engine.
         internal bool mAwoken;
         internal bool mOn;
-        internal int mSerial;
 
         public GameObject gameObject
         {

@@ -16,7 +16,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> sGameObjects = new List<GameObject>();
         // Every live component, in creation order.
         internal static readonly List<Component> sComponents = new List<Component>();
-        private static int sSerial;
         private static bool sDeferring;
         private static readonly List<MonoBehaviour> sStartPending = new List<MonoBehaviour>();
 
@@ -150,7 +149,6 @@ namespace UnityEngine
 
         internal static void Register(Component component)
         {
-            component.mSerial = ++sSerial;
             sComponents.Add(component);
         }
 

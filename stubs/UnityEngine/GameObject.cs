@@ -156,7 +156,7 @@ namespace UnityEngine
             return (T)(object)GetComponentOfType(typeof(T));
         }
 
-        public T GetComponentInChildren<T>()
+        internal T GetComponentInChildren<T>()
         {
             var list = new List<T>();
             Collect(this, list, false, true);
@@ -165,16 +165,12 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>()
         {
-            return GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
             var list = new List<T>();
-            Collect(this, list, includeInactive, false);
+            Collect(this, list, false, false);
             return list.ToArray();
         }
 
+        // Depth first, components in order, inactive objects skipped (unless includeInactive).
         private static bool Collect<T>(GameObject go, List<T> list, bool includeInactive, bool firstOnly)
         {
             if (!includeInactive && !go.activeInHierarchy)

@@ -15,11 +15,6 @@ namespace UnityEngine
         {
             return min + (float)sRandom.NextDouble() * (max - min);
         }
-
-        /// <summary>Seeds the generator (tests use it for repeatable runs).</summary>
-        public static void InitState(int seed)
-        {
-            sRandom = new System.Random(seed);
-        }
     }
 }
+

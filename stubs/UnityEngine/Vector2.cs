@@ -22,19 +22,19 @@ namespace UnityEngine
             get { return new Vector2(0f, 0f); }
         }
 
-        public float sqrMagnitude
-        {
-            get { return x * x + y * y; }
-        }
-
         public float magnitude
         {
-            get { return (float)Math.Sqrt(sqrMagnitude); }
+            get { return (float)Math.Sqrt(x * x + y * y); }
         }
 
         public static float Distance(Vector2 a, Vector2 b)
         {
             return (a - b).magnitude;
+        }
+
+        public static Vector2 operator +(Vector2 a, Vector2 b)
+        {
+            return new Vector2(a.x + b.x, a.y + b.y);
         }
 
         public static Vector2 operator -(Vector2 a, Vector2 b)

@@ -14,24 +14,32 @@ public static class Program
     public const int FramesPerSecond = 50;
 
     private static Vector3 sPointer;
-    private static bool sPointerDown;
 
     public static int Main(string[] args)
     {
         var scene = new SceneBuilder { DataPath = Path.Combine(Environment.CurrentDirectory, "data") };
-        for (int i = 0; i < args.Length; i++)
+        try
         {
-            string value = i + 1 < args.Length ? args[i + 1] : null;
-            switch (args[i])
+            for (int i = 0; i < args.Length; i++)
             {
-                case "--data": scene.DataPath = Path.GetFullPath(value); i++; break;
-                case "--width": scene.Width = int.Parse(value, CultureInfo.InvariantCulture); i++; break;
-                case "--height": scene.Height = int.Parse(value, CultureInfo.InvariantCulture); i++; break;
-                case "--mode": scene.Mode = ParseMode(value); i++; break;
-                default:
-                    Console.Error.WriteLine("usage: player [--data DIR] [--width W --height H] [--mode Normal|Timer|Blitz|LimitMove|TimeGeneration]");
-                    return 2;
+                string value = i + 1 < args.Length ? args[i + 1] : null;
+                switch (args[i])
+                {
+                    case "--data": scene.DataPath = Path.GetFullPath(value); i++; break;
+                    case "--width": scene.Width = int.Parse(value, CultureInfo.InvariantCulture); i++; break;
+                    case "--height": scene.Height = int.Parse(value, CultureInfo.InvariantCulture); i++; break;
+                    case "--mode": scene.Mode = ParseMode(value); i++; break;
+                    case "--net": scene.NetBase = value; i++; break;
+                    default:
+                        Console.Error.WriteLine("usage: player [--data DIR] [--width W --height H] [--mode Normal|Timer|Blitz|LimitMove|TimeGeneration] [--net BASE-URL]");
+                        return 2;
+                }
             }
+        }
+        catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException)
+        {
+            Console.Error.WriteLine(e.Message);
+            return 2;
         }
 
         scene.Build();
@@ -85,12 +93,10 @@ public static class Program
             case "touch":
             case "drag":
                 sPointer = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0f);
-                sPointerDown = true;
                 Input.SetPointer(sPointer, true);
                 Frames(1);
                 break;
             case "release":
-                sPointerDown = false;
                 Input.SetPointer(sPointer, false);
                 Frames(1);
                 break;

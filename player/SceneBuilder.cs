@@ -14,8 +14,12 @@ public class SceneBuilder
 {
     /// <summary>PuckController.GameMode: the mode the Play button and restarts play.</summary>
     public GameMode Mode = GameMode.NormalMode;
-    public int Width = 720;
-    public int Height = 1280;
+    /// <summary>
+    /// Screen size. The game is laid out for landscape (menu scales for 4:3 to 16:9, walls kept
+    /// within |x| 9 and |y| 6, small pucks below aspect 1.35), so 1280x720 by default.
+    /// </summary>
+    public int Width = 1280;
+    public int Height = 720;
     /// <summary>Application.persistentDataPath (PlayerPrefs, cloud store); null leaves it as it is.</summary>
     public string DataPath;
     /// <summary>False leaves the bonus and obstacle entries out of the spawn table.</summary>
@@ -34,7 +38,190 @@ public class SceneBuilder
     // The UI nodes the markup binds (/work/notes/scene-nodes.md), one per line, indented two spaces
     // per level below TemplateRoot's object: name, "-" when the node starts inactive, then the
     // components it carries (UnityEngine.UI, UnityEngine or the game's scripts, by class name).
+    // Nodes added here beyond the markup's: Menu.Hud.Bar and Menu.Scores.Loose.Circles (BarController),
+    // Panel.Undo.Buttons/.Triangle/.NoInternet (UndoInternetConnectionController, UndoButtonsController),
+    // Dialog.Tutorial's ScrollRect and pages (TutorialController).
     public const string UiTree = @"
+Background.Menu
+Menu.Main -
+  Menu.Main.Logo Image
+  Menu.Main.Best Text
+  Menu.Main.Crowns Text
+  Menu.Main.Play Button
+  Menu.Main.Modes Button
+  Panel.Modes -
+    Panel.Modes.Normal Button
+    Panel.Modes.Timer Button
+    Panel.Modes.Blitz Button
+    Panel.Modes.LimitMove Button
+    Panel.Modes.TimeGeneration Button
+  Menu.Main.Shop Button
+  Menu.Main.Options Button
+  Menu.Main.Top Button
+  Menu.Main.MoreGames Button
+  Menu.Main.Leaderboard Button
+  Menu.Main.Sound Button
+    Menu.Main.Sound.On Image
+    Menu.Main.Sound.Off Image
+  Menu.Main.Services Button
+  Menu.Main.Quit Button
+Menu.Options -
+  Menu.Options.Music Slider
+  Menu.Options.Sound Toggle
+  Menu.Options.Ok Button
+  Menu.Options.Cancel Button
+Menu.Hud -
+  Menu.Hud.Score Text
+  Menu.Hud.Best Text
+  Menu.Hud.Crowns Text
+  Menu.Hud.Mode Text
+  Menu.Hud.Pucks Text
+  Menu.Hud.Pause Button
+  Menu.Hud.Perk.Bounce Button
+    Menu.Hud.Perk.Bounce.Count Text
+  Menu.Hud.Perk.Destroyer Button
+    Menu.Hud.Perk.Destroyer.Count Text
+  Menu.Hud.Perk.Multiply Button
+    Menu.Hud.Perk.Multiply.Count Text
+  Menu.Hud.Shake Button
+  Menu.Hud.Shuffle Button
+  Menu.Hud.Bar Slider
+  Panel.Badge
+    Panel.Badge.Text Text
+Menu.Pause -
+  Menu.Pause.Resume Button
+  Menu.Pause.Restart Button
+  Menu.Pause.Home Button
+Menu.Scores.Loose -
+  Menu.Scores.Loose.Score Text
+  Menu.Scores.Loose.Best Text
+  Menu.Scores.Loose.Phrase Text
+  Menu.Scores.Loose.Restart Button
+  Menu.Scores.Loose.Home Button
+  Menu.Scores.Loose.Leaderboard Button
+  Menu.Scores.Loose.Circles
+    Circle.1 Image -
+    Circle.2 Image -
+    Circle.3 Image -
+    Circle.4 Image -
+    Circle.5 Image -
+    Circle.6 Image -
+    Circle.7 Image -
+    Circle.8 Image -
+    Circle.9 Image -
+    Circle.10 Image -
+    Circle.11 Image -
+    Circle.12 Image -
+  Panel.Undo -
+    Panel.Undo.Buttons
+      Panel.Undo.Triangle Image
+      Panel.Undo.Ads Button
+      Panel.Undo.Share Button
+      Panel.Undo.Buy Button
+    Panel.Undo.Close Button
+    Panel.Undo.NoInternet Text -
+Menu.Shop -
+  Menu.Shop.Crowns Text
+  Menu.Shop.Back Button
+  Shop.Tab.Items.button Button
+  Shop.Tab.Perks.button Button
+  Shop.Tab.Items
+    Shop.Item.NoAds
+      Shop.Item.NoAds.desc Text
+      Shop.Item.NoAds.buy Button
+      Shop.Item.NoAds.more Button
+      Shop.Item.NoAds.Select Button
+  Shop.Tab.Perks
+    Shop.Item.Bounce
+      Shop.Item.Bounce.desc Text
+      Shop.Item.Bounce.buy Button
+      Shop.Item.Bounce.more Button
+      Shop.Item.Bounce.Price Text
+  Shop.Buy -
+    Shop.Buy.ok Button
+    Shop.Buy.cancel Button
+    Shop.Buy.info Text
+  Shop.More -
+    Shop.More.close Button
+    Shop.More.info Text
+    Shop.More.image Image
+Menu.Top -
+  Menu.Top.Item
+    place Text
+    name Text
+    score Text
+  Menu.Top.Back Button
+Menu.MoreGames -
+  Menu.MoreGames.image RawImage Button
+  Menu.MoreGames.text Text
+  Menu.MoreGames.next Button
+  Menu.MoreGames.previous Button
+  Menu.MoreGames.Back Button
+Menu.Services -
+  Services.A Text
+  Services.R Text
+  Services.F Text
+  Services.Text Text
+  Services.Counter Text
+  Services.Bonus Text
+  Services.Ticks Text
+  Services.AdsShown Text
+  Services.Math Button
+  Services.Set Button
+  Services.Count Button
+  Services.Notify Button
+  Services.Timer.Run Button
+  Services.Timer.SetTime Button
+  Services.Timer.Deactivate Button
+  Services.Object.Hide Button
+  Services.Object.Show Button
+  Services.Info Button
+  Panel.Info -
+  Services.Animate Button
+  Services.Item Button
+  Services.Load Button
+  Services.Ad Button
+  Services.Ad.Rewarded Button
+  Services.Ad.Block Button
+  Services.Ad.Banner Button
+  Services.Analytics Button
+  Services.Market Button
+  Services.Leaderboard Button
+  Services.Achievements Button
+  Services.Push Button
+  Services.Share Button
+  Services.Social Button
+  Services.Music Button
+  Services.Music.Stop Button
+  Services.Sound Button
+  Services.Browser Button
+  Services.Back Button
+  Services.Flag
+Dialog.Tutorial - ScrollRect
+  Dialog.Tutorial.Pages
+    Dialog.Tutorial.Page1 Animation
+    Dialog.Tutorial.Page2 Animation
+    Dialog.Tutorial.Page3 Animation
+  Dialog.Tutorial.Left Button
+  Dialog.Tutorial.Right Button
+  Dialog.Tutorial.Close Button
+Dialog.Load -
+  Dialog.Load.Description Text
+  Dialog.Load.Image Image
+Dialog.Load.Purchase -
+  Dialog.Load.Purchase.Description Text
+  Dialog.Load.Purchase.Image Image
+Dialog.Load.Cloud -
+  Dialog.Load.Cloud.Yes Button
+  Dialog.Load.Cloud.No Button
+Dialog.Feedback -
+  Dialog.Feedback.Yes Button
+  Dialog.Feedback.No Button
+Dialog.Rate -
+  Dialog.Rate.Yes Button
+  Dialog.Rate.No Button
+Dialog.Reward -
+  Dialog.Reward.Ok Button
 ";
 
     public void Build()
@@ -54,6 +241,10 @@ public class SceneBuilder
         BuildCameras();
         var materials = BuildControllers();
         BuildGameplay(materials);
+        BuildNetwork();
+        BuildServiceNodes();
+        BuildUiScripts();
+        WireButtons();
     }
 
     // ---------------------------------------------------------------- UI
@@ -61,6 +252,7 @@ public class SceneBuilder
     private void BuildUi()
     {
         UiRoot = new GameObject("Canvas");
+        UiRoot.AddComponent<RectTransform>();
         var root = UiRoot.AddComponent<TemplateRoot>();
         root.Configuration = Resources.Load<TextAsset>("Configuration");
 
@@ -73,6 +265,7 @@ public class SceneBuilder
             int depth = (line.Length - line.TrimStart().Length) / 2 + 1;
             var words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             var go = Child(parents[depth - 1], words[0]);
+            go.AddComponent<RectTransform>();
             bool active = true;
             for (int i = 1; i < words.Length; i++)
             {
@@ -104,6 +297,93 @@ public class SceneBuilder
     {
         GameObject go;
         return Nodes.TryGetValue(name, out go) ? go : null;
+    }
+
+    // The game's own scripts on UI nodes (inspector values of the original scene's UI).
+    private void BuildUiScripts()
+    {
+        var tutorial = Node("Dialog.Tutorial");
+        tutorial.GetComponent<ScrollRect>().content = (RectTransform)Node("Dialog.Tutorial.Pages").transform;
+        var tutorialController = tutorial.AddComponent<TutorialController>();
+        tutorialController.ButtonLeft = Node("Dialog.Tutorial.Left");
+        tutorialController.ButtonRight = Node("Dialog.Tutorial.Right");
+        var pages = new List<Animation>();
+        for (int i = 1; Node("Dialog.Tutorial.Page" + i) != null; i++)
+        {
+            var page = Node("Dialog.Tutorial.Page" + i).GetComponent<Animation>();
+            page.clip = Resources.Load<AnimationClip>("Anim/Tutorial" + i);
+            page.AddClip(page.clip, page.clip.name);
+            page.AddClip(Resources.Load<AnimationClip>("Anim/None"), "None");
+            pages.Add(page);
+        }
+        tutorialController.Tutorials = pages.ToArray();
+        tutorialController.MaxCountOfWindows = pages.Count;
+        tutorialController.AnimationMove = Curve(0f, 0f, 1f, 1f);
+        tutorialController.AnimationElastic = new AnimationCurve();
+
+        var load = Node("Dialog.Load").AddComponent<LoadWindowController>();
+        load.Description = Node("Dialog.Load.Description");
+        load.Image = Node("Dialog.Load.Image");
+        var purchase = Node("Dialog.Load.Purchase").AddComponent<LoadWindowController>();
+        purchase.IsForPurchase = true;
+        purchase.Description = Node("Dialog.Load.Purchase.Description");
+        purchase.Image = Node("Dialog.Load.Purchase.Image");
+
+        var undo = Node("Panel.Undo");
+        var undoButtons = undo.AddComponent<UndoButtonsController>();
+        undoButtons.Buttons = new[]
+        {
+            Node("Panel.Undo.Ads").GetComponent<Button>(), Node("Panel.Undo.Share").GetComponent<Button>(), Node("Panel.Undo.Buy").GetComponent<Button>(),
+        };
+        undoButtons.triangle = Node("Panel.Undo.Triangle").GetComponent<Image>();
+        var undoInternet = undo.AddComponent<UndoInternetConnectionController>();
+        undoInternet.Buttons = Node("Panel.Undo.Buttons");
+        undoInternet.DescriptionInternet = Node("Panel.Undo.NoInternet");
+        Node("Panel.Undo.NoInternet").GetComponent<Text>().text = "No internet connection";
+        Node("Panel.Undo.Ads").AddComponent<AdvertisementButtonController>();
+        Node("Panel.Undo.Share").AddComponent<ShareButtonController>();
+    }
+
+    // The buttons' onClick listeners set in the original scene's inspector (scene-nodes.md); the
+    // markup's own onpress listeners come after them.
+    private void WireButtons()
+    {
+        Wire("Menu.Main.Play", () => GUIController.Instance.ButtonPlay());
+        Wire("Panel.Modes.Normal", () => GUIController.Instance.PlayMode(GameMode.NormalMode));
+        Wire("Panel.Modes.Timer", () => GUIController.Instance.PlayMode(GameMode.TimerMode));
+        Wire("Panel.Modes.Blitz", () => GUIController.Instance.PlayMode(GameMode.BlitzMode));
+        Wire("Panel.Modes.LimitMove", () => GUIController.Instance.PlayMode(GameMode.LimitMoveMode));
+        Wire("Panel.Modes.TimeGeneration", () => GUIController.Instance.PlayMode(GameMode.TimeGenerationMode));
+        Wire("Menu.Main.Leaderboard", () => GUIController.Instance.LeaderboardShow());
+        Wire("Menu.Hud.Pause", () => GUIController.Instance.SetPauseOn());
+        Wire("Menu.Hud.Perk.Bounce", () => GUIController.Instance.PerkBounce());
+        Wire("Menu.Hud.Perk.Destroyer", () => GUIController.Instance.PerkDestroyer());
+        Wire("Menu.Hud.Perk.Multiply", () => GUIController.Instance.PerkMultiply());
+        Wire("Menu.Hud.Shake", () => ShakeController.Instance.Shake());
+        Wire("Menu.Hud.Shuffle", () => SaveController.Instance.ShufflePux());
+        Wire("Menu.Pause.Resume", () => GUIController.Instance.SetPauseOff());
+        Wire("Menu.Pause.Restart", () => GUIController.Instance.RestartGame());
+        Wire("Menu.Pause.Home", () => GUIController.Instance.ButtonPauseHome());
+        Wire("Menu.Scores.Loose.Restart", () => GUIController.Instance.RestartGame());
+        Wire("Menu.Scores.Loose.Home", () => GUIController.Instance.ResetGame());
+        Wire("Menu.Scores.Loose.Leaderboard", () => GUIController.Instance.LeaderboardShow());
+        Wire("Panel.Undo.Ads", () => GUIController.Instance.ButtonAdsUndo());
+        Wire("Panel.Undo.Share", () => GUIController.Instance.ButtonShareUndo());
+        Wire("Panel.Undo.Buy", () => GUIController.Instance.ButtonBuyUndo());
+        Wire("Dialog.Tutorial.Close", () => GUIController.Instance.HideTutorial());
+        Wire("Dialog.Load.Cloud.Yes", () =>
+        {
+            SaveInApp42Template.SetZeroUserDataToCurrentUser();
+            GUIController.Instance.ClosingLoadCloud();
+        });
+        Wire("Dialog.Load.Cloud.No", () => GUIController.Instance.ClosingLoadCloud());
+        Wire("Dialog.Feedback.Yes", () => GUIController.Instance.SetSuccessFeedback());
+        Wire("Dialog.Reward.Ok", () => GUIController.Instance.SecondChance());
+    }
+
+    private void Wire(string node, UnityEngine.Events.UnityAction action)
+    {
+        Node(node).GetComponent<Button>().onClick.AddListener(action);
     }
 
     // ---------------------------------------------------------------- cameras
@@ -153,10 +433,10 @@ public class SceneBuilder
         var gui = Controller<GUIController>();
         gui.AllPhrases = new[]
         {
-            new PhrasesForLoose { PercentOfScore = 25, Phrase = "NOT BAD" },
-            new PhrasesForLoose { PercentOfScore = 50, Phrase = "GOOD" },
-            new PhrasesForLoose { PercentOfScore = 75, Phrase = "GREAT" },
-            new PhrasesForLoose { PercentOfScore = 99, Phrase = "SO CLOSE" },
+            new PhrasesForLoose { PercentOfScore = 25, Phrase = "KEEP TRYING" },
+            new PhrasesForLoose { PercentOfScore = 50, Phrase = "NOT BAD" },
+            new PhrasesForLoose { PercentOfScore = 75, Phrase = "GOOD" },
+            new PhrasesForLoose { PercentOfScore = 100, Phrase = "SO CLOSE" },
         };
 
         var level = Controller<LevelGenerator>();
@@ -287,9 +567,11 @@ public class SceneBuilder
         Controller<AchievementsController>();
 
         var bar = Controller<BarController>();
-        var barSlider = Node("Bar");
-        bar.Bar = barSlider != null ? barSlider.GetComponent<Slider>() : Child(bar.gameObject, "Bar").AddComponent<Slider>();
-        bar.Circles = new GameObject[0];
+        bar.Bar = Node("Menu.Hud.Bar").GetComponent<Slider>();
+        var circles = new List<GameObject>();
+        for (int i = 1; Node("Circle." + i) != null; i++)
+            circles.Add(Node("Circle." + i));
+        bar.Circles = circles.ToArray();
 
         Controller<ShakeController>();
         Controller<PositionToFly>();
@@ -512,6 +794,44 @@ public class SceneBuilder
         crown.shadeCurvesPosition = new AnimationCurve[0];
         crown.shadeCurvesScale = new AnimationCurve[0];
         return go;
+    }
+
+    // ---------------------------------------------------------------- network (issue 9)
+
+    /// <summary>Base URL of the addresses the game reaches (player option --net): the connection
+    /// probes get NetBase + "probe", the more-games feed NetBase + "MoreGames/ver" + version, the
+    /// ping 127.0.0.1. Null: the Resources folder beside the program, as a file:// URL.</summary>
+    public string NetBase;
+
+    // The code's fixed addresses become this machine's; two Menu.Services buttons call the cloud
+    // save as a sign-in would (the Social stand-in never signs in): Services.Cloud.Load reads the
+    // user's document (or creates the user), Services.Cloud.Save stores the best score.
+    private void BuildNetwork()
+    {
+        string net = NetBase ?? new Uri(Path.Combine(AppContext.BaseDirectory, "Resources") + Path.DirectorySeparatorChar).AbsoluteUri;
+        TemplateUtMoreGames.VERSION_REQUEST = net + "MoreGames/ver";
+        foreach (var connection in UnityEngine.Object.FindObjectsOfType<InternetConnection>())
+        {
+            connection.FirstUrl = net + "probe";
+            connection.SecondUrl = net + "probe";
+            connection.PingAddresses = new[] { "127.0.0.1" };
+        }
+
+        var services = Node("Menu.Services") ?? UiRoot;
+        Child(services, "Services.Cloud.Load").AddComponent<Button>().onClick.AddListener(
+            () => SaveInApp42Template.GetData(Initializator.Instance.IdAndroidUser));
+        Child(services, "Services.Cloud.Save").AddComponent<Button>().onClick.AddListener(
+            () => SaveInApp42Template.SetData(Initializator.Instance.IdAndroidUser, GUIWrapper.Instance.ParameterBestScore.ValueAsInteger));
+    }
+
+    // ---------------------------------------------------------------- services (issue 8)
+
+    // The services menu's button for the game's buy-undo flow (Configuration.xml, services block).
+    private void BuildServiceNodes()
+    {
+        var button = Child(Node("Menu.Services"), "Services.Buy.Undo");
+        button.AddComponent<Button>();
+        Nodes[button.name] = button;
     }
 
     // ---------------------------------------------------------------- helpers

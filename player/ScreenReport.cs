@@ -8,6 +8,7 @@
 //     slider NAME value=0.5 | toggle NAME on=True | image NAME sprite=NAME
 //   puck score=4 at 360,640 state=Normal phantom=False   (screen pixels, origin bottom left)
 //   item BlackHole at 100,200                             (other board objects)
+//   audio Music.Gameplay.One clip=Audio/MusicOne volume=1 (what is heard: each playing AudioSource)
 //   end
 using System;
 using System.Collections.Generic;
@@ -61,7 +62,17 @@ public static class ScreenReport
         items.Sort((a, b) => Order(a.transform.position, b.transform.position));
         foreach (var item in items)
             output.WriteLine("item " + item.gameObject.name.Replace("(Clone)", "").Trim() + " at " + ScreenPoint(item.transform.position));
+        PrintAudio(output);
         output.WriteLine("end");
+    }
+
+    private static void PrintAudio(TextWriter output)
+    {
+        foreach (var source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+        {
+            if (source.isPlaying && source.clip != null)
+                output.WriteLine("audio " + source.gameObject.name + " clip=" + source.clip.name + " volume=" + Number(source.volume));
+        }
     }
 
     /// <summary>World point to screen pixels through Camera.main: the inverse of its ScreenToWorldPoint.</summary>

@@ -12,10 +12,11 @@ public class ExpressionCommandBlockAdvertizer : ExpressionCommand
 	}
 
 	/// <summary>
-	/// Execute does nothing, so this command has no effect when run from a script.
+	/// Blocks advertisement through the TemplateUnityADS found in the template tree.
 	/// </summary>
 	protected override void OnExecute(IEnumerable<IParameter> input, IParameter result)
 	{
+		BlockAdvertizer();
 	}
 
 	public void BlockAdvertizer()

@@ -9,6 +9,7 @@ public class ExpressionCommandUnityAdvertizerRewardedShow : ExpressionCommand
 
   protected override void OnExecute(System.Collections.Generic.IEnumerable<IParameter> input, IParameter result)
   {
+    UnityAdvertizerRewardedShow();
   }
 
   public void UnityAdvertizerRewardedShow()

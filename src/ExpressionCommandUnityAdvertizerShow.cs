@@ -9,6 +9,7 @@ public class ExpressionCommandUnityAdvertizerShow : ExpressionCommand
 
   protected override void OnExecute(System.Collections.Generic.IEnumerable<IParameter> input, IParameter result)
   {
+    UnityAdvertizerShow();
   }
 
   public void UnityAdvertizerShow()

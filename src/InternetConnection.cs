@@ -12,6 +12,9 @@ public class InternetConnection : MonoBehaviour
     Coroutine core2;
     Action<bool> mAction;
     int indexId = 0;
+    public string FirstUrl = "https://www.google.com";
+    public string SecondUrl = "http://www.baidu.com";
+    public string[] PingAddresses = { "203.0.113.10", "173.194.113.223", "46.228.47.114", "203.0.113.11" };
 
     public static InternetConnection Instance
     {
@@ -56,7 +59,7 @@ public class InternetConnection : MonoBehaviour
         ClearCore();
         isConnect = false;
         mAction = action;
-        core = StartCoroutine(WWWIt("https://www.google.com", (x) =>
+        core = StartCoroutine(WWWIt(FirstUrl, (x) =>
         {
             if(x) {
                 mAction(x);
@@ -65,7 +68,7 @@ public class InternetConnection : MonoBehaviour
             }
         }
         ));
-        core2 = StartCoroutine(WWWIt("http://www.baidu.com", (x) =>
+        core2 = StartCoroutine(WWWIt(SecondUrl, (x) =>
         {
             if (x)
             {
@@ -106,7 +109,7 @@ public class InternetConnection : MonoBehaviour
 
     IEnumerator WWWIt(Action<bool> DoOnComplete)
     {
-        yield return WWWIt("https://www.google.com", DoOnComplete);
+        yield return WWWIt(FirstUrl, DoOnComplete);
     }
 
     /// <summary>
@@ -134,7 +137,7 @@ public class InternetConnection : MonoBehaviour
 
     IEnumerator PingIt(Action<bool> DoOnComplete)
     {
-        string[] ip = { "203.0.113.10", "173.194.113.223", "46.228.47.114", "203.0.113.11" };
+        string[] ip = PingAddresses;
         Ping ping = new Ping(ip[indexId]);
         while (!ping.isDone)
         {

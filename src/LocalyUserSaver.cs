@@ -40,9 +40,13 @@ public class LocalyUserSaver
         PlayerPrefs.DeleteKey(KEY_SCORE + ZERO_USER);
     }
 
+    /// <summary>
+    /// Null while no account's cloud data has been applied on this device, so that even an empty
+    /// user id differs from it.
+    /// </summary>
     public string GetCurrentUser()
     {
-        return PlayerPrefs.GetString(KEY_CURRENT_USER);
+        return PlayerPrefs.HasKey(KEY_CURRENT_USER) ? PlayerPrefs.GetString(KEY_CURRENT_USER) : null;
     }
 
     /// <summary>

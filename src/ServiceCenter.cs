@@ -23,6 +23,7 @@ public class ServiceCenter : MonoBehaviour
 
     public void Authenticate(Action<bool> callback)
     {
+        Social.localUser.Authenticate(callback);
     }
 
     public bool IsAuthenticated
@@ -82,14 +83,17 @@ public class ServiceCenter : MonoBehaviour
 
     public void ShowAllLeaderboards()
     {
+        Social.ShowLeaderboardUI();
     }
 
     public void ShowLeaderboard(string leaderboardId)
     {
+        Social.ShowLeaderboardUI();
     }
 
     public void ShowAllAchievements()
     {
+        Social.ShowAchievementsUI();
     }
 
     public void ResetAllAchievements()

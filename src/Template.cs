@@ -864,7 +864,7 @@ public class TemplateInMarket : TemplateUiMenu
 
     public void BuyInApp(string sku)
     {
-
+        Billing.Purchase(sku, bought => { foreach (TemplateUiMarketTabItem item in items.Values) item.HandleOnPurchaseSucceded(bought); }, HandleOnPurchaseFailed);
     }
 
     private Dictionary<string, TemplateUiMarketTabItem> items;
@@ -926,6 +926,7 @@ public class TemplateInPushNotification : TemplateBase
 
     public void SendTag(string key, string val)
     {
+        PushNotifications.SendTag(key, val);
     }
 
     public void PushNotification(string notificationText)
@@ -935,6 +936,7 @@ public class TemplateInPushNotification : TemplateBase
 
     public void PushNotification(string notificationText, float delaySeconds)
     {
+        PushNotifications.Send(notificationText, delaySeconds);
     }
 }
 
@@ -1202,7 +1204,7 @@ public class TemplateInSocial : TemplateBase
 
     public void LoginTwitter()
     {
-
+        SocialSignIn.Login("Twitter");
     }
 
     public void LogoutFacebook()
@@ -1212,7 +1214,7 @@ public class TemplateInSocial : TemplateBase
 
     public void LogoutTwitter()
     {
-
+        SocialSignIn.Logout("Twitter");
     }
 
     public void PostFacebook(string message, string name, string caption)
@@ -1223,6 +1225,7 @@ public class TemplateInSocial : TemplateBase
     public void PostTwitter(string message)
     {
         Debug.Log("MEssage = " + message);
+        SocialSignIn.Post("Twitter", message);
     }
 
     private string defaultImageUrl;

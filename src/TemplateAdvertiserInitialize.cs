@@ -1,18 +1,16 @@
-using UnityEngine;
-
 /// <summary>
 /// Markup tag Advertiser.Initialize: the banner and offer-wall ads of the Advertizer.Show.Banner
-/// and Advertizer.Show.Offers commands. No ad network is linked, so each request is only logged.
+/// and Advertizer.Show.Offers commands, asked of the ad network.
 /// </summary>
 public class TemplateAdvertiserInitialize : TemplateBase
 {
     public void ShowBanner()
     {
-        Debug.Log("TemplateAdvertiserInitialize.ShowBanner");
+        AdNetwork.Show("banner");
     }
 
     public void ShowOffers()
     {
-        Debug.Log("TemplateAdvertiserInitialize.ShowOffers");
+        AdNetwork.Show("offers");
     }
 }

@@ -66,6 +66,11 @@ public class TemplateMarket : TemplateBase
 
 	private void OnSoomlaPurchase(object sender, SoomlaMarketPurchaseEventArgs e_)
 	{
+		var identity = FindIdentity(e_.ItemId);
+		if(identity.OnBuyed != null)
+			identity.OnBuyed.Execute();
+		if(OnPurchaseSuccess != null)
+			OnPurchaseSuccess(this, e_);
 	}
 
 	// beg: Template implementation
@@ -92,6 +97,7 @@ public class TemplateMarket : TemplateBase
 			{ Debug.LogErrorFormat("TemplateMarket.Buy: Following identity is not found: {0}", name); return; }
 		OutMessage(string.Format("Buy: {0};", name));
 		Debug.LogFormat("TemplateMarket.Buy: {0},{1},{2}", name, mIdentities[name].PlayMarket, mIdentities[name].GameCenter);
+		Billing.Purchase(mIdentities[name].PlayMarket, sku => OnSoomlaPurchase(this, new SoomlaMarketPurchaseEventArgs { ItemId = sku }), PurchaseFailedHandler);
 
 		OutMessage(string.Format("Buy: finish {0};", name));
 	}

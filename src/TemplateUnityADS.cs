@@ -107,6 +107,7 @@ public class TemplateUnityADS : TemplateBase
 
 	private void AdvertisementShow()
 	{
+		AdNetwork.Show("interstitial");
 		if (this.onAdsPlayAction != null)
 			this.onAdsPlayAction.Execute();
 	}
@@ -117,6 +118,7 @@ public class TemplateUnityADS : TemplateBase
 	public void ShowAdvertisementRewarded()
 	{
 		this.adsShowController.ShowRewarded();
+		AdNetwork.Show("rewarded");
 		if (this.onRewardedAdsPlayAction != null)
 			this.onRewardedAdsPlayAction.Execute();
 	}

@@ -10,7 +10,7 @@ using UnityEngine;
 public class TemplateUtMoreGames : TemplateBase {
     public const string VERSION_LAST_CHECK_DATE = "version.last.save.date";
     public const string LAST_VERSION_JSON = "version.last.json";
-    public const string VERSION_REQUEST = "http://dev.gamestudio.example/api/getupdate/ver/";
+    public static string VERSION_REQUEST = "http://dev.gamestudio.example/api/getupdate/ver/";
     /// <summary>
     /// Cached catalogue is considered fresh for seven days after the last save.
     /// </summary>

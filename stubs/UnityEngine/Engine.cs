@@ -58,6 +58,7 @@ namespace UnityEngine
         /// <summary>One frame of FixedStep seconds.</summary>
         public static void Frame()
         {
+            WWW.PaceFrame();
             FrameCount++;
             Time.sTime = FrameCount * (double)FixedStep;
             Time.deltaTime = FixedStep;

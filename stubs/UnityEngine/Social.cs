@@ -1,5 +1,6 @@
-// Stand-in for Unity's Social (UnityEngine): no platform here, so the local user is never signed in
-// and every report logs what it was asked and answers false.
+// Stand-in for Unity's Social (UnityEngine): no platform here, so the local user is never signed in:
+// sign-in and every report log what they were asked and answer false; the leaderboard and
+// achievements screens only log.
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -21,11 +22,27 @@ namespace UnityEngine
 			callback?.Invoke(false);
 		}
 
+		public static void ShowLeaderboardUI()
+		{
+			Debug.Log("Social.ShowLeaderboardUI");
+		}
+
+		public static void ShowAchievementsUI()
+		{
+			Debug.Log("Social.ShowAchievementsUI");
+		}
+
 		class LocalUser : ILocalUser
 		{
 			public bool authenticated
 			{
 				get { return false; }
+			}
+
+			public void Authenticate(Action<bool> callback)
+			{
+				Debug.Log("Social.localUser.Authenticate: not signed in");
+				callback?.Invoke(false);
 			}
 		}
 	}

@@ -1,12 +1,15 @@
 // Stand-in for Unity's WWW (UnityEngine): a GET of a file:// URL (read at once) or an http(s):// URL
 // (fetched in the background through HttpClient). Yielded from a coroutine it waits until isDone:
 // like Unity's CustomYieldInstruction it is an IEnumerator whose MoveNext() is !isDone, which the
-// coroutine runner steps each frame as it does a nested IEnumerator.
+// coroutine runner steps each frame as it does a nested IEnumerator. While an http(s) request is in
+// flight, Engine.Frame lasts its 0.02 s of real time (PaceFrame), so that answers and time-outs come
+// after as many frames as on a device.
 using System;
 using System.Collections;
 using System.IO;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -14,6 +17,8 @@ namespace UnityEngine
 	public class WWW : IEnumerator, IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		static int inFlight;
+		static long lastFrame;
 
 		readonly string url;
 		volatile bool done;
@@ -38,6 +43,7 @@ namespace UnityEngine
 			}
 			else
 			{
+				Interlocked.Increment(ref inFlight);
 				Task.Run(() => Fetch(uri));
 			}
 		}
@@ -58,6 +64,17 @@ namespace UnityEngine
 				failure = e.Message;
 			}
 			done = true;
+			Interlocked.Decrement(ref inFlight);
+		}
+
+		/// <summary>Called at the start of each frame: while a request is in flight, waits until 0.02 s
+		/// of real time have passed since the previous frame began.</summary>
+		internal static void PaceFrame()
+		{
+			long due = lastFrame + System.Diagnostics.Stopwatch.Frequency / 50;
+			while (Volatile.Read(ref inFlight) > 0 && System.Diagnostics.Stopwatch.GetTimestamp() < due)
+				Thread.Sleep(1);
+			lastFrame = System.Diagnostics.Stopwatch.GetTimestamp();
 		}
 
 		public bool isDone

@@ -1,0 +1,403 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The services (issue 8): each job played from the player with the markup's buttons, where the
+/// stand-ins log what they were asked; and the rules they rest on, in-process: the ad limiter,
+/// CanBuy, the rate span, In.Share's text, the analytics prefix and the purchase events.
+/// </summary>
+public class ServiceTests
+{
+    // ---------------------------------------------------------------- jobs, through the player
+
+    private static string Services(string commands, string dataDir = null)
+    {
+        return PlayerProcess.Run("wait 1\nclick Menu.Main.Services\n" + commands + "\nquit\n", dataDir);
+    }
+
+    private static int Count(string text, string part)
+    {
+        return Regex.Matches(text, Regex.Escape(part)).Count;
+    }
+
+    private static string Seeded(string json)
+    {
+        var dir = PlayerProcess.NewDataDir();
+        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), json);
+        return dir;
+    }
+
+    [Fact]
+    public void Analytics_EventTransactionUserIdAndMilestone()
+    {
+        var dir = PlayerProcess.NewDataDir();
+        var output = Services("click Services.Analytics", dir);
+        Assert.Contains("Analytics.CustomEvent services {value=1}", output);
+        Assert.Contains("Analytics.CustomEvent services.level {count=3}", output);
+        Assert.Contains("Analytics.SetUserId player1", output);
+        Assert.Contains("Analytics.Transaction noads 1 USD", output);
+        Assert.Contains("Analytics.CustomEvent game {best=0}", output);
+        Assert.Contains("Analytics.Transaction noads 0.99 USD", output);
+        Assert.DoesNotContain("GameSession2", output);
+        // AnaliticsController: the second start is a milestone.
+        Assert.Contains("Analytics.CustomEvent GameSession2 {value=1}", PlayerProcess.Run("frames 5\nquit\n", dir));
+    }
+
+    [Fact]
+    public void Ads_ShownRewardedAndRefusedByTheLimiter()
+    {
+        var output = Services("click Services.Ad\nclick Services.Ad.Rewarded\nclick Services.Ad.Rewarded\nclick Services.Ad.Rewarded\n" +
+                              "click Services.Ad\nclick Services.Ad.Banner\nscreen");
+        Assert.Equal(1, Count(output, "AdNetwork.Show interstitial"));
+        Assert.Equal(3, Count(output, "AdNetwork.Show rewarded"));
+        var refused = output.Substring(output.LastIndexOf("AdNetwork.Show rewarded"));
+        Assert.Contains("[Log] Check timer", refused);
+        Assert.Contains("AdNetwork.Show banner", output);
+        Assert.Contains("AdNetwork.Show offers", output);
+        Assert.Contains("text Services.AdsShown: 4", output);
+        Assert.Contains("Analytics.CustomEvent AdsShown1 {value=1}", output);
+    }
+
+    [Fact]
+    public void Ads_BlockedThenSkipped()
+    {
+        var dir = PlayerProcess.NewDataDir();
+        var output = Services("click Services.Ad.Block\nclick Services.Ad\nscreen", dir);
+        Assert.DoesNotContain("AdNetwork.Show", output);
+        Assert.DoesNotContain("Check timer", output);
+        Assert.Contains("text Services.AdsShown: 0", output);
+        Assert.Contains("\"Advertizer.Blocked\":\"s:True\"", File.ReadAllText(Path.Combine(dir, "PlayerPrefs.json")));
+    }
+
+    [Fact]
+    public void Shop_TabsDialogsBuyButtonsAndAnUnpaidPurchase()
+    {
+        var output = PlayerProcess.Run("wait 1\nclick Menu.Main.Shop\nwait 1\nclick Shop.Tab.Perks.button\nclick Shop.Item.Bounce.more\nwait 1\nscreen\nquit\n");
+        Assert.Contains("button Shop.Tab.Perks.button interactable=False", output);
+        Assert.Contains("button Shop.Tab.Items.button interactable=True", output);
+        Assert.DoesNotContain("Shop.Item.NoAds", output.Substring(output.LastIndexOf("screen time=")));
+        Assert.Contains("text Shop.More.info: Pucks bounce harder for a while", output);
+        Assert.Contains("button Shop.Item.Bounce.buy interactable=False", output);
+
+        // The best score meets the dependency; the crowns price does not count for an in-app item.
+        output = PlayerProcess.Run("wait 1\nclick Menu.Main.Shop\nwait 1\nclick Shop.Tab.Perks.button\nwait 1\nscreen\n" +
+                                   "click Shop.Item.Bounce.buy\nwait 1\nscreen\nclick Shop.Buy.ok\nwait 1\nscreen\nquit\n",
+                                   Seeded("{\"Parameter.Gameplay.BestScore\":\"s:150\"}"));
+        Assert.Contains("button Shop.Item.Bounce.buy interactable=True", output);
+        Assert.Contains("text Shop.Buy.info: Bounce perk", output);
+        Assert.Contains("[Log] Billing.Purchase perk.bounce: unpaid", output);
+        Assert.Contains("[Error] Error 1 : unpaid", output);
+        Assert.DoesNotContain("Shop.Buy.ok", output.Substring(output.LastIndexOf("screen time=")));
+    }
+
+    [Fact]
+    public void Purchase_AskedOfBilling_FailsAsUnpaid()
+    {
+        var output = Services("click Services.Market\nclick Services.Buy.Undo\nwait 1\nscreen");
+        Assert.Contains("[Log] Billing.Purchase noads: unpaid", output);
+        Assert.Contains("[Log] Billing.Purchase undo: unpaid", output);
+        // OnPurchaseFailed reaches the waiting dialog: it closes and logs the cancel.
+        Assert.Contains("Analytics.CustomEvent PurchaseCancelTest {PurchaseCancel=1}", output);
+        Assert.DoesNotContain("dialog Dialog.Load.Purchase", output.Substring(output.LastIndexOf("screen time=")));
+    }
+
+    [Fact]
+    public void LeaderboardAndAchievements_FailNotSignedIn()
+    {
+        var output = Services("click Services.Leaderboard\nclick Services.Achievements");
+        Assert.Contains("ServiceCenter.ReportScore: failed - user not authenticated", output);
+        Assert.Contains("TemplateMarketLeaderboard.Save: Board.Best,board.best,board.best,0", output);
+        Assert.Contains("TemplateMarketLeaderboard.Show - Authentication is failed", output);
+        Assert.Contains("TemplateMarketAchievements.Show - Authentication is failed", output);
+        Assert.True(Count(output, "Social.localUser.Authenticate: not signed in") >= 3);
+        Assert.DoesNotContain("Social.ShowLeaderboardUI", output);
+    }
+
+    [Fact]
+    public void Push_TagAndNotification()
+    {
+        var output = Services("click Services.Push");
+        Assert.Contains("[Log] PushNotifications.SendTag level=3", output);
+        Assert.Contains("[Log] PushNotifications.Send 'Come back' in 3600 s", output);
+    }
+
+    [Fact]
+    public void Share_WithItsText()
+    {
+        var output = Services("click Services.Share", Seeded("{\"Parameter.Gameplay.BestScore\":\"s:42\",\"Parameter.Gameplay.Crowns\":\"s:3\"}"));
+        Assert.Contains("AndroidJavaObject.CallStatic com.ari.tool.UnityAndroidTool.share(Share, , Best 42 with 3 crowns)", output);
+    }
+
+    [Fact]
+    public void Social_TwitterPost_NotSignedIn()
+    {
+        var output = Services("click Services.Social", Seeded("{\"Parameter.Gameplay.BestScore\":\"s:42\"}"));
+        Assert.Contains("SocialSignIn.Login Twitter: not signed in", output);
+        Assert.Contains("SocialSignIn.Post Twitter 'Best 42': not signed in", output);
+        Assert.Contains("SocialSignIn.Logout Twitter", output);
+    }
+
+    [Fact]
+    public void Rate_PromptsOnce_AndStopsAfterInRated()
+    {
+        var dir = PlayerProcess.NewDataDir();
+        var output = PlayerProcess.Run("wait 2\nscreen\nwait 2\nscreen\nclick Dialog.Rate.No\nwait 155\nscreen\nquit\n", dir);
+        var screens = output.Split("screen time=");
+        Assert.DoesNotContain("dialog Dialog.Rate", screens[1]);
+        Assert.Contains("dialog Dialog.Rate", screens[2]);
+        Assert.DoesNotContain("dialog Dialog.Rate", screens[3]);
+        Assert.Contains("\"comexamplegame.rate.israted\":\"s:True\"", File.ReadAllText(Path.Combine(dir, "PlayerPrefs.json")));
+        Assert.DoesNotContain("dialog Dialog.Rate", PlayerProcess.Run("wait 5\nscreen\nquit\n", dir));
+    }
+
+    [Fact]
+    public void Music_PlaysCrossFadesAndStops()
+    {
+        var output = Services("wait 1\nscreen\nclick Services.Music\nwait 3\nscreen\nclick Services.Music.Stop\nwait 2\nscreen");
+        var screens = output.Split("screen time=");
+        Assert.Contains("audio Music.Gameplay.One clip=Audio/MusicOne volume=1", screens[1]);
+        Assert.Contains("[Log] AudioSource.Play Audio/MusicTwo volume 0 loop", screens[1] + screens[2]);
+        Assert.Contains("audio Music.Gameplay.One clip=Audio/MusicOne volume=0", screens[2]);
+        Assert.Contains("audio Music.Gameplay.Two clip=Audio/MusicTwo volume=1", screens[2]);
+        Assert.Contains("audio Music.Gameplay.Two clip=Audio/MusicTwo volume=0", screens[3]);
+    }
+
+    [Fact]
+    public void Sound_AtTheVolumeParameter_MutedAtZero()
+    {
+        using (var player = new PlayerSession())
+        {
+            // Ut.Sound at Parameter.System.VolumeSound 1, then 0 after the sound switch.
+            var output = player.Type("wait 1\nclick Menu.Main.Services\nclick Services.Sound\nclick Services.Back\nclick Menu.Main.Sound\n" +
+                                     "click Menu.Main.Services\nclick Services.Sound\nclick Services.Back\nclick Menu.Main.Modes\nclick Panel.Modes.Normal\nwait 3\nscreen");
+            Assert.Contains("[Log] AudioSource.PlayClipAtPoint Audio/Click volume 1", output);
+            Assert.Contains("[Log] AudioSource.PlayClipAtPoint Audio/Click volume 0", output);
+            // AudioController's named sounds, scaled by the same parameter: pulling a puck.
+            var puck = Regex.Match(output, @"puck score=\d+ at (\d+),(\d+)");
+            int x = int.Parse(puck.Groups[1].Value), y = int.Parse(puck.Groups[2].Value);
+            output = player.Type("touch " + x + " " + y + "\ndrag " + x + " " + (y > 640 ? y - 150 : y + 150) + "\nframes 5\nrelease\nframes 5\nscreen");
+            Assert.Contains("[Log] AudioSource.Play Audio/OnPress volume 0", output);
+            Assert.Contains("[Log] AudioSource.Play Audio/Release volume 0", output);
+        }
+    }
+
+    /// <summary>
+    /// The player typed at one command block after another, so that a touch can follow what the
+    /// screen showed; each block ends with a screen, read up to its "end".
+    /// </summary>
+    private sealed class PlayerSession : IDisposable
+    {
+        private readonly Process mProcess;
+
+        public PlayerSession()
+        {
+            var info = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+                WorkingDirectory = AppContext.BaseDirectory,
+            };
+            info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "player.dll"));
+            info.ArgumentList.Add("--data");
+            info.ArgumentList.Add(PlayerProcess.NewDataDir());
+            mProcess = Process.Start(info);
+        }
+
+        public string Type(string commands)
+        {
+            mProcess.StandardInput.WriteLine(commands);
+            mProcess.StandardInput.Flush();
+            var output = new StringBuilder();
+            string line;
+            while ((line = mProcess.StandardOutput.ReadLine()) != null && line != "end")
+                output.AppendLine(line);
+            return output.ToString();
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                mProcess.StandardInput.WriteLine("quit");
+                mProcess.StandardInput.Close();
+            }
+            catch (IOException)
+            {
+            }
+            if (!mProcess.WaitForExit(60000))
+                mProcess.Kill();
+            mProcess.Dispose();
+        }
+    }
+
+    // ---------------------------------------------------------------- rules, in-process
+
+    private static string Capture(Action action)
+    {
+        var saved = Console.Out;
+        var writer = new StringWriter();
+        Console.SetOut(writer);
+        try { action(); }
+        finally { Console.SetOut(saved); }
+        return writer.ToString();
+    }
+
+    /// <summary>A scene whose TemplateRoot reads the markup, with its own data folder, after its Start.</summary>
+    private static string Build(string markup, string prefs = null)
+    {
+        var dir = PlayerProcess.NewDataDir();
+        if (prefs != null)
+            File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), prefs);
+        Application.persistentDataPath = dir;
+        // The interpreter fills its parameter cache once per process: this scene's must be found.
+        var cache = typeof(Expression.Interpreter).GetField("mParameters", BindingFlags.NonPublic | BindingFlags.Static);
+        ((IDictionary)cache.GetValue(null)).Clear();
+        return Capture(() =>
+        {
+            Engine.LoadScene(() => new GameObject("Root").AddComponent<TemplateRoot>().Configuration = new TextAsset("<Root>" + markup + "</Root>"));
+            Engine.Frame();
+        });
+    }
+
+    private static string Run(string expression)
+    {
+        return Capture(() => Expression.Create(TemplateRoot.Instance, expression).Execute());
+    }
+
+    private static void Frames(int count)
+    {
+        Capture(() => { for (int i = 0; i < count; i++) Engine.Frame(); });
+    }
+
+    private static T Find<T>(string name) where T : TemplateBase
+    {
+        return TemplateRoot.Instance.FindTemplate<T>(name);
+    }
+
+    [Fact]
+    public void AdLimiter_RefusesAfterItsCount_UntilTheWaitHasPassed()
+    {
+        var limiter = new AdsShowController(3, TimeSpan.FromMinutes(5));
+        limiter.ShowRewarded();
+        limiter.ShowRewarded();
+        Assert.True(limiter.IsEnableShow);
+        limiter.ShowRewarded();
+        Assert.False(limiter.IsEnableShow);
+        Capture(() => Assert.False(limiter.CheckTimer()));
+
+        var shortWait = new AdsShowController(1, TimeSpan.Zero);
+        shortWait.ShowRewarded();
+        Thread.Sleep(20);
+        Capture(() => Assert.True(shortWait.CheckTimer()));
+        Assert.True(shortWait.IsEnableShow);
+
+        var unlimited = new AdsShowController(0, TimeSpan.FromMinutes(5));
+        for (int i = 0; i < 5; i++)
+            unlimited.ShowRewarded();
+        Assert.True(unlimited.IsEnableShow);
+    }
+
+    [Fact]
+    public void CanBuy_DependencyDecides_PriceIgnoredForInAppItems()
+    {
+        Build("<Ut.Parameter name='Crowns' value='5'/><Ut.Parameter name='Best' value='50'/><Ut.Parameter name='Mode' value='hard'/>" +
+              "<Ui.Market.Tab.Item name='Item' googleSKU='sku' onbought='Ut.Math(Crowns++)'>" +
+              "<Ui.Market.Tab.Item.Price name='Item.Price' parameter='Crowns' value='10'/>" +
+              "<Ui.Market.Tab.Item.Dependency name='Item.Best' parameter='Best' value='100'/>" +
+              "<Ui.Market.Tab.Item.Dependency name='Item.Mode' parameter='Mode' value='hard'/></Ui.Market.Tab.Item>");
+        var item = Find<TemplateUiMarketTabItem>("Item");
+        Assert.False(item.CanBuy());
+        Run("Ut.Parameter.Set('Best',100)");
+        Assert.False(Find<TemplateUiMarketTabItemPrice>("Item.Price").CheckPrice());
+        Assert.True(item.CanBuy());
+        Run("Ut.Parameter.Set('Mode','easy')");
+        Assert.False(item.CanBuy());
+    }
+
+    private static string RateDate(DateTime day)
+    {
+        return "\"comtestrate.rate.update.year\":\"s:" + day.Year + "\",\"comtestrate.rate.update.month\":\"s:" + day.Month +
+               "\",\"comtestrate.rate.update.day\":\"s:" + day.Day + "\"";
+    }
+
+    [Fact]
+    public void Rate_FiresOncePerSpan_FromTheStoredDay()
+    {
+        const string markup = "<Ut.Storage name='S' type='Prefs'/><Ut.Identity name='Id' productid='com.test.rate'/>" +
+                              "<Ut.Parameter name='Prompts' value='0'/><Rate name='R' storage='S' span='1.00:00:00' onrate='Ut.Math(Prompts++)'/>";
+        Build(markup, "{" + RateDate(DateTime.Now.AddDays(-2)) + "}");
+        Frames(160);
+        Assert.Equal(1, Find<TemplateUtParameter>("Prompts").ValueAsInteger);
+        Assert.Contains(RateDate(DateTime.Now), File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")));
+        Frames(7600);
+        Assert.Equal(1, Find<TemplateUtParameter>("Prompts").ValueAsInteger);
+
+        Build(markup, "{" + RateDate(DateTime.Now) + "}");
+        Frames(160);
+        Assert.Equal(0, Find<TemplateUtParameter>("Prompts").ValueAsInteger);
+    }
+
+    [Fact]
+    public void InShare_ReplacesParametersInTheText()
+    {
+        Build("<Ut.Parameter name='Score' value='7'/><In.Share name='Share' androidtitle='Title' text='Default text'/>");
+        const string call = "AndroidJavaObject.CallStatic com.ari.tool.UnityAndroidTool.share(Title, , ";
+        Assert.Contains(call + "Default text)", Run("In.Share()"));
+        Assert.Contains(call + "Got 7)", Run("In.Share('Got PARAMETER0',Score)"));
+        Assert.Contains(call + "Got 7 and 3)", Run("In.Share('Got PARAMETER0 and PARAMETER1',Score,3)"));
+        Assert.Contains(call + "I scored 7 in #game. Can you do better? Beat 2)", Run("In.Share('#game','Beat PARAMETER1',Score,2)"));
+    }
+
+    [Fact]
+    public void InAnalytics_Prefix_SendsEachEventTwice_ZeroMeansNone()
+    {
+        Build("<Ut.Parameter name='Prefix' value='v2'/><In.Analytics name='A' prefix='Prefix'/>");
+        var output = Run("In.Analytics.Log('start')");
+        Assert.Contains("Analytics.CustomEvent start {value=1}", output);
+        Assert.Contains("Analytics.CustomEvent v2_start {value=1}", output);
+
+        Build("<Ut.Parameter name='Prefix' value='0'/><In.Analytics name='A' prefix='Prefix'/>");
+        output = Run("In.Analytics.Log('start',3)");
+        Assert.Contains("Analytics.CustomEvent start {count=3}", output);
+        Assert.DoesNotContain("_start", output);
+    }
+
+    [Fact]
+    public void Market_RaisesThePurchaseEvents_FromTheBillingAnswer()
+    {
+        Build("<Ut.Parameter name='Owned' value='false'/><Market name='M' playmarket='app' gamecenter='app'>" +
+              "<Ut.Field name='NoAds' playmarket='noads' gamecenter='noads.gc' onbought=\"Ut.Parameter.Set('Owned',true)\"/></Market>");
+        var market = Find<TemplateMarket>("M");
+        string bought = null;
+        int failed = 0;
+        market.OnPurchaseSuccess += (sender, e) => bought = e.ItemId;
+        market.OnPurchaseFailed += (sender, e) => failed++;
+
+        Assert.Contains("Billing.Purchase noads: unpaid", Capture(() => market.Buy("NoAds")));
+        Assert.Equal(1, failed);
+        Assert.Null(bought);
+        Assert.False(Find<TemplateUtParameter>("Owned").ValueAsBoolean);
+
+        Billing.SetPaidForTest(true);
+        try
+        {
+            Capture(() => market.Buy("NoAds"));
+        }
+        finally
+        {
+            Billing.SetPaidForTest(false);
+        }
+        Assert.Equal("noads", bought);
+        Assert.Equal(1, failed);
+        Assert.True(Find<TemplateUtParameter>("Owned").ValueAsBoolean);
+    }
+}

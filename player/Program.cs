@@ -30,8 +30,9 @@ public static class Program
                     case "--height": scene.Height = int.Parse(value, CultureInfo.InvariantCulture); i++; break;
                     case "--mode": scene.Mode = ParseMode(value); i++; break;
                     case "--net": scene.NetBase = value; i++; break;
+                    case "--seed": UnityEngine.Random.InitState(int.Parse(value, CultureInfo.InvariantCulture)); i++; break;
                     default:
-                        Console.Error.WriteLine("usage: player [--data DIR] [--width W --height H] [--mode Normal|Timer|Blitz|LimitMove|TimeGeneration] [--net BASE-URL]");
+                        Console.Error.WriteLine("usage: player [--data DIR] [--width W --height H] [--mode Normal|Timer|Blitz|LimitMove|TimeGeneration] [--net BASE-URL] [--seed N]");
                         return 2;
                 }
             }

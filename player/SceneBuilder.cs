@@ -765,7 +765,8 @@ Dialog.Reward -
     {
         var go = Child(Prefabs, "Combo");
         var combo = go.AddComponent<ComboTextGuiController>();
-        go.AddComponent<Animator>();
+        // Its clip (the state played when enabled) ends by calling Deactivating, as the text fades.
+        go.AddComponent<Animator>().AddEnableEvent("Deactivating", 2f);
         combo.ComboSprite = Child(go, "ComboSprite").AddComponent<SpriteRenderer>();
         combo.SpriteRenderer = Child(go, "Praise").AddComponent<SpriteRenderer>();
         var text = Child(go, "Text");

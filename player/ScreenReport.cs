@@ -8,6 +8,8 @@
 //     slider NAME value=0.5 | toggle NAME on=True | image NAME sprite=NAME
 //   puck score=4 at 360,640 state=Normal phantom=False   (screen pixels, origin bottom left)
 //   item BlackHole at 100,200                             (other board objects)
+//   label +8 at 300,420 | label sprite=Sprites/Combo2 at 300,460   (combo labels)
+//   crown at 640,400                                      (a crown in flight)
 //   audio Music.Gameplay.One clip=Audio/MusicOne volume=1 (what is heard: each playing AudioSource)
 //   end
 using System;
@@ -62,6 +64,15 @@ public static class ScreenReport
         items.Sort((a, b) => Order(a.transform.position, b.transform.position));
         foreach (var item in items)
             output.WriteLine("item " + item.gameObject.name.Replace("(Clone)", "").Trim() + " at " + ScreenPoint(item.transform.position));
+        // Combo labels ("+N" text, or the combo badge's sprite) and crowns in flight.
+        foreach (var label in UnityEngine.Object.FindObjectsOfType<ComboTextGuiController>())
+        {
+            string shown = label.Text.gameObject.activeSelf ? label.Text.text
+                : "sprite=" + (label.SpriteRenderer.sprite != null ? label.SpriteRenderer.sprite.name : "none");
+            output.WriteLine("label " + shown + " at " + ScreenPoint(label.transform.position));
+        }
+        foreach (var crown in UnityEngine.Object.FindObjectsOfType<SpriteCrown>())
+            output.WriteLine("crown at " + ScreenPoint(crown.crown.transform.position));
         PrintAudio(output);
         output.WriteLine("end");
     }

@@ -120,8 +120,8 @@ public class TemplateUiMarketTabItem : TemplateBase
 		if (attribute != null)
 		{
 			this.googlePlaySKU = attribute.Value.ToString();
+			this.isInAppPurchase = true;
 		}
-		this.isInAppPurchase = true;
 		UTXmlParser.Attribute attribute2 = tag.FindAttribute("onbought");
 		if (attribute2 != null)
 		{

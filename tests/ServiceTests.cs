@@ -80,22 +80,31 @@ public class ServiceTests
     [Fact]
     public void Shop_TabsDialogsBuyButtonsAndAnUnpaidPurchase()
     {
-        var output = PlayerProcess.Run("wait 1\nclick Menu.Main.Shop\nwait 1\nclick Shop.Tab.Perks.button\nclick Shop.Item.Bounce.more\nwait 1\nscreen\nquit\n");
+        // Crowns enough for the perk's price, but the best score is short of its dependency.
+        var output = PlayerProcess.Run("wait 1\nclick Menu.Main.Shop\nwait 1\nclick Shop.Tab.Perks.button\nclick Shop.Item.Bounce.more\nwait 1\nscreen\nquit\n",
+                                       Seeded("{\"Parameter.Gameplay.Crowns\":\"s:25\"}"));
         Assert.Contains("button Shop.Tab.Perks.button interactable=False", output);
         Assert.Contains("button Shop.Tab.Items.button interactable=True", output);
         Assert.DoesNotContain("Shop.Item.NoAds", output.Substring(output.LastIndexOf("screen time=")));
         Assert.Contains("text Shop.More.info: Pucks bounce harder for a while", output);
         Assert.Contains("button Shop.Item.Bounce.buy interactable=False", output);
 
-        // The best score meets the dependency; the crowns price does not count for an in-app item.
+        // The dependency met: the perk is bought for its 10 crowns, then 5 left can't pay it again;
+        // the in-app item goes to the billing stand-in, which answers unpaid.
         output = PlayerProcess.Run("wait 1\nclick Menu.Main.Shop\nwait 1\nclick Shop.Tab.Perks.button\nwait 1\nscreen\n" +
-                                   "click Shop.Item.Bounce.buy\nwait 1\nscreen\nclick Shop.Buy.ok\nwait 1\nscreen\nquit\n",
-                                   Seeded("{\"Parameter.Gameplay.BestScore\":\"s:150\"}"));
-        Assert.Contains("button Shop.Item.Bounce.buy interactable=True", output);
-        Assert.Contains("text Shop.Buy.info: Bounce perk", output);
-        Assert.Contains("[Log] Billing.Purchase perk.bounce: unpaid", output);
-        Assert.Contains("[Error] Error 1 : unpaid", output);
-        Assert.DoesNotContain("Shop.Buy.ok", output.Substring(output.LastIndexOf("screen time=")));
+                                   "click Shop.Item.Bounce.buy\nwait 1\nscreen\nclick Shop.Buy.ok\nwait 1\nscreen\n" +
+                                   "click Shop.Tab.Items.button\nclick Shop.Item.NoAds.buy\nclick Shop.Buy.ok\nwait 1\nscreen\nquit\n",
+                                   Seeded("{\"Parameter.Gameplay.BestScore\":\"s:150\",\"Parameter.Gameplay.Crowns\":\"s:15\"}"));
+        var screens = output.Split("screen time=");
+        Assert.Contains("button Shop.Item.Bounce.buy interactable=True", screens[1]);
+        Assert.Contains("text Shop.Buy.info: Bounce perk", screens[2]);
+        Assert.Contains("text Menu.Shop.Crowns: 5", screens[3]);
+        Assert.Contains("button Shop.Item.Bounce.buy interactable=False", screens[3]);
+        Assert.DoesNotContain("Shop.Buy.ok", screens[3]);
+        Assert.DoesNotContain("Billing.Purchase perk", output);
+        Assert.Contains("[Log] Billing.Purchase noads: unpaid", screens[3]);
+        Assert.Contains("[Error] Error 1 : unpaid", screens[3]);
+        Assert.DoesNotContain("Shop.Buy.ok", screens[4]);
     }
 
     [Fact]
@@ -307,17 +316,20 @@ public class ServiceTests
     }
 
     [Fact]
-    public void CanBuy_DependencyDecides_PriceIgnoredForInAppItems()
+    public void CanBuy_PriceAndDependenciesDecide_PriceIgnoredForInAppItems()
     {
         Build("<Ut.Parameter name='Crowns' value='5'/><Ut.Parameter name='Best' value='50'/><Ut.Parameter name='Mode' value='hard'/>" +
-              "<Ui.Market.Tab.Item name='Item' googleSKU='sku' onbought='Ut.Math(Crowns++)'>" +
+              "<Ui.Market.Tab.Item name='Item'>" +
               "<Ui.Market.Tab.Item.Price name='Item.Price' parameter='Crowns' value='10'/>" +
               "<Ui.Market.Tab.Item.Dependency name='Item.Best' parameter='Best' value='100'/>" +
-              "<Ui.Market.Tab.Item.Dependency name='Item.Mode' parameter='Mode' value='hard'/></Ui.Market.Tab.Item>");
+              "<Ui.Market.Tab.Item.Dependency name='Item.Mode' parameter='Mode' value='hard'/></Ui.Market.Tab.Item>" +
+              "<Ui.Market.Tab.Item name='InApp' googleSKU='sku'><Ui.Market.Tab.Item.Price name='InApp.Price' parameter='Crowns' value='10'/></Ui.Market.Tab.Item>");
         var item = Find<TemplateUiMarketTabItem>("Item");
         Assert.False(item.CanBuy());
+        Assert.True(Find<TemplateUiMarketTabItem>("InApp").CanBuy());
         Run("Ut.Parameter.Set('Best',100)");
-        Assert.False(Find<TemplateUiMarketTabItemPrice>("Item.Price").CheckPrice());
+        Assert.False(item.CanBuy());
+        Run("Ut.Parameter.Set('Crowns',10)");
         Assert.True(item.CanBuy());
         Run("Ut.Parameter.Set('Mode','easy')");
         Assert.False(item.CanBuy());

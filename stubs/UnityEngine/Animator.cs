@@ -1,8 +1,9 @@
 // Stand-in for Unity's Animator: there are no state machines or clips here, only the animation
 // events. The scene declares, per trigger, which methods the trigger's animation calls and when
-// (AddTriggerEvent, stand-in only); SetTrigger schedules them, and while the Animator is enabled on
-// an active object their time runs at its speed and each event is sent to the object's scripts with
-// SendMessage, as Unity's animation events are.
+// (AddTriggerEvent, stand-in only; AddEnableEvent for the state played when enabled); SetTrigger
+// schedules them, and while the Animator is enabled on an active object their time runs at its
+// speed and each event is sent to the object's scripts with SendMessage, as Unity's animation
+// events are.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -35,6 +36,23 @@ namespace UnityEngine
         public void AddTriggerEvent(string trigger, string methodName, float delay = 0.1f)
         {
             mDeclared.Add(new TriggerEvent { Trigger = trigger, Method = methodName, Delay = delay });
+        }
+
+        /// <summary>
+        /// Stand-in only: declares that the state the Animator plays when enabled calls
+        /// <paramref name="methodName"/> <paramref name="delay"/> seconds later; scheduled on each
+        /// enable, dropped on disable (Unity restarts the default state then).
+        /// </summary>
+        public void AddEnableEvent(string methodName, float delay)
+        {
+            mDeclared.Add(new TriggerEvent { Trigger = null, Method = methodName, Delay = delay });
+        }
+
+        internal override void EngineEnable()
+        {
+            foreach (var declared in mDeclared)
+                if (declared.Trigger == null)
+                    mPending.Add(new PendingEvent { Trigger = null, Method = declared.Method, Remaining = declared.Delay });
         }
 
         /// <summary>Starts the trigger's animation: its events are scheduled again from now.</summary>
@@ -75,6 +93,7 @@ namespace UnityEngine
         {
             if (!gameObject.activeInHierarchy)
                 mPending.Clear();
+            mPending.RemoveAll(p => p.Trigger == null);
         }
     }
 }

@@ -1,7 +1,9 @@
 // The host's part (player), standing in for Unity's player: sets the screen size and the data
 // folder, builds the scene (SceneBuilder), then runs frames on typed commands read from standard
 // input, one a line:
-//   frames N | wait S | touch X Y | drag X Y | release | click NAME | screen | quit
+//   frames N | wait S | touch X Y | drag X Y | release | click NAME | slide NAME VALUE | screen | tree | quit
+// (click presses a button or flips a toggle; slide drags a slider to VALUE; tree prints the
+// template tree the markup built)
 // Debug.Log output goes to standard output ("[Log] ...", "[Warning] ...", "[Error] ...").
 using System;
 using System.Globalization;
@@ -104,6 +106,12 @@ public static class Program
             case "click":
                 Click(line.Substring(line.IndexOf(' ') + 1).Trim());
                 break;
+            case "tree":
+                ScreenReport.PrintTree(Console.Out);
+                break;
+            case "slide":
+                Slide(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
+                break;
             case "screen":
                 ScreenReport.Print(Console.Out);
                 break;
@@ -117,6 +125,20 @@ public static class Program
     {
         for (int i = 0; i < count && !Application.QuitRequested; i++)
             Engine.Frame();
+    }
+
+    // ui (issue 4): the event system's part for a slider: it is dragged to VALUE.
+    private static void Slide(string name, float value)
+    {
+        foreach (var slider in UnityEngine.Object.FindObjectsOfType<Slider>())
+        {
+            if (string.Equals(slider.gameObject.name, name, StringComparison.OrdinalIgnoreCase) && slider.IsInteractable())
+            {
+                slider.value = value;
+                return;
+            }
+        }
+        Debug.LogError("slide: no active slider " + name);
     }
 
     // The event system's part: a click reaches the Button of the active object named NAME.
@@ -134,6 +156,16 @@ public static class Program
         }
         if (match == null)
         {
+            // ui (issue 4): a toggle takes a click too
+            foreach (var toggle in UnityEngine.Object.FindObjectsOfType<Toggle>())
+            {
+                if (string.Equals(toggle.gameObject.name, name, StringComparison.OrdinalIgnoreCase))
+                {
+                    if (!toggle.Press())
+                        Debug.LogError("click: toggle " + name + " is not interactable");
+                    return;
+                }
+            }
             Debug.LogError("click: no active button " + name);
             return;
         }

@@ -196,7 +196,7 @@ Menu.Services -
   Services.Sound Button
   Services.Browser Button
   Services.Back Button
-  Services.Flag
+  Services.Flag Text
 Dialog.Tutorial - ScrollRect
   Dialog.Tutorial.Pages
     Dialog.Tutorial.Page1 Animation
@@ -320,6 +320,12 @@ Dialog.Reward -
         tutorialController.MaxCountOfWindows = pages.Count;
         tutorialController.AnimationMove = Curve(0f, 0f, 1f, 1f);
         tutorialController.AnimationElastic = new AnimationCurve();
+        // session (issue 7): the tutorial's own camera, switched on as the dialog shows and off by
+        // its Close button (TutorialCloseController).
+        var tutorialCamera = new GameObject("Tutorial Camera");
+        tutorialCamera.AddComponent<Camera>().depth = 1f;
+        tutorialCamera.SetActive(false);
+        Node("Dialog.Tutorial.Close").AddComponent<TutorialCloseController>().TutorialCamera = tutorialCamera.GetComponent<Camera>();
 
         var load = Node("Dialog.Load").AddComponent<LoadWindowController>();
         load.Description = Node("Dialog.Load.Description");
@@ -370,6 +376,7 @@ Dialog.Reward -
         Wire("Panel.Undo.Ads", () => GUIController.Instance.ButtonAdsUndo());
         Wire("Panel.Undo.Share", () => GUIController.Instance.ButtonShareUndo());
         Wire("Panel.Undo.Buy", () => GUIController.Instance.ButtonBuyUndo());
+        Wire("Dialog.Tutorial.Close", () => Node("Dialog.Tutorial.Close").GetComponent<TutorialCloseController>().ActionOnPress());
         Wire("Dialog.Tutorial.Close", () => GUIController.Instance.HideTutorial());
         Wire("Dialog.Load.Cloud.Yes", () =>
         {

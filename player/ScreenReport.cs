@@ -5,12 +5,15 @@
 //   menu Menu.Main                      (also: dialog NAME, panel NAME; each active one, outer first)
 //     text Menu.Main.Score: Score: 0    (active controls below it, not below a nested menu/panel)
 //     button Menu.Main.Play interactable=True
-//     slider NAME value=0.5 | toggle NAME on=True | image NAME sprite=NAME
+//     slider NAME value=0.5 | toggle NAME on=True | image NAME sprite=NAME | scroll NAME x=-440
+//     rawimage NAME texture=NAME
+//   background Background.Menu alpha=1  (an active background)
 //   puck score=4 at 360,640 state=Normal phantom=False   (screen pixels, origin bottom left)
 //   item BlackHole at 100,200                             (other board objects)
 //   label +8 at 300,420 | label sprite=Sprites/Combo2 at 300,460   (combo labels)
 //   crown at 640,400                                      (a crown in flight)
 //   audio Music.Gameplay.One clip=Audio/MusicOne volume=1 (what is heard: each playing AudioSource)
+//   camera Main Camera depth=-2                           (each enabled camera on an active object)
 //   end
 using System;
 using System.Collections.Generic;
@@ -74,6 +77,12 @@ public static class ScreenReport
         foreach (var crown in UnityEngine.Object.FindObjectsOfType<SpriteCrown>())
             output.WriteLine("crown at " + ScreenPoint(crown.crown.transform.position));
         PrintAudio(output);
+        // session (issue 7): the cameras that draw, with their depth (pause and loss set the main one to 0, play to -2)
+        foreach (var camera in UnityEngine.Object.FindObjectsOfType<Camera>())
+        {
+            if (camera.enabled)
+                output.WriteLine("camera " + camera.gameObject.name + " depth=" + Number(camera.depth));
+        }
         output.WriteLine("end");
     }
 
@@ -116,6 +125,8 @@ public static class ScreenReport
             yield return menu;
         foreach (var panel in UnityEngine.Object.FindObjectsOfType<TemplateUiPanel>())
             yield return panel;
+        foreach (var background in UnityEngine.Object.FindObjectsOfType<TemplateBackground>())
+            yield return background;
     }
 
     private static Component ItemOf(GameObject go)
@@ -123,6 +134,8 @@ public static class ScreenReport
         Component item = go.GetComponent<TemplateUiMenu>();
         if (item == null)
             item = go.GetComponent<TemplateUiPanel>();
+        if (item == null)
+            item = go.GetComponent<TemplateBackground>();
         return item;
     }
 
@@ -143,6 +156,12 @@ public static class ScreenReport
 
     private static void PrintItem(TextWriter output, Component item)
     {
+        // ui (issue 4): a background shows by its CanvasGroup's alpha and stays active
+        if (item is TemplateBackground)
+        {
+            output.WriteLine("background " + item.gameObject.name + " alpha=" + Number(item.GetComponent<CanvasGroup>().alpha));
+            return;
+        }
         string kind = item is TemplateUiDialog ? "dialog" : item is TemplateUiPanel ? "panel" : "menu";
         output.WriteLine(kind + " " + item.gameObject.name);
         var nested = new List<Component>();
@@ -176,6 +195,14 @@ public static class ScreenReport
         var image = go.GetComponent<Image>();
         if (image != null && image.enabled)
             output.WriteLine("  image " + go.name + " sprite=" + (image.sprite != null ? image.sprite.name : "none"));
+        // ui (issue 4): a raw image shows the texture it was given
+        var rawImage = go.GetComponent<RawImage>();
+        if (rawImage != null && rawImage.enabled)
+            output.WriteLine("  rawimage " + go.name + " texture=" + (rawImage.texture != null ? rawImage.texture.name : "none"));
+        // session (issue 7): the tutorial's pages slide the scroll content sideways
+        var scroll = go.GetComponent<ScrollRect>();
+        if (scroll != null && scroll.enabled && scroll.content != null)
+            output.WriteLine("  scroll " + go.name + " x=" + Number(scroll.content.localPosition.x));
         foreach (Transform child in node)
             PrintControls(output, child, false, nested);
     }
@@ -183,5 +210,34 @@ public static class ScreenReport
     private static string Number(float value)
     {
         return value.ToString("0.###", CultureInfo.InvariantCulture);
+    }
+
+    // ---------------------------------------------------------------- framework (issue 3)
+
+    /// <summary>
+    /// The `tree` command: the template tree TemplateRoot built, one template a line, indented by
+    /// depth: its tag, its object's name, the object's parent, "shared" when it sits on its parent
+    /// template's object, "inactive" when its object is switched off.
+    /// </summary>
+    public static void PrintTree(TextWriter output)
+    {
+        output.WriteLine("tree");
+        if (TemplateRoot.Instance != null)
+        {
+            foreach (var child in TemplateRoot.Instance.Children)
+                PrintTemplate(output, child, 1);
+        }
+        output.WriteLine("end");
+    }
+
+    private static void PrintTemplate(TextWriter output, TemplateBase template, int depth)
+    {
+        var go = template.gameObject;
+        output.WriteLine(new string(' ', 2 * depth) + template.Tag.Name + " " + go.name +
+                         " parent=" + (go.transform.parent != null ? go.transform.parent.name : "none") +
+                         (template.Parent != null && template.Parent.gameObject == go ? " shared" : "") +
+                         (go.activeSelf ? "" : " inactive"));
+        foreach (var child in template.Children)
+            PrintTemplate(output, child, depth + 1);
     }
 }

@@ -220,7 +220,7 @@ public class PuckController : MimelixMonoBehaviour
     {
         // Loosing is also a delayed re-check: if the board has room and the mode's resource
         // remains, play resumes instead of ending.
-        if (GameMode == GameMode.SpeedGenerationMode)
+        if (GameMode == GameMode.NormalMode)
         {
             if (PucksCount < MaxCountOfPucks)
             {
@@ -300,7 +300,7 @@ public class PuckController : MimelixMonoBehaviour
         if (Timer.Instance.Pause)
             return;
 
-        if (GameMode == GameMode.SpeedGenerationMode || GameMode == GameMode.TimeGenerationMode)
+        if (GameMode == GameMode.NormalMode || GameMode == GameMode.TimeGenerationMode)
         {
             GUIWrapper.Instance.ParameterBestScoreForDisplaying.Value = GUIWrapper.Instance.ParameterBestScore.ValueAsInteger;
             GUIWrapper.Instance.ParameterDebug.Value = string.Empty;

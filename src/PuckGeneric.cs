@@ -1163,6 +1163,9 @@ public class PuckGeneric : GenerateBase, IStopable
         Rigidbody.isKinematic = false;
         Rigidbody.gravityScale = 0f;
         SameCollisionPuck = null;
+        // A disc put away as a ghost comes back solid; SetInitState makes it a ghost again if needed.
+        IsPhantomState = false;
+        MySprite.color = new Color(1f, 1f, 1f, 1f);
         SelfCollider2D.enabled = true;
         PuckBehaviour = null;
         PuckController.Instance.PucksCount++;
@@ -1187,8 +1190,9 @@ public class PuckGeneric : GenerateBase, IStopable
         LevelGenerator.Instance.OnLoose -= HideLine;
         LevelGenerator.Instance.OnLoose -= ResetBehaviour;
 
-        // FinalMerge discs were already removed from the count in SetFinalMergeState.
-        if (State != PuckState.FinalMerge)
+        // FinalMerge discs were already removed from the count in SetFinalMergeState, ghosts in
+        // SetPhantomState.
+        if (State != PuckState.FinalMerge && !IsPhantomState)
         {
             PuckController.Instance.PucksCount--;
 

@@ -404,6 +404,8 @@ public class SaveController : RokittMonoBehaviour
         int j = 0;
 
         GamePlayObjectsGenerator.Instance.FreePositionOnStart();
+        // The pucks come back as they were, in play, not as a new wave's ghosts.
+        GamePlayObjectsGenerator.Instance.IsFirstGenerating = true;
 
         for (int i = 0; i < pucks.Length; i++)
         {
@@ -417,6 +419,7 @@ public class SaveController : RokittMonoBehaviour
             GamePlayObjectsGenerator.Instance.GeneratePuck(newList[j].Score);
             j++;
         }
+        GamePlayObjectsGenerator.Instance.SetSecondGenerqating();
     }
 
     /// <summary>

@@ -19,6 +19,10 @@ public class SecondChanceController : MimelixMonoBehaviour {
     }
     public void SecondChance(GameMode mode)
     {
+        Timer.Instance.SetPause(false);
+        
+        GUIController.Instance.PlayMode(mode);
+
         if (mode == GameMode.TimerMode )
         {
             if(PuckController.Instance.mTimer < PlusTimeForTimerMode)
@@ -29,9 +33,5 @@ public class SecondChanceController : MimelixMonoBehaviour {
             if(PuckController.Instance.limitCountOfMoves < PlusCountForLimitMode)
                 PuckController.Instance.limitCountOfMoves += PlusCountForLimitMode;
         }
-
-        Timer.Instance.SetPause(false);
-        
-        GUIController.Instance.PlayMode(mode);
     }
 }

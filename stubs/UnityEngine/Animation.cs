@@ -1,6 +1,7 @@
 // Stand-in for Unity's legacy Animation and AnimationState: nothing is animated, but a played clip
 // runs over its length (forwards or, at a negative speed, backwards) as frames pass, so isPlaying
 // and the state's time behave as in Unity. A blank placeholder clip (length 0) finishes at once.
+// Play logs the clip it plays ("Animation.Play CLIP [backward] on OBJECT").
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -109,6 +110,8 @@ namespace UnityEngine
                 if (other != state && other.playing)
                     other.Finish();
             state.playing = true;
+            // ui (issue 4): logs what plays, as audio does
+            Debug.Log("Animation.Play " + animation + (state.speed < 0f ? " backward" : "") + " on " + name);
             if (state.length <= 0f)
                 state.Finish();
             return true;

@@ -1,9 +1,9 @@
-// Stand-in for Unity's WWW (UnityEngine): a GET of a file:// URL (read at once) or an http(s):// URL
-// (fetched in the background through HttpClient). Yielded from a coroutine it waits until isDone:
-// like Unity's CustomYieldInstruction it is an IEnumerator whose MoveNext() is !isDone, which the
-// coroutine runner steps each frame as it does a nested IEnumerator. While an http(s) request is in
-// flight, Engine.Frame lasts its 0.02 s of real time (PaceFrame), so that answers and time-outs come
-// after as many frames as on a device.
+// Stand-in for Unity's WWW (UnityEngine): a GET of a file:// URL (read at once, done at the next
+// frame) or an http(s):// URL (fetched in the background through HttpClient). Yielded from a
+// coroutine it waits until isDone: like Unity's CustomYieldInstruction it is an IEnumerator whose
+// MoveNext() is !isDone, which the coroutine runner steps each frame as it does a nested
+// IEnumerator. While an http(s) request is in flight, Engine.Frame lasts its 0.02 s of real time
+// (PaceFrame), so that answers and time-outs come after as many frames as on a device.
 using System;
 using System.Collections;
 using System.IO;
@@ -19,6 +19,9 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		static int inFlight;
 		static long lastFrame;
+		// file:// reads, done at the start of the next frame: as in Unity, no request is done in the
+		// frame that started it (a coroutine's first check of progress sees 0).
+		static readonly System.Collections.Generic.List<WWW> sFileReads = new System.Collections.Generic.List<WWW>();
 
 		readonly string url;
 		volatile bool done;
@@ -39,7 +42,7 @@ namespace UnityEngine
 			{
 				try { body = File.ReadAllBytes(uri.LocalPath); }
 				catch (Exception e) { failure = "Couldn't open file " + uri.LocalPath + ": " + e.Message; }
-				done = true;
+				sFileReads.Add(this);
 			}
 			else
 			{
@@ -71,6 +74,9 @@ namespace UnityEngine
 		/// of real time have passed since the previous frame began.</summary>
 		internal static void PaceFrame()
 		{
+			foreach (var read in sFileReads)
+				read.done = true;
+			sFileReads.Clear();
 			long due = lastFrame + System.Diagnostics.Stopwatch.Frequency / 50;
 			while (Volatile.Read(ref inFlight) > 0 && System.Diagnostics.Stopwatch.GetTimestamp() < due)
 				Thread.Sleep(1);

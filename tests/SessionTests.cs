@@ -1,0 +1,360 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The game session (issue 7) played through the player: save and resume across runs, restart and
+/// reset, pause, the undo offer on a full board (ad, share, buy), the tutorial pages, shake and
+/// shuffle, the feedback prompt and the leaderboard button. Boards are set up as the game's own
+/// save (Parameter.Gameplay.SavePucks) in the data folder. Then the rules they rest on.
+/// </summary>
+public class SessionTests : IClassFixture<SessionTests.Scene>
+{
+    // ---------------------------------------------------------------- jobs, through the player
+
+    private static string[] Screens(string output)
+    {
+        return output.Split("\nscreen time=").Skip(1).Select(s => s.Substring(0, s.IndexOf("\nend", StringComparison.Ordinal))).ToArray();
+    }
+
+    /// <summary>The pucks in play (not the ghosts of a new wave), as "score at x,y", in screen order.</summary>
+    private static string[] Pucks(string screen)
+    {
+        return Regex.Matches(screen, @"^puck score=(\d+) at (-?\d+,-?\d+) state=\w+ phantom=False", RegexOptions.Multiline)
+            .Select(m => m.Groups[1].Value + " at " + m.Groups[2].Value).ToArray();
+    }
+
+    private static string Text(string screen, string node)
+    {
+        var match = Regex.Match(screen, "^  text " + Regex.Escape(node) + ": (.*)$", RegexOptions.Multiline);
+        Assert.True(match.Success, node + " is not shown in\n" + screen);
+        return match.Groups[1].Value;
+    }
+
+    /// <summary>A data folder holding a saved Normal-mode board ("score,x,y[,vx,vy];..." in world
+    /// units), as SaveController.Saving leaves it, the tutorial seen, and other PlayerPrefs strings.</summary>
+    private static string Board(string pucks, params (string Key, string Value)[] more)
+    {
+        var saved = pucks.Split(';').Select(p => p.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray())
+            .Select(f => new PuckInfoForSave((int)f[0], new Vector2(f[1], f[2]), f.Length > 3 ? new Vector2(f[3], f[4]) : Vector2.zero)).ToList();
+        var prefs = new Dictionary<string, string>
+        {
+            ["KEY_FIRST_GAME_SECOND_UPDATE"] = "s:Update_2",
+            ["Parameter.Gameplay.SecondGame"] = "s:True",
+            ["Parameter.Gameplay.SavePucks"] = "s:" + Lib.SerializeToString(saved),
+            ["SpawnCount"] = "i:0",
+            ["MassTime"] = "s:" + Lib.SerializeToString(new float[0]),
+        };
+        foreach (var (key, value) in more)
+            prefs[key] = "s:" + value;
+        var dir = PlayerProcess.NewDataDir();
+        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), JsonSerializer.Serialize(prefs));
+        return dir;
+    }
+
+    private static string Pref(string dataDir, string key)
+    {
+        var prefs = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(dataDir, "PlayerPrefs.json")));
+        return prefs.TryGetValue(key, out var value) ? value.Substring(2) : null;
+    }
+
+    /// <summary>--net pointing at a folder of this machine that answers the connection probe.</summary>
+    private static string[] Online()
+    {
+        var dir = PlayerProcess.NewDataDir();
+        File.WriteAllText(Path.Combine(dir, "probe"), "ok");
+        return new[] { "--net", new Uri(dir + Path.DirectorySeparatorChar).AbsoluteUri, "--seed", "1" };
+    }
+
+    // 1280x720, 15 world units high: 48 px a unit, the origin at 640,360.
+    /// <summary>Touch the puck at screen (x, y), pull it to (toX, toY) and let go.</summary>
+    private static string Flick(int x, int y, int toX, int toY)
+    {
+        return "touch " + x + " " + y + "\ndrag " + (x + toX) / 2 + " " + (y + toY) / 2 + "\ndrag " + toX + " " + toY + "\nrelease\n";
+    }
+
+    private const string Play = "wait 0.5\nclick Menu.Main.Play\nwait 1\n";
+
+    [Fact]
+    public void SaveAndResume_QuitThenStartAgain_BringsBackBoardScoreAndCrowns()
+    {
+        // Two 2048s side by side: flicking one into the other makes a crown.
+        var data = Board("2048,-4,0;2048,0,0;8,-8,4;16,4,4;32,8,-4", ("Parameter.Gameplay.SaveScore", "500"), ("Parameter.Gameplay.Crowns", "2"));
+        var played = Screens(PlayerProcess.Run(Play + Flick(448, 360, 380, 360) + "wait 8\nscreen\nquit\n", data, "--seed", "1"))[0];
+        Assert.Equal("4596", Text(played, "Menu.Hud.Score"));
+        Assert.Equal("3", Text(played, "Menu.Hud.Crowns"));
+
+        var again = Screens(PlayerProcess.Run("wait 0.5\nscreen\nclick Menu.Main.Play\nwait 1\nscreen\nquit\n", data, "--seed", "2"));
+        Assert.Equal("3", Text(again[0], "Menu.Main.Crowns"));
+        Assert.Equal("4596", Text(again[1], "Menu.Hud.Score"));
+        Assert.Equal("3", Text(again[1], "Menu.Hud.Crowns"));
+        Assert.Equal(Pucks(played), Pucks(again[1]));
+    }
+
+    [Theory]
+    // restart from the pause menu during play
+    [InlineData("Menu.Hud.Pause;Menu.Pause.Restart", "")]
+    // reset from the loss menu (a full board whose undo is ready is lost as it loads)
+    [InlineData("Menu.Scores.Loose.Home", ";1,8,-4;3,-8,-4;5,0,-4;6,4,-4;7,-4,-4;9,8,4;10,-8,0")]
+    public void RestartAndReset_EmptyTheBoardAndTheSave(string buttons, string morePucks)
+    {
+        var data = Board("2,-8,4;4,-4,4;8,0,4;16,4,4;32,-4,0" + morePucks, ("Parameter.Gameplay.SaveScore", "500"),
+                         ("KEY_IS_UNDO_READY", Lib.SerializeToString(true)));
+        var commands = Play + "screen\n" + string.Concat(buttons.Split(';').Select(b => "click " + b + "\n")) + "frames 1\nscreen\nwait 1.1\nscreen\nquit\n";
+        var screens = Screens(PlayerProcess.Run(commands, data));
+        Assert.NotEmpty(Pucks(screens[0]));
+        Assert.Equal("500", Text(screens[0], buttons.StartsWith("Menu.Hud") ? "Menu.Hud.Score" : "Menu.Scores.Loose.Score"));
+        Assert.DoesNotContain("\npuck ", screens[1]);
+        Assert.Equal("", Pref(data, "Parameter.Gameplay.SavePucks"));
+        Assert.Equal("0", Pref(data, "Parameter.Gameplay.SaveScore"));
+
+        var again = Screens(PlayerProcess.Run("wait 0.5\nclick Menu.Main.Play\nwait 0.8\nscreen\nquit\n", data))[0];
+        Assert.DoesNotContain("\npuck ", again);
+        Assert.Equal("0", Text(again, "Menu.Hud.Score"));
+    }
+
+    [Fact]
+    public void Pause_FreezesPucksAndTheSpawnTimer_ResumeLetsThemGoOn()
+    {
+        var data = Board("2,-4,0;4,4,4");
+        var screens = Screens(PlayerProcess.Run(Play + Flick(448, 360, 520, 360) + "frames 5\nclick Menu.Hud.Pause\nframes 1\nscreen\nwait 4\nscreen\n" +
+                                                "click Menu.Pause.Resume\nframes 10\nscreen\nwait 3\nscreen\nquit\n", data));
+        Assert.Contains("status=Pause paused=True pucks=2", screens[0]);
+        Assert.Contains("\nmenu Menu.Pause\n", screens[0]);
+        Assert.Contains("\ncamera Main Camera depth=0", screens[0]);
+        // The launched puck stays where it was, and the wave due 3 s after the launch waits.
+        Assert.Equal(Pucks(screens[0]), Pucks(screens[1]));
+        Assert.Equal(2, Regex.Matches(screens[1], "^puck ", RegexOptions.Multiline).Count);
+
+        Assert.Contains("status=Playing paused=False", screens[2]);
+        Assert.Contains("\nmenu Menu.Hud\n", screens[2]);
+        Assert.NotEqual(Pucks(screens[1])[0], Pucks(screens[2])[0]);
+        Assert.True(Regex.Matches(screens[3], "^puck ", RegexOptions.Multiline).Count > 2, screens[3]);
+    }
+
+    /// <summary>A full board of 12 (distinct scores, no merge), Play, the 1024 at the right flicked
+    /// into the wall: the undo snapshot is taken before the launch, and 6.3 s later the game is lost.</summary>
+    private static string[] LostOnAFullBoard(string then)
+    {
+        var data = Board("2,-8,4;4,-4,4;8,0,4;16,4,4;32,8,4;64,-8,0;128,-4,0;256,0,0;512,4,0;1024,8,0;2048,-4,-4;6,4,-4",
+                         ("Parameter.Gameplay.SaveScore", "100"));
+        return Screens(PlayerProcess.Run(Play + "screen\n" + Flick(1024, 360, 900, 360) + "wait 7.5\nscreen\n" + then + "quit\n", data, Online()))
+            .Select(s => s.Replace("\r", "")).ToArray();
+    }
+
+    [Theory]
+    [InlineData("Panel.Undo.Ads", "[Log] AdNetwork.Show rewarded")]
+    [InlineData("Panel.Undo.Share", "share(Share, , I scored 100)")]
+    public void Undo_ByAdOrShare_BringsBackTheSnapshot_AndTheGameGoesOn(string button, string asked)
+    {
+        var screens = LostOnAFullBoard("click " + button + "\nwait 1\nscreen\nclick Dialog.Reward.Ok\nwait 1\nscreen\n" +
+                                       Flick(1024, 360, 900, 360) + "frames 10\nscreen\n");
+        Assert.Contains("status=Loose", screens[1]);
+        Assert.Contains("\npanel Panel.Undo\n", screens[1]);
+        Assert.NotEqual(Pucks(screens[0]), Pucks(screens[1]));
+        // The waiting dialog came and went; the reward dialog is up.
+        Assert.Contains("\ndialog Dialog.Reward\n", screens[2]);
+        Assert.DoesNotContain("dialog Dialog.Load", screens[2]);
+        Assert.Single(Regex.Matches(screens[1] + screens[2], Regex.Escape(asked)));
+        // Its Ok: the board before the last launch, and play.
+        Assert.Contains("\nmenu Menu.Hud\n", screens[3]);
+        Assert.Equal(Pucks(screens[0]), Pucks(screens[3]));
+        Assert.Contains("1024 at 1024,360", Pucks(screens[3]));
+        Assert.DoesNotContain("1024 at 1024,360", Pucks(screens[4]));
+    }
+
+    [Fact]
+    public void Undo_ByBuy_EndsInThePurchaseFailedPath_BoardUnchanged()
+    {
+        var screens = LostOnAFullBoard("click Panel.Undo.Buy\nscreen\nwait 1\nscreen\n");
+        Assert.Contains("\ndialog Dialog.Load.Purchase\n", screens[2]);
+        Assert.Contains("[Log] Billing.Purchase undo: unpaid", screens[3]);
+        Assert.Contains("[Log] Analytics.CustomEvent PurchaseCancelTest", screens[3]);
+        Assert.DoesNotContain("dialog Dialog.Load", screens[3]);
+        Assert.Contains("status=Loose", screens[3]);
+        Assert.Contains("\nmenu Menu.Scores.Loose\n", screens[3]);
+        Assert.Equal(Pucks(screens[1]), Pucks(screens[3]));
+    }
+
+    [Fact]
+    public void Tutorial_PagesSlideLeftAndRight_CloseStartsTheGame()
+    {
+        var screens = Screens(PlayerProcess.Run("wait 0.5\nclick Menu.Main.Play\nwait 1.1\nscreen\n" +
+                                                "click Dialog.Tutorial.Right\nwait 1.1\nscreen\nclick Dialog.Tutorial.Right\nwait 1.1\nscreen\n" +
+                                                "click Dialog.Tutorial.Left\nwait 1.1\nscreen\nclick Dialog.Tutorial.Close\nwait 2\nscreen\nquit\n"));
+        string Page(string screen) => Regex.Match(screen, @"scroll Dialog.Tutorial x=(-?\d+)").Groups[1].Value +
+                                      (screen.Contains("button Dialog.Tutorial.Left") ? " left" : "") +
+                                      (screen.Contains("button Dialog.Tutorial.Right") ? " right" : "");
+        Assert.Equal(new[] { "0 right", "-440 left right", "-880 left", "-440 left right" }, screens.Take(4).Select(Page));
+        Assert.Contains("\ncamera Tutorial Camera", screens[3]);
+        Assert.DoesNotContain("dialog Dialog.Tutorial", screens[4]);
+        Assert.DoesNotContain("camera Tutorial Camera", screens[4]);
+        Assert.Contains("status=Playing paused=False", screens[4]);
+        Assert.Contains("\npuck score=", screens[4]);
+    }
+
+    private const string Six = "2,-8,4;4,-4,4;8,0,4;16,4,4;32,8,4;64,-8,0";
+
+    [Fact]
+    public void Shake_PushesThePucks()
+    {
+        var screens = Screens(PlayerProcess.Run(Play + "screen\nclick Menu.Hud.Shake\nwait 1\nscreen\nquit\n", Board(Six), "--seed", "1"));
+        var before = Pucks(screens[0]);
+        var after = Pucks(screens[1]);
+        Assert.Equal(6, after.Length);
+        Assert.Empty(before.Intersect(after));
+    }
+
+    [Fact]
+    public void Shuffle_PlacesThePucksAnew_WithTheSameScores()
+    {
+        var screens = Screens(PlayerProcess.Run(Play + "screen\nclick Menu.Hud.Shuffle\nwait 1\nscreen\nquit\n", Board(Six), "--seed", "1"));
+        string Scores(string screen) => string.Join(" ", Regex.Matches(screen, @"^puck score=(\d+)", RegexOptions.Multiline).Select(m => int.Parse(m.Groups[1].Value)).OrderBy(s => s));
+        Assert.Equal("2 4 8 16 32 64", Scores(screens[0]));
+        Assert.Equal("2 4 8 16 32 64", Scores(screens[1]));
+        // All in play (no ghosts) and counted, at other places.
+        Assert.Equal(6, Pucks(screens[1]).Length);
+        Assert.Contains("pucks=6", screens[1]);
+        Assert.True(Pucks(screens[0]).Intersect(Pucks(screens[1])).Count() < 2);
+    }
+
+    [Fact]
+    public void Feedback_ShowsFromTheFifthSession_UntilAnswered()
+    {
+        const string Again = "click Menu.Hud.Pause\nclick Menu.Pause.Home\nclick Menu.Main.Play\nwait 1\nscreen\n";
+        var data = Board("2,-4,0;4,4,4", ("KEY_GAME_SESSION_COUNTER_FOR_SHARING", Lib.SerializeToString(4)));
+        var screens = Screens(PlayerProcess.Run(Play + "screen\nclick Menu.Hud.Pause\nclick Menu.Pause.Restart\nwait 1\n" + Again +
+                                                "click Dialog.Feedback.Yes\nwait 1\n" + Again + "quit\n", data, Online()));
+        Assert.DoesNotContain("dialog Dialog.Feedback", screens[0]);
+        Assert.Contains("\ndialog Dialog.Feedback\n", screens[1]);
+        Assert.DoesNotContain("dialog Dialog.Feedback", screens[2]);
+        Assert.Contains("[Log] Application.OpenURL http://127.0.0.1/feedback", screens[2]);
+        Assert.Equal("5", Lib.DeserializeString<int>(Pref(data, "KEY_GAME_SESSION_COUNTER_FOR_SHARING")).ToString());
+    }
+
+    [Fact]
+    public void Leaderboard_ButtonAsksForTheLeaderboard()
+    {
+        var output = PlayerProcess.Run("wait 0.5\nclick Menu.Main.Leaderboard\nframes 1\nquit\n");
+        Assert.Contains("[Log] TemplateMarketLeaderboard.ShowAll", output);
+        Assert.Contains("not signed in", output);
+    }
+
+    // ---------------------------------------------------------------- rules
+
+    /// <summary>The save string keeps score, position and velocity: a puck saved moving comes back
+    /// moving; paused and saved again on quit, the string holds where it stopped and its speed then.</summary>
+    [Fact]
+    public void SaveString_RoundTrip_ScoresPositionsVelocities()
+    {
+        var data = Board("8,-4,2,6,0;2,4,-4", ("Parameter.Gameplay.SaveScore", "40"));
+        var screens = Screens(PlayerProcess.Run(Play + "click Menu.Hud.Pause\nframes 1\nscreen\nquit\n", data));
+        var saved = Lib.DeserializeString<List<PuckInfoForSave>>(Pref(data, "Parameter.Gameplay.SavePucks")).OrderBy(p => p.Score).ToList();
+        Assert.Equal(new[] { 2, 8 }, saved.Select(p => p.Score));
+        Assert.Equal(new Vector2(4f, -4f), saved[0].Position);
+        Assert.Equal(Vector2.zero, saved[0].Velocity);
+        Assert.True(saved[1].Position.x > -4f && saved[1].Position.y == 2f, saved[1].Position.ToString());
+        Assert.True(saved[1].Velocity.x > 0f && saved[1].Velocity.x < 6f && saved[1].Velocity.y == 0f, saved[1].Velocity.ToString());
+        var x = (int)Math.Round(640 + 48 * saved[1].Position.x);
+        Assert.Contains("8 at " + x + ",456", Pucks(screens[0]));
+        Assert.Equal("40", Pref(data, "Parameter.Gameplay.SaveScore"));
+    }
+
+    [Theory]
+    [InlineData(true, true)]
+    [InlineData(false, false)]
+    public void LoadingAFullBoard_WithAReadyUndo_CountsAsLost(bool undoReady, bool lost)
+    {
+        var data = Board("2,-8,4;4,-4,4;8,0,4;16,4,4;32,8,4;64,-8,0;128,-4,0;256,0,0;512,4,0;1024,8,0;2048,-4,-4;6,4,-4",
+                         ("KEY_IS_UNDO_READY", Lib.SerializeToString(undoReady)));
+        var screen = Screens(PlayerProcess.Run(Play + "screen\nquit\n", data))[0];
+        Assert.Equal(12, Pucks(screen).Length);
+        Assert.Equal(lost, screen.Contains("status=Loose"));
+        Assert.Equal(lost, screen.Contains("\nmenu Menu.Scores.Loose\n"));
+    }
+
+    [Theory]
+    [InlineData(4, false, true, false)]
+    [InlineData(5, false, true, true)]
+    [InlineData(5, false, false, false)]
+    [InlineData(9, true, true, false)]
+    public void FeedbackPrompt_FromTheFifthSession_OnlineAndNotYetGiven(int sessions, bool given, bool online, bool shown)
+    {
+        var data = Board("2,-4,0", ("KEY_GAME_SESSION_COUNTER_FOR_SHARING", Lib.SerializeToString(sessions)),
+                         ("KEY_DOES_FEEDBACK_SUCCESS", Lib.SerializeToString(given)));
+        var screen = Screens(PlayerProcess.Run(Play + "wait 5\nscreen\nquit\n", data, online ? Online() : new string[0]))[0];
+        Assert.Equal(shown, screen.Contains("\ndialog Dialog.Feedback\n"));
+    }
+
+    /// <summary>The player's scene in-process, playing, for the pause rules; taken down afterwards.</summary>
+    public sealed class Scene : IDisposable
+    {
+        private readonly SceneBuilder mBuilder = new SceneBuilder { DataPath = PlayerProcess.NewDataDir() };
+
+        public Scene()
+        {
+            var cache = typeof(Expression.Interpreter).GetField("mParameters", BindingFlags.NonPublic | BindingFlags.Static);
+            ((IDictionary)cache.GetValue(null)).Clear();
+            Capture(() =>
+            {
+                mBuilder.Build();
+                Engine.Frame();
+                GUIWrapper.Instance.ParameterSecondGame.Value = true;
+                GUIController.Instance.ButtonPlay();
+                Engine.Frame();
+            });
+        }
+
+        public void Dispose()
+        {
+            var roots = new HashSet<GameObject> { mBuilder.Prefabs };
+            foreach (var transform in UnityEngine.Object.FindObjectsOfType<Transform>())
+                roots.Add(transform.root.gameObject);
+            Capture(() =>
+            {
+                foreach (var root in roots)
+                    UnityEngine.Object.Destroy(root);
+                Engine.Frame();
+            });
+        }
+    }
+
+    private static string Capture(Action action)
+    {
+        var saved = Console.Out;
+        var writer = new StringWriter();
+        Console.SetOut(writer);
+        try { action(); }
+        finally { Console.SetOut(saved); }
+        return writer.ToString();
+    }
+
+    [Theory]
+    [InlineData(true, true)]
+    [InlineData(false, false)]
+    public void PauseOff_RefusedWhileAPauseWindowIsActive(bool windowActive, bool stillPaused)
+    {
+        var window = new GameObject("Window.Pause");
+        window.AddComponent<WindowPauseController>();
+        window.SetActive(windowActive);
+        Capture(() =>
+        {
+            GUIController.Instance.SetPauseOn();
+            GUIController.Instance.SetPauseOff();
+            Engine.Frame();
+        });
+        UnityEngine.Object.Destroy(window);
+        Assert.Equal(stillPaused, Timer.Instance.Pause);
+        Assert.Equal(stillPaused, GUIController.Instance.IsPauseActive);
+        Assert.Equal(stillPaused ? GameStatus.Pause : GameStatus.Playing, LevelGenerator.Instance.StatusGame);
+        Capture(() => GUIController.Instance.SetPauseOff());
+    }
+}

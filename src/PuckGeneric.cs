@@ -1163,7 +1163,8 @@ public class PuckGeneric : GenerateBase, IStopable
         Rigidbody.isKinematic = false;
         Rigidbody.gravityScale = 0f;
         SameCollisionPuck = null;
-        // A disc put away as a ghost comes back solid; SetInitState makes it a ghost again if needed.
+        // A disc put away as a ghost comes back solid; SetInitState makes it a ghost again if
+        // needed.
         IsPhantomState = false;
         MySprite.color = new Color(1f, 1f, 1f, 1f);
         SelfCollider2D.enabled = true;

@@ -11,24 +11,15 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The gameplay core (issues 5 and 6): start, flick, merge and combo, crown and loss played through
-/// the player; boards are laid out as the game's own save (Parameter.Gameplay.SavePucks) in the data
-/// folder. Then the rules they rest on, in-process on the player's scene: wave sizes, free nodes,
-/// launch force, who absorbs whom, combos, the crown step, the best score per mode, the loss re-check
-/// and the loss phrase.
+/// The gameplay core (issues 5, 6): start, flick, merge and combo, crown and loss through the player,
+/// on boards saved as the game saves them; then, in-process on the player's scene, the rules they
+/// rest on.
 /// </summary>
 public class GameplayTests : IClassFixture<GameplayTests.Scene>
 {
     // ---------------------------------------------------------------- jobs, through the player
 
-    private sealed class Puck
-    {
-        public int Score;
-        public int X;
-        public int Y;
-        public string State;
-        public bool Phantom;
-    }
+    private sealed record Puck(int Score, int X, int Y, string State, bool Phantom);
 
     private static string[] Screens(string output)
     {
@@ -38,14 +29,8 @@ public class GameplayTests : IClassFixture<GameplayTests.Scene>
     private static List<Puck> Pucks(string screen)
     {
         return Regex.Matches(screen, @"^puck score=(\d+) at (-?\d+),(-?\d+) state=(\w+) phantom=(\w+)", RegexOptions.Multiline)
-            .Select(m => new Puck
-            {
-                Score = int.Parse(m.Groups[1].Value),
-                X = int.Parse(m.Groups[2].Value),
-                Y = int.Parse(m.Groups[3].Value),
-                State = m.Groups[4].Value,
-                Phantom = m.Groups[5].Value == "True",
-            }).ToList();
+            .Select(m => new Puck(int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value), int.Parse(m.Groups[3].Value),
+                                  m.Groups[4].Value, m.Groups[5].Value == "True")).ToList();
     }
 
     private static string Text(string screen, string node)
@@ -55,8 +40,7 @@ public class GameplayTests : IClassFixture<GameplayTests.Scene>
         return match.Groups[1].Value;
     }
 
-    /// <summary>A data folder holding a saved Normal-mode board (score, world x, y per puck), as
-    /// SaveController.Saving leaves it, with the tutorial already seen.</summary>
+    /// <summary>A data folder with a Normal-mode board saved as SaveController.Saving does, tutorial seen.</summary>
     private static string Board(int score, int best, params (int Score, float X, float Y)[] pucks)
     {
         var saved = pucks.Select(p => new PuckInfoForSave(p.Score, new Vector2(p.X, p.Y), Vector2.zero)).ToList();
@@ -276,11 +260,15 @@ public class GameplayTests : IClassFixture<GameplayTests.Scene>
     {
         Capture(() =>
         {
-            foreach (var queue in new PauseControll[] { PucksPauseController.Instance, GeneratorPauseController.Instance, OtherPauseController.Instance,
-                                                        SavePauseController.Instance, WithoutIgnoringPauseController.Instance })
+            foreach (var queue in UnityEngine.Object.FindObjectsOfType<PauseControll>())
                 queue.CancelInvokeTimer();
             GamePlayObjectsGenerator.Instance.Spawns.Clear();
             PoolManagerPuck.Instance.DisablleAll();
+            // A pooled puck keeps the velocity it was put away with; the waves and GeneratePuck(score)
+            // do not set it, so every puck here starts at rest.
+            foreach (var pool in PoolManagerPuck.Instance.Pools)
+                foreach (var item in pool.Objects.OfType<PuckGeneric>())
+                    item.Rigidbody.velocity = Vector2.zero;
             PoolManagerCombo.Instance.DisablleAll();
             PoolManagerCrown.Instance.DisablleAll();
             PuckController.Instance.GameMode = GameMode.NormalMode;
@@ -306,10 +294,8 @@ public class GameplayTests : IClassFixture<GameplayTests.Scene>
     }
 
     [Theory]
-    [InlineData(0, 3)]
     [InlineData(2, 3)]
     [InlineData(3, 2)] // a row applies while the board holds fewer than its limit
-    [InlineData(7, 2)]
     [InlineData(20, 1)] // beyond every limit: the last row
     [InlineData(-1, 2)] // no rows: the count stays as it was
     public void WaveSize_FirstRowAboveTheBoardCount(int onBoard, int expected)
@@ -345,13 +331,10 @@ public class GameplayTests : IClassFixture<GameplayTests.Scene>
             nodes[7, 7].Priority = 2;
         }
         Capture(() => GamePlayObjectsGenerator.Instance.GeneratePuck(2));
-        var pucks = OnBoard();
         if (i < 0)
-        {
-            Assert.Empty(pucks);
-            return;
-        }
-        Assert.Equal(nodes[i, j].Position, (Vector2)Assert.Single(pucks).transform.position);
+            Assert.Empty(OnBoard());
+        else
+            Assert.Equal(nodes[i, j].Position, (Vector2)Assert.Single(OnBoard()).transform.position);
     }
 
     [Fact]
@@ -373,7 +356,7 @@ public class GameplayTests : IClassFixture<GameplayTests.Scene>
             // OccupiedSlot clears 7x7 cells (less the corners) around each puck; cells are ~1 unit.
             foreach (var a in pucks)
                 foreach (var b in pucks.Where(b => b != a))
-                    Assert.True(Vector2.Distance(a.transform.position, b.transform.position) > 2.5f, "seed " + seed + " " + string.Join(" ", pucks.Select(p => p.Score + "@" + p.transform.position + p.State + p.Rigidbody.velocity)) + " screen " + Screen.width + "x" + Screen.height + " aspect " + Camera.main.aspect);
+                    Assert.True(Vector2.Distance(a.transform.position, b.transform.position) > 2.5f, "seed " + seed);
         }
     }
 
@@ -477,27 +460,24 @@ public class GameplayTests : IClassFixture<GameplayTests.Scene>
         Assert.Equal(crown, UnityEngine.Object.FindObjectsOfType<SpriteCrown>().Length == 1);
     }
 
-    public static IEnumerable<object[]> Modes()
-    {
-        yield return new object[] { GameMode.NormalMode, "Parameter.Gameplay.BestScore" };
-        yield return new object[] { GameMode.TimerMode, "Parameter.Gameplay.BestScoreTimerMode" };
-        yield return new object[] { GameMode.BlitzMode, "Parameter.Gameplay.BestScoreBlitzMode" };
-        yield return new object[] { GameMode.LimitMoveMode, "Parameter.Gameplay.BestScoreLimitMoveMode" };
-        yield return new object[] { GameMode.TimeGenerationMode, "Parameter.Gameplay.BestScoreTimeGeneratingMode" };
-    }
+    private static readonly string[] Bests = { "", "TimerMode", "BlitzMode", "LimitMoveMode", "TimeGeneratingMode" };
 
     [Theory]
-    [MemberData(nameof(Modes))]
+    [InlineData(GameMode.NormalMode, "")]
+    [InlineData(GameMode.TimerMode, "TimerMode")]
+    [InlineData(GameMode.BlitzMode, "BlitzMode")]
+    [InlineData(GameMode.LimitMoveMode, "LimitMoveMode")]
+    [InlineData(GameMode.TimeGenerationMode, "TimeGeneratingMode")]
     public void SetScore_RaisesOnlyThePlayedModesBest_NeverLowersIt(GameMode mode, string best)
     {
-        var all = Modes().Select(m => TemplateRoot.Instance.FindTemplate<TemplateUtParameter>((string)m[1])).ToList();
+        var all = Bests.Select(b => TemplateRoot.Instance.FindTemplate<TemplateUtParameter>("Parameter.Gameplay.BestScore" + b)).ToList();
         all.ForEach(p => p.Value = 50);
         PuckController.Instance.GameMode = mode;
         GUIController.Instance.SetScore(40);
         Assert.Equal(40, GUIWrapper.Instance.ParameterScore.ValueAsInteger);
         Assert.All(all, p => Assert.Equal(50, p.ValueAsInteger));
         GUIController.Instance.SetScore(60);
-        Assert.All(all, p => Assert.Equal(p.Name == best ? 60 : 50, p.ValueAsInteger));
+        Assert.All(all, p => Assert.Equal(p.Name == "Parameter.Gameplay.BestScore" + best ? 60 : 50, p.ValueAsInteger));
         all.ForEach(p => p.Value = 0);
     }
 

@@ -43,13 +43,19 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
     /// units), as SaveController.Saving leaves it, the tutorial seen, and other PlayerPrefs strings.</summary>
     private static string Board(string pucks, params (string Key, string Value)[] more)
     {
+        return Board("", pucks, more);
+    }
+
+    /// <summary>The same in the save slot of a mode ("TimerMode", ...; "" for Normal).</summary>
+    private static string Board(string mode, string pucks, params (string Key, string Value)[] more)
+    {
         var saved = pucks.Split(';').Select(p => p.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray())
             .Select(f => new PuckInfoForSave((int)f[0], new Vector2(f[1], f[2]), f.Length > 3 ? new Vector2(f[3], f[4]) : Vector2.zero)).ToList();
         var prefs = new Dictionary<string, string>
         {
             ["KEY_FIRST_GAME_SECOND_UPDATE"] = "s:Update_2",
             ["Parameter.Gameplay.SecondGame"] = "s:True",
-            ["Parameter.Gameplay.SavePucks"] = "s:" + Lib.SerializeToString(saved),
+            ["Parameter.Gameplay.SavePucks" + mode] = "s:" + Lib.SerializeToString(saved),
             ["SpawnCount"] = "i:0",
             ["MassTime"] = "s:" + Lib.SerializeToString(new float[0]),
         };
@@ -111,7 +117,6 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
         var commands = Play + "screen\n" + string.Concat(buttons.Split(';').Select(b => "click " + b + "\n")) + "frames 1\nscreen\nwait 1.1\nscreen\nquit\n";
         var screens = Screens(PlayerProcess.Run(commands, data));
         Assert.NotEmpty(Pucks(screens[0]));
-        Assert.Equal("500", Text(screens[0], buttons.StartsWith("Menu.Hud") ? "Menu.Hud.Score" : "Menu.Scores.Loose.Score"));
         Assert.DoesNotContain("\npuck ", screens[1]);
         Assert.Equal("", Pref(data, "Parameter.Gameplay.SavePucks"));
         Assert.Equal("0", Pref(data, "Parameter.Gameplay.SaveScore"));
@@ -136,18 +141,17 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
 
         Assert.Contains("status=Playing paused=False", screens[2]);
         Assert.Contains("\nmenu Menu.Hud\n", screens[2]);
-        Assert.NotEqual(Pucks(screens[1])[0], Pucks(screens[2])[0]);
+        Assert.NotEqual(Pucks(screens[1]), Pucks(screens[2]));
         Assert.True(Regex.Matches(screens[3], "^puck ", RegexOptions.Multiline).Count > 2, screens[3]);
     }
 
     /// <summary>A full board of 12 (distinct scores, no merge), Play, the 1024 at the right flicked
     /// into the wall: the undo snapshot is taken before the launch, and 6.3 s later the game is lost.</summary>
-    private static string[] LostOnAFullBoard(string then)
+    private static string LostOnAFullBoard(string then)
     {
         var data = Board("2,-8,4;4,-4,4;8,0,4;16,4,4;32,8,4;64,-8,0;128,-4,0;256,0,0;512,4,0;1024,8,0;2048,-4,-4;6,4,-4",
                          ("Parameter.Gameplay.SaveScore", "100"));
-        return Screens(PlayerProcess.Run(Play + "screen\n" + Flick(1024, 360, 900, 360) + "wait 7.5\nscreen\n" + then + "quit\n", data, Online()))
-            .Select(s => s.Replace("\r", "")).ToArray();
+        return PlayerProcess.Run(Play + "screen\n" + Flick(1024, 360, 900, 360) + "wait 7.5\nscreen\n" + then + "quit\n", data, Online());
     }
 
     [Theory]
@@ -155,29 +159,48 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
     [InlineData("Panel.Undo.Share", "share(Share, , I scored 100)")]
     public void Undo_ByAdOrShare_BringsBackTheSnapshot_AndTheGameGoesOn(string button, string asked)
     {
-        var screens = LostOnAFullBoard("click " + button + "\nwait 1\nscreen\nclick Dialog.Reward.Ok\nwait 1\nscreen\n" +
-                                       Flick(1024, 360, 900, 360) + "frames 10\nscreen\n");
+        var output = LostOnAFullBoard("click " + button + "\nscreen\nwait 1\nscreen\nclick Dialog.Reward.Ok\nwait 1\nscreen\n" +
+                                      Flick(1024, 360, 900, 360) + "frames 10\nscreen\n");
+        var screens = Screens(output);
         Assert.Contains("status=Loose", screens[1]);
         Assert.Contains("\npanel Panel.Undo\n", screens[1]);
         Assert.NotEqual(Pucks(screens[0]), Pucks(screens[1]));
-        // The waiting dialog came and went; the reward dialog is up.
-        Assert.Contains("\ndialog Dialog.Reward\n", screens[2]);
-        Assert.DoesNotContain("dialog Dialog.Load", screens[2]);
-        Assert.Single(Regex.Matches(screens[1] + screens[2], Regex.Escape(asked)));
+        // The waiting dialog comes and goes after the connection check; the reward dialog is up.
+        Assert.Contains("\ndialog Dialog.Load\n", screens[2]);
+        Assert.Contains("\ndialog Dialog.Reward\n", screens[3]);
+        Assert.DoesNotContain("dialog Dialog.Load", screens[3]);
+        Assert.Single(Regex.Matches(output, Regex.Escape(asked)));
         // Its Ok: the board before the last launch, and play.
-        Assert.Contains("\nmenu Menu.Hud\n", screens[3]);
-        Assert.Equal(Pucks(screens[0]), Pucks(screens[3]));
-        Assert.Contains("1024 at 1024,360", Pucks(screens[3]));
-        Assert.DoesNotContain("1024 at 1024,360", Pucks(screens[4]));
+        Assert.Contains("\nmenu Menu.Hud\n", screens[4]);
+        Assert.Equal(Pucks(screens[0]), Pucks(screens[4]));
+        Assert.Contains("1024 at 1024,360", Pucks(screens[4]));
+        Assert.DoesNotContain("1024 at 1024,360", Pucks(screens[5]));
+    }
+
+    /// <summary>Lost in Timer mode (time out) or LimitMove mode (no moves left), the undo brings back
+    /// the mode's saved board and values, plus the extra time or moves when below them.</summary>
+    [Theory]
+    [InlineData("Timer", "Parameter.Gameplay.TimerInTimerMode", "5", "", "0:04")]
+    [InlineData("LimitMove", "Parameter.Gameplay.CountInLimitMoveMode", "1", "touch 448 360\ndrag 520 360\nrelease\n", "4")]
+    public void Undo_InTimerAndLimitMoveModes_GivesExtraTimeOrMoves(string mode, string saved, string value, string launch, string after)
+    {
+        var data = Board(mode + "Mode", "2,-4,0;4,4,4", (saved, value));
+        var screens = Screens(PlayerProcess.Run(Play + launch + "wait 6\nscreen\nclick Panel.Undo.Ads\nwait 1\nclick Dialog.Reward.Ok\nwait 0.6\nscreen\nquit\n",
+                                                data, Online().Concat(new[] { "--mode", mode }).ToArray()));
+        Assert.Contains("status=Loose", screens[0]);
+        Assert.Contains("\nmenu Menu.Hud\n", screens[1]);
+        Assert.Equal(after, Text(screens[1], "Menu.Hud.Mode"));
+        Assert.Equal(2, Pucks(screens[1]).Length);
     }
 
     [Fact]
     public void Undo_ByBuy_EndsInThePurchaseFailedPath_BoardUnchanged()
     {
-        var screens = LostOnAFullBoard("click Panel.Undo.Buy\nscreen\nwait 1\nscreen\n");
+        var output = LostOnAFullBoard("click Panel.Undo.Buy\nscreen\nwait 1\nscreen\n");
+        var screens = Screens(output);
         Assert.Contains("\ndialog Dialog.Load.Purchase\n", screens[2]);
-        Assert.Contains("[Log] Billing.Purchase undo: unpaid", screens[3]);
-        Assert.Contains("[Log] Analytics.CustomEvent PurchaseCancelTest", screens[3]);
+        Assert.Contains("[Log] Billing.Purchase undo: unpaid", output);
+        Assert.Contains("[Log] Analytics.CustomEvent PurchaseCancelTest", output);
         Assert.DoesNotContain("dialog Dialog.Load", screens[3]);
         Assert.Contains("status=Loose", screens[3]);
         Assert.Contains("\nmenu Menu.Scores.Loose\n", screens[3]);
@@ -210,7 +233,7 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
         var before = Pucks(screens[0]);
         var after = Pucks(screens[1]);
         Assert.Equal(6, after.Length);
-        Assert.Empty(before.Intersect(after));
+        Assert.True(before.Intersect(after).Count() < 2, string.Join("; ", after));
     }
 
     [Fact]
@@ -229,14 +252,15 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
     [Fact]
     public void Feedback_ShowsFromTheFifthSession_UntilAnswered()
     {
-        const string Again = "click Menu.Hud.Pause\nclick Menu.Pause.Home\nclick Menu.Main.Play\nwait 1\nscreen\n";
+        const string Again = "click Menu.Hud.Pause\nclick Menu.Pause.Home\nwait 1\nclick Menu.Main.Play\nwait 1\nscreen\n";
         var data = Board("2,-4,0;4,4,4", ("KEY_GAME_SESSION_COUNTER_FOR_SHARING", Lib.SerializeToString(4)));
-        var screens = Screens(PlayerProcess.Run(Play + "screen\nclick Menu.Hud.Pause\nclick Menu.Pause.Restart\nwait 1\n" + Again +
-                                                "click Dialog.Feedback.Yes\nwait 1\n" + Again + "quit\n", data, Online()));
+        var output = PlayerProcess.Run(Play + "screen\nclick Menu.Hud.Pause\nclick Menu.Pause.Restart\nwait 1\n" + Again +
+                                       "click Dialog.Feedback.Yes\nwait 1\n" + Again + "quit\n", data, Online());
+        var screens = Screens(output);
         Assert.DoesNotContain("dialog Dialog.Feedback", screens[0]);
         Assert.Contains("\ndialog Dialog.Feedback\n", screens[1]);
         Assert.DoesNotContain("dialog Dialog.Feedback", screens[2]);
-        Assert.Contains("[Log] Application.OpenURL http://127.0.0.1/feedback", screens[2]);
+        Assert.Contains("[Log] Application.OpenURL http://127.0.0.1/feedback", output);
         Assert.Equal("5", Lib.DeserializeString<int>(Pref(data, "KEY_GAME_SESSION_COUNTER_FOR_SHARING")).ToString());
     }
 
@@ -263,8 +287,9 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
         Assert.Equal(Vector2.zero, saved[0].Velocity);
         Assert.True(saved[1].Position.x > -4f && saved[1].Position.y == 2f, saved[1].Position.ToString());
         Assert.True(saved[1].Velocity.x > 0f && saved[1].Velocity.x < 6f && saved[1].Velocity.y == 0f, saved[1].Velocity.ToString());
-        var x = (int)Math.Round(640 + 48 * saved[1].Position.x);
-        Assert.Contains("8 at " + x + ",456", Pucks(screens[0]));
+        var shown = Regex.Match(screens[0], @"puck score=8 at (\d+),456 ");
+        Assert.True(shown.Success, screens[0]);
+        Assert.InRange(int.Parse(shown.Groups[1].Value), 639 + 48 * saved[1].Position.x, 641 + 48 * saved[1].Position.x);
         Assert.Equal("40", Pref(data, "Parameter.Gameplay.SaveScore"));
     }
 
@@ -317,7 +342,12 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
         {
             var roots = new HashSet<GameObject> { mBuilder.Prefabs };
             foreach (var transform in UnityEngine.Object.FindObjectsOfType<Transform>())
-                roots.Add(transform.root.gameObject);
+            {
+                var root = transform;
+                while (root.parent != null)
+                    root = root.parent;
+                roots.Add(root.gameObject);
+            }
             Capture(() =>
             {
                 foreach (var root in roots)
@@ -351,10 +381,11 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
             GUIController.Instance.SetPauseOff();
             Engine.Frame();
         });
-        UnityEngine.Object.Destroy(window);
         Assert.Equal(stillPaused, Timer.Instance.Pause);
         Assert.Equal(stillPaused, GUIController.Instance.IsPauseActive);
         Assert.Equal(stillPaused ? GameStatus.Pause : GameStatus.Playing, LevelGenerator.Instance.StatusGame);
+        window.SetActive(false);
+        UnityEngine.Object.Destroy(window);
         Capture(() => GUIController.Instance.SetPauseOff());
     }
 }

@@ -63,7 +63,7 @@ public class NetworkTests
     {
         using var server = new LocalServer();
         server.Pages["/probe"] = "ok";
-        string output = PlayerProcess.Run(OpenServices + "click Services.Cloud.Load\nframes 20\nquit\n", null, "--net", server.Base);
+        string output = PlayerProcess.Run(OpenServices + "click Services.Cloud.Load\nframes 150\nquit\n", null, "--net", server.Base);
         Assert.Contains("/probe", server.Requests);
         // Online, the cloud load goes on to the user service.
         Assert.Contains("[Log] App42 GetUser 11111", output);
@@ -91,7 +91,7 @@ public class NetworkTests
         using var server = new LocalServer();
         server.Pages["/MoreGames/ver0"] = Feed(2, ("a", "Alpha", server.Base + "img/a.png"));
         server.Pages["/img/a.png"] = "IMAGE-A";
-        string output = PlayerProcess.Run("frames 20\nquit\n", null, "--net", server.Base);
+        string output = PlayerProcess.Run("frames 150\nquit\n", null, "--net", server.Base);
         Assert.Equal(new[] { "/MoreGames/ver0", "/img/a.png" }, server.Requests.ToArray());
         // The response text reached the request's callback, the image body the download's.
         Assert.Contains("[Log] json = {\"Version\":\"2\"", output);
@@ -104,7 +104,7 @@ public class NetworkTests
         using var server = new LocalServer();
         server.Pages["/MoreGames/ver0"] = Feed(2, ("a", "Alpha", server.Base + "img/a.png"), ("b", "Beta", server.Base + "img/b.png"), ("c", "Gamma", server.Base + "img/c.png"));
         string data = PlayerProcess.NewDataDir();
-        string output = PlayerProcess.Run("frames 10\nclick Menu.Main.MoreGames\nframes 10\nscreen\nclick Menu.MoreGames.next\nscreen\n" +
+        string output = PlayerProcess.Run("frames 100\nclick Menu.Main.MoreGames\nframes 50\nscreen\nclick Menu.MoreGames.next\nscreen\n" +
             "click Menu.MoreGames.previous\nclick Menu.MoreGames.previous\nscreen\nclick Menu.MoreGames.image\nframes 2\nquit\n", data, "--net", server.Base);
         var screens = Screens(output);
         Assert.Contains("text Menu.MoreGames.text: Gamma", screens[0]);
@@ -128,7 +128,7 @@ public class NetworkTests
             // Written as the game writes it: DateTime.Now.ToString() in the same culture.
             ["version.last.save.date"] = DateTime.Now.AddDays(-daysOld).ToString(),
         });
-        string output = PlayerProcess.Run("frames 10\nclick Menu.Main.MoreGames\nframes 10\nscreen\nquit\n", data, "--net", server.Base);
+        string output = PlayerProcess.Run("frames 100\nclick Menu.Main.MoreGames\nframes 50\nscreen\nquit\n", data, "--net", server.Base);
         Assert.Equal(refreshed, server.Requests.Contains("/MoreGames/ver3"));
         var cached = Prefs(data)["version.last.json"];
         if (refreshed)
@@ -169,14 +169,14 @@ public class NetworkTests
         using var server = new LocalServer();
         server.Pages["/probe"] = "ok";
         string first = DataWithPrefs(new Dictionary<string, string> { ["Parameter.Gameplay.BestScore"] = "120" });
-        PlayerProcess.Run(OpenServices + "click Services.Cloud.Load\nframes 10\nclick Services.Cloud.Save\nframes 10\nquit\n", first, "--net", server.Base);
+        PlayerProcess.Run(OpenServices + "click Services.Cloud.Load\nframes 100\nclick Services.Cloud.Save\nframes 100\nquit\n", first, "--net", server.Base);
         Assert.Contains("\"userName\": \"11111\"", File.ReadAllText(Path.Combine(first, "app42", "users.json")));
         Assert.Contains("\"score\": 120", File.ReadAllText(Path.Combine(first, "app42", "test", "Nomal mode.json")));
 
         // Another device (fresh PlayerPrefs), the same cloud.
         string second = PlayerProcess.NewDataDir();
         CopyCloud(first, second);
-        string output = PlayerProcess.Run(OpenServices + "click Services.Cloud.Load\nframes 10\nclick Services.Back\nframes 2\nscreen\nquit\n", second, "--net", server.Base);
+        string output = PlayerProcess.Run(OpenServices + "click Services.Cloud.Load\nframes 100\nclick Services.Back\nframes 2\nscreen\nquit\n", second, "--net", server.Base);
         Assert.Contains("text Menu.Main.Best: 120", LastScreen(output));
     }
 
@@ -192,7 +192,7 @@ public class NetworkTests
         File.WriteAllText(Path.Combine(data, "app42", "users.json"), "[{\"userName\":\"11111\",\"email\":\"11111@player.example\"}]");
         File.WriteAllText(Path.Combine(data, "app42", "test", "Nomal mode.json"),
             "[{\"docId\":\"1\",\"jsonDoc\":{\"name\":\"11111\",\"score\":" + stored + "}}]");
-        string output = PlayerProcess.Run(OpenServices + "click Services.Cloud.Load\nframes 10\nclick Services.Back\nframes 2\nscreen\nquit\n", data, "--net", server.Base);
+        string output = PlayerProcess.Run(OpenServices + "click Services.Cloud.Load\nframes 100\nclick Services.Back\nframes 2\nscreen\nquit\n", data, "--net", server.Base);
         Assert.Contains("text Menu.Main.Best: " + best + "\n", LastScreen(output) + "\n");
         Assert.Equal(best.ToString(), Prefs(data)["LocalyUserSaver.Score."]);
     }

@@ -1,11 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerProcess;
 
 /// <summary>
 /// The markup framework's jobs (issue 3), each played from the player with the shipped markup:
@@ -16,29 +14,6 @@ public class FrameworkJobTests
 {
     private const string Services = "wait 1\nclick Menu.Main.Services\n";
 
-    private static string Play(string commands, string dataDir = null)
-    {
-        return PlayerProcess.Run(commands + "\nquit\n", dataDir);
-    }
-
-    private static string[] Screens(string output)
-    {
-        return output.Split("screen time=").Skip(1).Select(s => s.Substring(0, s.IndexOf("\nend", StringComparison.Ordinal))).ToArray();
-    }
-
-    private static string DataWithPrefs(Dictionary<string, string> prefs)
-    {
-        var dir = PlayerProcess.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), JsonSerializer.Serialize(prefs.ToDictionary(p => p.Key, p => "s:" + p.Value)));
-        return dir;
-    }
-
-    private static Dictionary<string, string> Prefs(string dataDir)
-    {
-        var raw = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(dataDir, "PlayerPrefs.json")));
-        return raw.ToDictionary(p => p.Key, p => p.Value.Substring(2));
-    }
-
     /// <summary>A wall-clock time as Ut.Timer stores it.</summary>
     private static string Stamp(TimeSpan fromNow)
     {
@@ -48,7 +23,7 @@ public class FrameworkJobTests
     [Fact]
     public void Tree_FollowsTheBindNameCloneAndSharedObjectRules()
     {
-        var output = Play("frames 1\ntree");
+        var output = Run("frames 1\ntree");
         // bind: the template sits on the scene node; name: a new object under the parent's object.
         Assert.Contains("\n  Ui.Menu Menu.Main parent=Canvas\n", output);
         Assert.Contains("\n    Ui.Text Menu.Main.Best parent=Menu.Main\n", output);
@@ -65,7 +40,7 @@ public class FrameworkJobTests
     [Fact]
     public void Setup_RunsOverTheWholeTree_BeforeAnyStart()
     {
-        var output = Play("frames 1");
+        var output = Run("frames 1");
         int lastSetup = output.IndexOf("IT IS START OF TemplateUtTrigger", StringComparison.Ordinal);
         int firstStart = output.IndexOf("TemplateMarket.OnStart", StringComparison.Ordinal);
         // The trigger is the markup's last template and the market an earlier one; a parent is set
@@ -78,8 +53,8 @@ public class FrameworkJobTests
     [Fact]
     public void Parameter_MarkupValue_ClampedAndChangedLive_KeptAcrossRuns()
     {
-        var dir = PlayerProcess.NewDataDir();
-        var output = Play(Services + "screen\nclick Services.Count\nscreen\n" + string.Concat(Enumerable.Repeat("click Services.Count\n", 6)) + "screen", dir);
+        var dir = NewDataDir();
+        var output = Run(Services + "screen\nclick Services.Count\nscreen\n" + string.Concat(Enumerable.Repeat("click Services.Count\n", 6)) + "screen", dir);
         var screens = Screens(output);
         Assert.Contains("text Services.Counter: 0", screens[0]);
         Assert.Contains("text Services.Counter: 1", screens[1]);
@@ -87,7 +62,7 @@ public class FrameworkJobTests
         Assert.Contains("text Services.Counter: 5", screens[2]);
         Assert.Equal("5", Prefs(dir)["Parameter.Test.Counter"]);
         // The stored value replaces the markup's in the next run; min="0.0" holds Set(-2) at 0.
-        screens = Screens(Play(Services + "screen\nclick Services.Set\nscreen", dir));
+        screens = Screens(Run(Services + "screen\nclick Services.Set\nscreen", dir));
         Assert.Contains("text Services.Counter: 5", screens[0]);
         Assert.Contains("text Services.Counter: 0", screens[1]);
     }
@@ -95,7 +70,7 @@ public class FrameworkJobTests
     [Fact]
     public void ParameterSet_SetsTypedValuesByQuotedName()
     {
-        var screens = Screens(Play(Services + "click Services.Math\nscreen\nclick Services.Set\nscreen"));
+        var screens = Screens(Run(Services + "click Services.Math\nscreen\nclick Services.Set\nscreen"));
         Assert.Contains("text Services.A: 4", screens[0]);
         Assert.Contains("text Services.A: 6", screens[1]);
         Assert.Contains("text Services.R: 0", screens[1]);
@@ -107,7 +82,7 @@ public class FrameworkJobTests
     public void Math_AppliesEachForm()
     {
         // A=6, B=3: A++ 7, A+=B 10, A*=2 20, A-=5 15, A/=B 5, A-- 4; R=A*B 12, R=R-A 8, R=R+B 11; F=R/A 2.75.
-        var screen = Screens(Play(Services + "click Services.Math\nscreen"))[0];
+        var screen = Screens(Run(Services + "click Services.Math\nscreen"))[0];
         Assert.Contains("text Services.A: 4", screen);
         Assert.Contains("text Services.R: 11", screen);
         Assert.Contains("text Services.F: 2.75", screen);
@@ -118,7 +93,7 @@ public class FrameworkJobTests
     {
         // AnaliticsController listens to both notifiers: ShowAd (with a value) logs the ads milestone,
         // ShareResultEvent the sessions before the first share.
-        var output = Play(Services + "screen\nclick Services.Notify", DataWithPrefs(new Dictionary<string, string> { ["Parameter.Ads.Shown"] = "1" }));
+        var output = Run(Services + "screen\nclick Services.Notify", DataWithPrefs(("Parameter.Ads.Shown", "1")));
         output = output.Substring(output.LastIndexOf("\nend", StringComparison.Ordinal));
         Assert.Contains("[Log] Analytics.CustomEvent AdsShown1 {value=1}", output);
         Assert.Contains("[Log] Analytics.CustomEvent SessionBeforePlayerShare {count=0}", output);
@@ -128,7 +103,7 @@ public class FrameworkJobTests
     public void Trigger_RunsItsOnStartOnce_AfterSetup()
     {
         // Trigger.Start: Ut.GetVersion, the music and Route.Run(Route.Start) -> the main menu.
-        var output = Play("frames 1\nscreen\nwait 2\nscreen");
+        var output = Run("frames 1\nscreen\nwait 2\nscreen");
         var screens = Screens(output);
         Assert.Contains("menu Menu.Main", screens[0]);
         Assert.Contains("audio Music.Gameplay.One clip=Audio/MusicOne", screens[1]);
@@ -140,7 +115,7 @@ public class FrameworkJobTests
     {
         // GUIController runs Command.Show.First.Tutorial on the first Play, then Command.Dialog.Hide
         // and Command.Menu.Hud.Show when the tutorial closes.
-        var screens = Screens(Play("wait 1\nclick Menu.Main.Play\nscreen\nclick Dialog.Tutorial.Close\nframes 1\nscreen"));
+        var screens = Screens(Run("wait 1\nclick Menu.Main.Play\nscreen\nclick Dialog.Tutorial.Close\nframes 1\nscreen"));
         Assert.Contains("dialog Dialog.Tutorial", screens[0]);
         Assert.DoesNotContain("dialog Dialog.Tutorial", screens[1]);
         Assert.Contains("menu Menu.Hud", screens[1]);
@@ -149,11 +124,11 @@ public class FrameworkJobTests
     [Fact]
     public void Route_SetAndRun_TheRouteIsKeptForTheNextStart()
     {
-        var dir = PlayerProcess.NewDataDir();
-        var screen = Screens(Play("wait 1\nclick Menu.Main.Shop\nframes 1\nscreen", dir))[0];
+        var dir = NewDataDir();
+        var screen = Screens(Run("wait 1\nclick Menu.Main.Shop\nframes 1\nscreen", dir))[0];
         Assert.Contains("menu Menu.Shop", screen);
         Assert.Equal("shop", Prefs(dir)["Route.Route.Start"]);
-        var screens = Screens(Play("frames 1\nscreen\nclick Menu.Shop.Back\nframes 1\nscreen", dir));
+        var screens = Screens(Run("frames 1\nscreen\nclick Menu.Shop.Back\nframes 1\nscreen", dir));
         Assert.Contains("menu Menu.Shop", screens[0]);
         Assert.DoesNotContain("menu Menu.Main", screens[0]);
         Assert.Contains("menu Menu.Main", screens[1]);
@@ -163,27 +138,24 @@ public class FrameworkJobTests
     [Fact]
     public void Timer_RunFiresWhenDue_TheNextActionAndTimeAreKept()
     {
-        var dir = PlayerProcess.NewDataDir();
+        var dir = NewDataDir();
         // start 0: due at once; the first run of Small schedules Big a period (1 minute) later.
-        var output = Play(Services + "click Services.Timer.Run\nclick Services.Timer.Run\nscreen\nclick Services.Timer.SetTime", dir);
+        var output = Run(Services + "click Services.Timer.Run\nclick Services.Timer.Run\nscreen\nclick Services.Timer.SetTime", dir);
         Assert.Contains("text Services.Bonus: 1", Screens(output)[0]);
         var prefs = Prefs(dir);
         Assert.Equal("Action.Bonus.Big", prefs["Timer.Timer.Bonus.Action"]);
         Assert.Contains("TemplateUtTimer.SetTime - time is loaded from storage: " + prefs["Timer.Timer.Bonus.Time"], output);
         // Next run, once the stored time has passed: Big.
         prefs["Timer.Timer.Bonus.Time"] = Stamp(TimeSpan.FromMinutes(-2));
-        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), JsonSerializer.Serialize(prefs.ToDictionary(p => p.Key, p => "s:" + p.Value)));
-        Assert.Contains("text Services.Bonus: 11", Screens(Play(Services + "click Services.Timer.Run\nscreen", dir))[0]);
+        WritePrefs(dir, prefs.Select(p => (p.Key, p.Value)));
+        Assert.Contains("text Services.Bonus: 11", Screens(Run(Services + "click Services.Timer.Run\nscreen", dir))[0]);
     }
 
     [Fact]
     public void Timer_DeactivatedActionIsSkipped_AndStaysOff()
     {
-        var dir = DataWithPrefs(new Dictionary<string, string>
-        {
-            ["Timer.Timer.Bonus.Time"] = Stamp(TimeSpan.FromMinutes(-2)), ["Timer.Timer.Bonus.Action"] = "Action.Bonus.Big",
-        });
-        Assert.Contains("text Services.Bonus: 1", Screens(Play(Services + "click Services.Timer.Deactivate\nclick Services.Timer.Run\nscreen", dir))[0]);
+        var dir = DataWithPrefs(("Timer.Timer.Bonus.Time", Stamp(TimeSpan.FromMinutes(-2))), ("Timer.Timer.Bonus.Action", "Action.Bonus.Big"));
+        Assert.Contains("text Services.Bonus: 1", Screens(Run(Services + "click Services.Timer.Deactivate\nclick Services.Timer.Run\nscreen", dir))[0]);
         Assert.Equal("False", Prefs(dir)["Timer.Timer.Bonus.Action.Bonus.Big"]);
     }
 
@@ -192,11 +164,8 @@ public class FrameworkJobTests
     {
         // Timer.Auto (period 10 s) was due 34 s ago: three actions at start, the next one in about
         // 4 s, then every 10 s; the ticks are stored.
-        var dir = DataWithPrefs(new Dictionary<string, string>
-        {
-            ["Timer.Timer.Auto.Time"] = Stamp(TimeSpan.FromSeconds(-34)), ["Parameter.Test.Ticks"] = "7",
-        });
-        var screens = Screens(Play(Services + "screen\nwait 9\nscreen\nwait 10\nscreen", dir));
+        var dir = DataWithPrefs(("Timer.Timer.Auto.Time", Stamp(TimeSpan.FromSeconds(-34))), ("Parameter.Test.Ticks", "7"));
+        var screens = Screens(Run(Services + "screen\nwait 9\nscreen\nwait 10\nscreen", dir));
         Assert.Contains("text Services.Ticks: 10", screens[0]);
         Assert.Contains("text Services.Ticks: 11", screens[1]);
         Assert.Contains("text Services.Ticks: 12", screens[2]);
@@ -206,8 +175,8 @@ public class FrameworkJobTests
     [Fact]
     public void Object_DisableNow_EnableNowOrAfterADelay()
     {
-        var screens = Screens(Play(Services + "click Services.Item\nframes 1\nclick Services.Object.Hide\nscreen\n" +
-                                   "click Services.Object.Show\nscreen\nwait 1.1\nscreen"));
+        var screens = Screens(Run(Services + "click Services.Item\nframes 1\nclick Services.Object.Hide\nscreen\n" +
+                                  "click Services.Object.Show\nscreen\nwait 1.1\nscreen"));
         // Services.Item hid itself (Ui.Item.Hide); Services.Flag is switched off, then on 1 s later.
         Assert.DoesNotContain("Services.Flag", screens[0]);
         Assert.DoesNotContain("button Services.Item ", screens[0]);
@@ -220,7 +189,7 @@ public class FrameworkJobTests
     public void Quit_LogsTheQuit_AndThePlayerEnds()
     {
         // The quit is invoked (after 0 s): the press returns, the next frame quits.
-        var output = Play("wait 1\nclick Menu.Main.Quit\nscreen\nframes 1\nscreen");
+        var output = Run("wait 1\nclick Menu.Main.Quit\nscreen\nframes 1\nscreen");
         Assert.Contains("[Log] Application.Quit", output);
         Assert.Single(Screens(output));
     }

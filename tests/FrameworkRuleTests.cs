@@ -1,13 +1,7 @@
-using System;
-using System.Collections;
 using System.Globalization;
-using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
-
-// The engine and the interpreter keep static state, so in-process tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+using static InProcess;
 
 /// <summary>
 /// Rules of the markup framework that the jobs rest on: tokens, typed values, change events,
@@ -15,51 +9,6 @@ using Xunit;
 /// </summary>
 public class FrameworkRuleTests
 {
-    private static string NewDir()
-    {
-        var dir = Path.Combine(Path.GetTempPath(), "rule-test-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        return dir;
-    }
-
-    private static string Capture(Action action)
-    {
-        var saved = Console.Out;
-        var writer = new StringWriter();
-        Console.SetOut(writer);
-        try { action(); }
-        finally { Console.SetOut(saved); }
-        return writer.ToString();
-    }
-
-    /// <summary>
-    /// Builds a scene whose TemplateRoot reads the given markup and runs its Start.
-    /// </summary>
-    private static void Build(string markup, string dataDir = null)
-    {
-        Application.persistentDataPath = dataDir ?? NewDir();
-        // The interpreter fills its parameter cache once per process; empty it so that this
-        // scene's parameters are the ones found by name.
-        var cache = typeof(Expression.Interpreter).GetField("mParameters", BindingFlags.NonPublic | BindingFlags.Static);
-        ((IDictionary)cache.GetValue(null)).Clear();
-        var log = Capture(() =>
-        {
-            Engine.LoadScene(() =>
-            {
-                var go = new GameObject("Root");
-                go.AddComponent<TemplateRoot>().Configuration = new TextAsset("<Root>" + markup + "</Root>");
-            });
-            Engine.Frame();
-        });
-        Assert.DoesNotContain("[Error]", log);
-    }
-
-    private static string Run(string expression)
-    {
-        var root = TemplateRoot.Instance;
-        return Capture(() => Expression.Create(root, expression).Execute());
-    }
-
     private static object ValueOf(string name)
     {
         return TemplateRoot.Instance.FindTemplate<IParameter>(name).Value;
@@ -128,7 +77,7 @@ public class FrameworkRuleTests
     public void UtParameter_ClampsLaterIntAndFloatValues(string attributes, string expression, object expected)
     {
         Build("<Ut.Parameter name='ClampP' " + attributes + "/>");
-        if (expression != null) { Run(expression); }
+        if (expression != null) { Execute(expression); }
         AssertTyped(expected, ValueOf("ClampP"));
     }
 
@@ -145,7 +94,7 @@ public class FrameworkRuleTests
     public void Interpreter_ClassifiesArguments(string argument, object expected)
     {
         Build("<Ut.Parameter name='ClsS' value='x'/><Ut.Parameter name='ClsTwo' value='2'/><Ut.Parameter name='ClsF' value='1.5'/>");
-        Run("Ut.Parameter.Set('ClsS'," + argument + ")");
+        Execute("Ut.Parameter.Set('ClsS'," + argument + ")");
         AssertTyped(expected, ValueOf("ClsS"));
     }
 
@@ -160,7 +109,7 @@ public class FrameworkRuleTests
     {
         Build("<Ut.Parameter name='MathScore' value='10'/><Ut.Parameter name='MathTwo' value='2'/>"
             + "<Ut.Parameter name='MathF' value='1.5'/><Ut.Parameter name='MathStr' value='abc'/>");
-        Run("Ut.Math('" + expression + "')");
+        Execute("Ut.Math('" + expression + "')");
         AssertTyped(expected, ValueOf(target));
     }
 
@@ -172,7 +121,7 @@ public class FrameworkRuleTests
     public void Commands_LogWrongArgumentsAndChangeNothing(string expression, string error)
     {
         Build("<Ut.Parameter name='ErrScore' value='10'/><Ut.Parameter name='ErrS' value='8'/>");
-        Assert.Contains(error, Run(expression));
+        Assert.Contains(error, Execute(expression));
         AssertTyped(10, ValueOf("ErrScore"));
         AssertTyped(8, ValueOf("ErrS"));
     }
@@ -184,7 +133,7 @@ public class FrameworkRuleTests
     [InlineData(1e20f, "1.0E+20")]
     public void StoragePrefs_KeepsTheTypeThroughPlayerPrefs(object value, string text)
     {
-        Application.persistentDataPath = NewDir();
+        Application.persistentDataPath = PlayerProcess.NewDataDir();
         var storage = new GameObject("PrefsTyped").AddComponent<StoragePrefs>();
         storage.SetValue("Typed", value);
         Assert.Equal(text, PlayerPrefs.GetString("Typed"));
@@ -194,11 +143,11 @@ public class FrameworkRuleTests
     [Fact]
     public void UtParameter_StoresOnlyChanges_AndTheStoredValueWinsNextRun()
     {
-        var dir = NewDir();
+        var dir = PlayerProcess.NewDataDir();
         const string markup = "<Ut.Storage name='StoreBox' type='Prefs'/><Ut.Parameter name='StoreKept' value='3' storage='StoreBox'/>";
         Build(markup, dir);
         Assert.False(PlayerPrefs.HasKey("StoreKept"));
-        Run("Ut.Parameter.Set('StoreKept',4)");
+        Execute("Ut.Parameter.Set('StoreKept',4)");
         Assert.Equal("4", PlayerPrefs.GetString("StoreKept"));
         Build(markup, dir);
         AssertTyped(4, ValueOf("StoreKept"));

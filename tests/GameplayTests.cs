@@ -1,82 +1,46 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Text.Json;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static InProcess;
+using static PlayerProcess;
 
 /// <summary>
 /// The gameplay core (issues 5, 6): start, flick, merge and combo, crown and loss through the player,
 /// on boards saved as the game saves them; then, in-process on the player's scene, the rules they
 /// rest on.
 /// </summary>
-public class GameplayTests : IClassFixture<GameplayTests.Scene>
+public class GameplayTests : IClassFixture<PlayerScene>
 {
     // ---------------------------------------------------------------- jobs, through the player
-
-    private sealed record Puck(int Score, int X, int Y, string State, bool Phantom);
-
-    private static string[] Screens(string output)
-    {
-        return output.Split("\nscreen time=").Skip(1).Select(s => s.Substring(0, s.IndexOf("\nend", StringComparison.Ordinal))).ToArray();
-    }
-
-    private static List<Puck> Pucks(string screen)
-    {
-        return Regex.Matches(screen, @"^puck score=(\d+) at (-?\d+),(-?\d+) state=(\w+) phantom=(\w+)", RegexOptions.Multiline)
-            .Select(m => new Puck(int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value), int.Parse(m.Groups[3].Value),
-                                  m.Groups[4].Value, m.Groups[5].Value == "True")).ToList();
-    }
-
-    private static string Text(string screen, string node)
-    {
-        var match = Regex.Match(screen, "^  text " + Regex.Escape(node) + ": (.*)$", RegexOptions.Multiline);
-        Assert.True(match.Success, node + " is not shown in\n" + screen);
-        return match.Groups[1].Value;
-    }
 
     /// <summary>A data folder with a Normal-mode board saved as SaveController.Saving does, tutorial seen.</summary>
     private static string Board(int score, int best, params (int Score, float X, float Y)[] pucks)
     {
-        var saved = pucks.Select(p => new PuckInfoForSave(p.Score, new Vector2(p.X, p.Y), Vector2.zero)).ToList();
-        var prefs = new Dictionary<string, string>
-        {
-            ["KEY_FIRST_GAME_SECOND_UPDATE"] = "s:Update_2",
-            ["Parameter.Gameplay.SecondGame"] = "s:True",
-            ["Parameter.Gameplay.SavePucks"] = "s:" + Lib.SerializeToString(saved),
-            ["Parameter.Gameplay.SaveScore"] = "s:" + score,
-            ["Parameter.Gameplay.BestScore"] = "s:" + best,
-            ["SpawnCount"] = "i:0",
-            ["MassTime"] = "s:" + Lib.SerializeToString(new float[0]),
-        };
-        var dir = PlayerProcess.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), JsonSerializer.Serialize(prefs));
-        return dir;
+        return SavedGame(("Parameter.Gameplay.SavePucks", SavedPucks(pucks)), ("Parameter.Gameplay.SaveScore", score.ToString(CultureInfo.InvariantCulture)),
+                         ("Parameter.Gameplay.BestScore", best.ToString(CultureInfo.InvariantCulture)));
     }
 
     // The player's screen is 1280x720 and the camera shows 15 world units of height: 48 px a unit.
-    private static string At(float x, float y)
+    private static int Px(float units)
     {
-        return ((int)Math.Round((x + 40f / 3f) * 48f)).ToString(CultureInfo.InvariantCulture) + " " +
-               ((int)Math.Round((y + 7.5f) * 48f)).ToString(CultureInfo.InvariantCulture);
+        return (int)Math.Round(units * 48f);
     }
 
-    /// <summary>Touch the puck at (x, y), pull it to (toX, toY) and let go.</summary>
+    /// <summary>Touch the puck at world (x, y), pull it to (toX, toY) and let go.</summary>
     private static string Flick(float x, float y, float toX, float toY)
     {
-        return "touch " + At(x, y) + "\ndrag " + At((x + toX) / 2, (y + toY) / 2) + "\ndrag " + At(toX, toY) + "\nrelease\n";
+        return PlayerProcess.Flick(Px(x + 40f / 3f), Px(y + 7.5f), Px(toX + 40f / 3f), Px(toY + 7.5f));
     }
 
     [Fact]
     public void Start_FirstPlayShowsTutorial_ClosingItStartsNormalMode_LaterRunsPlayAtOnce()
     {
-        var dir = PlayerProcess.NewDataDir();
-        var output = PlayerProcess.Run("frames 2\nscreen\nclick Menu.Main.Play\nframes 2\nscreen\nclick Dialog.Tutorial.Close\nwait 1.5\nscreen\nquit\n", dir, "--seed", "3");
+        var dir = NewDataDir();
+        var output = Run("frames 2\nscreen\nclick Menu.Main.Play\nframes 2\nscreen\nclick Dialog.Tutorial.Close\nwait 1.5\nscreen\nquit\n", dir, "--seed", "3");
         Assert.DoesNotContain("[Error]", output);
         var screens = Screens(output);
         Assert.Contains("\nmenu Menu.Main\n", screens[0]);
@@ -94,7 +58,7 @@ public class GameplayTests : IClassFixture<GameplayTests.Scene>
         Assert.All(pucks, p => Assert.Equal(2, p.Score));
         Assert.Equal(pucks.Count.ToString(CultureInfo.InvariantCulture), Text(screens[2], "Menu.Hud.Pucks"));
 
-        var later = Screens(PlayerProcess.Run("frames 2\nclick Menu.Main.Play\nframes 2\nscreen\nquit\n", dir))[0];
+        var later = Screens(Run("frames 2\nclick Menu.Main.Play\nframes 2\nscreen\nquit\n", dir))[0];
         Assert.Contains("status=Playing paused=False", later);
         Assert.Contains("\nmenu Menu.Hud\n", later);
         Assert.DoesNotContain("Dialog.Tutorial", later);
@@ -104,8 +68,8 @@ public class GameplayTests : IClassFixture<GameplayTests.Scene>
     public void Flick_PuckMovesAwayFromThePull_BouncesOffTheEdge_AndWavesFollow()
     {
         var dir = Board(0, 0, (2, 0f, 0f), (4, -9f, -4f));
-        var output = PlayerProcess.Run("frames 2\nclick Menu.Main.Play\nwait 1\nscreen\n" + Flick(0f, 0f, -3f, 0f) +
-                                       "frames 5\nscreen\nwait 0.5\nscreen\nwait 1\nscreen\nwait 6\nscreen\nquit\n", dir);
+        var output = Run("frames 2\nclick Menu.Main.Play\nwait 1\nscreen\n" + Flick(0f, 0f, -3f, 0f) +
+                         "frames 5\nscreen\nwait 0.5\nscreen\nwait 1\nscreen\nwait 6\nscreen\nquit\n", dir);
         var screens = Screens(output);
         Assert.Equal(2, Pucks(screens[0]).Count);
         var start = Pucks(screens[0]).Single(p => p.Score == 2);
@@ -127,8 +91,8 @@ public class GameplayTests : IClassFixture<GameplayTests.Scene>
     {
         // 2 and 2, then the merged 4 runs on into the 4: two absorptions in one launch.
         var dir = Board(0, 0, (2, -6f, 0f), (2, -2f, 0f), (4, 2f, 0f));
-        var output = PlayerProcess.Run("frames 2\nclick Menu.Main.Play\nwait 1\nscreen\n" + Flick(-6f, 0f, -9f, 0f) +
-                                       "frames 10\nscreen\nwait 2.5\nscreen\nquit\n", dir);
+        var output = Run("frames 2\nclick Menu.Main.Play\nwait 1\nscreen\n" + Flick(-6f, 0f, -9f, 0f) +
+                         "frames 10\nscreen\nwait 2.5\nscreen\nquit\n", dir);
         var screens = Screens(output);
         Assert.Equal(3, Pucks(screens[0]).Count);
         Assert.Equal("0", Text(screens[0], "Menu.Hud.Score"));
@@ -156,8 +120,8 @@ public class GameplayTests : IClassFixture<GameplayTests.Scene>
     public void Crown_TopScoreTurnsIntoACrown_AndTheCrownsCountGrows()
     {
         var dir = Board(0, 0, (2048, -6f, 0f), (2048, -2f, 0f));
-        var output = PlayerProcess.Run("frames 2\nclick Menu.Main.Play\nwait 1\nscreen\n" + Flick(-6f, 0f, -9f, 0f) +
-                                       "frames 10\nscreen\nwait 2.5\nscreen\nwait 4\nscreen\nquit\n", dir);
+        var output = Run("frames 2\nclick Menu.Main.Play\nwait 1\nscreen\n" + Flick(-6f, 0f, -9f, 0f) +
+                         "frames 10\nscreen\nwait 2.5\nscreen\nwait 4\nscreen\nquit\n", dir);
         var screens = Screens(output);
         Assert.Equal("0", Text(screens[0], "Menu.Hud.Crowns"));
         Assert.Contains("AudioSource.Play Audio/FinalMerge", output);
@@ -179,8 +143,8 @@ public class GameplayTests : IClassFixture<GameplayTests.Scene>
             (2, -9f, 4f), (4, -3f, 4f), (8, 3f, 4f), (16, 9f, 4f),
             (32, -9f, 0f), (64, -3f, 0f), (128, 3f, 0f), (256, 9f, 0f),
             (512, -9f, -4f), (1024, -3f, -4f), (2048, 3f, -4f), (2, 9f, -4f));
-        var output = PlayerProcess.Run("frames 2\nclick Menu.Main.Play\nwait 1\nscreen\n" + Flick(-9f, 4f, -8f, 4f) +
-                                       "wait 5\nscreen\nwait 3\nscreen\nquit\n", dir);
+        var output = Run("frames 2\nclick Menu.Main.Play\nwait 1\nscreen\n" + Flick(-9f, 4f, -8f, 4f) +
+                         "wait 5\nscreen\nwait 3\nscreen\nquit\n", dir);
         var screens = Screens(output);
         Assert.Contains("status=Playing paused=False pucks=12", screens[0]);
         Assert.Equal("1000", Text(screens[0], "Menu.Hud.Best"));
@@ -194,65 +158,9 @@ public class GameplayTests : IClassFixture<GameplayTests.Scene>
 
     // ---------------------------------------------------------------- rules, in-process
 
-    /// <summary>The player's scene, built once for the rules below (without bonuses and obstacles,
-    /// so each wave rolls only pucks), and taken down afterwards.</summary>
-    public sealed class Scene : IDisposable
-    {
-        private readonly SceneBuilder mBuilder = new SceneBuilder { DataPath = PlayerProcess.NewDataDir(), BonusesAndObstacles = false };
-
-        public Scene()
-        {
-            var cache = typeof(Expression.Interpreter).GetField("mParameters", BindingFlags.NonPublic | BindingFlags.Static);
-            ((IDictionary)cache.GetValue(null)).Clear();
-            var log = Capture(() =>
-            {
-                mBuilder.Build();
-                Engine.Frame();
-                GUIWrapper.Instance.ParameterSecondGame.Value = true;
-                GUIController.Instance.ButtonPlay();
-                Frames(5);
-            });
-            Assert.DoesNotContain("[Error]", log);
-        }
-
-        public void Dispose()
-        {
-            var roots = new HashSet<GameObject> { mBuilder.Prefabs };
-            foreach (var transform in UnityEngine.Object.FindObjectsOfType<Transform>())
-            {
-                var root = transform;
-                while (root.parent != null)
-                    root = root.parent;
-                roots.Add(root.gameObject);
-            }
-            Capture(() =>
-            {
-                foreach (var root in roots)
-                    UnityEngine.Object.Destroy(root);
-                Engine.Frame();
-            });
-        }
-    }
-
-    public GameplayTests(Scene scene)
+    public GameplayTests()
     {
         Clear();
-    }
-
-    private static string Capture(Action action)
-    {
-        var saved = Console.Out;
-        var writer = new StringWriter();
-        Console.SetOut(writer);
-        try { action(); }
-        finally { Console.SetOut(saved); }
-        return writer.ToString();
-    }
-
-    private static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++)
-            Engine.Frame();
     }
 
     /// <summary>An empty board in play, Normal mode, no timers pending.</summary>

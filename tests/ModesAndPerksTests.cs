@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Text;
-using System.Text.Json;
 using System.Text.RegularExpressions;
-using UnityEngine;
 using Xunit;
+using static PlayerProcess;
 
 /// <summary>
 /// Perks, bonuses and obstacles, and the game modes with their ends (issue 6, second part), played
@@ -20,8 +16,6 @@ using Xunit;
 /// </summary>
 public class ModesAndPerksTests
 {
-    private sealed record Puck(int Score, int X, int Y, string State, bool Phantom);
-
     private sealed record Item(string Name, int X, int Y);
 
     /// <summary>What one `screen` printed.</summary>
@@ -34,8 +28,7 @@ public class ModesAndPerksTests
         public Shot(string text)
         {
             Text = text;
-            Pucks = Regex.Matches(text, @"^puck score=(\d+) at (-?\d+),(-?\d+) state=(\w+) phantom=(\w+)", RegexOptions.Multiline)
-                .Select(m => new Puck(Int(m, 1), Int(m, 2), Int(m, 3), m.Groups[4].Value, m.Groups[5].Value == "True")).ToList();
+            Pucks = PlayerProcess.Pucks(text);
             Items = Regex.Matches(text, @"^item (\S+) at (-?\d+),(-?\d+)", RegexOptions.Multiline)
                 .Select(m => new Item(m.Groups[1].Value, Int(m, 2), Int(m, 3))).ToList();
         }
@@ -48,12 +41,7 @@ public class ModesAndPerksTests
 
         public bool Shows(string menu) => Regex.IsMatch(Text, "^(menu|dialog|panel) " + Regex.Escape(menu) + "$", RegexOptions.Multiline);
 
-        public string Hud(string node)
-        {
-            var match = Regex.Match(Text, "^  text " + Regex.Escape(node) + ": (.*)$", RegexOptions.Multiline);
-            Assert.True(match.Success, node + " is not shown in\n" + Text);
-            return match.Groups[1].Value;
-        }
+        public string Hud(string node) => PlayerProcess.Text(Text, node);
 
         public Item Item(string prefix) => Items.FirstOrDefault(i => i.Name.StartsWith(prefix, StringComparison.Ordinal));
 
@@ -62,63 +50,16 @@ public class ModesAndPerksTests
             Pucks.Where(p => !p.Phantom && p.State == "Normal" && p != except).OrderBy(p => Distance(p.X, p.Y, x, y)).First();
     }
 
-    /// <summary>A player run typed into while it goes, so that each command can follow what the last
-    /// screen showed.</summary>
-    private sealed class Game : IDisposable
+    /// <summary>A player session in play from the start, its screens read as shots.</summary>
+    private sealed class Game : PlayerSession
     {
-        private readonly Process process;
-        private readonly string dir;
-        public readonly StringBuilder Log = new StringBuilder();
-
-        public Game(string dir, params string[] args)
+        public Game(string dir, params string[] args) : base(dir, args)
         {
-            this.dir = dir;
-            var info = new ProcessStartInfo("dotnet")
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                UseShellExecute = false,
-                WorkingDirectory = AppContext.BaseDirectory,
-            };
-            info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "player.dll"));
-            info.ArgumentList.Add("--data");
-            info.ArgumentList.Add(dir);
-            foreach (var arg in args)
-                info.ArgumentList.Add(arg);
-            process = Process.Start(info);
-            process.ErrorDataReceived += (s, e) => { };
-            process.BeginErrorReadLine();
             // The tutorial is seen (Parameter.Gameplay.SecondGame), so Play starts the mode at once.
             Do("frames 5\nclick Menu.Main.Play");
         }
 
-        public void Do(string commands)
-        {
-            process.StandardInput.Write(commands.Replace("\r", "") + "\n");
-            process.StandardInput.Flush();
-        }
-
-        public Shot Screen()
-        {
-            Do("screen");
-            StringBuilder shot = null;
-            string line;
-            while ((line = process.StandardOutput.ReadLine()) != null)
-            {
-                if (line.StartsWith("screen time=", StringComparison.Ordinal))
-                    shot = new StringBuilder();
-                if (shot == null)
-                {
-                    Log.AppendLine(line);
-                    continue;
-                }
-                shot.AppendLine(line);
-                if (line == "end")
-                    return new Shot(shot.ToString());
-            }
-            throw new InvalidOperationException("the player ended:\n" + Log);
-        }
+        public new Shot Screen() => new Shot(base.Screen());
 
         /// <summary>Touch the puck, pull it away from the target by `pull` pixels and let go.</summary>
         public void Flick(Puck puck, int toX, int toY, float pull = 150f)
@@ -128,57 +69,15 @@ public class ModesAndPerksTests
             Do(string.Format(CultureInfo.InvariantCulture, "touch {0} {1}\ndrag {2:0} {3:0}\ndrag {4:0} {5:0}\nrelease",
                 puck.X, puck.Y, puck.X - ux * pull / 2, puck.Y - uy * pull / 2, puck.X - ux * pull, puck.Y - uy * pull));
         }
-
-        public void Dispose()
-        {
-            try
-            {
-                Do("quit");
-                process.StandardInput.Close();
-                Log.Append(process.StandardOutput.ReadToEnd());
-                if (!process.WaitForExit(30000))
-                    process.Kill();
-            }
-            finally
-            {
-                process.Dispose();
-                try { Directory.Delete(dir, true); } catch (IOException) { }
-            }
-        }
     }
 
     private static float Distance(int x1, int y1, int x2, int y2) => (float)Math.Sqrt((x1 - x2) * (x1 - x2) + (y1 - y2) * (y1 - y2));
-
-    /// <summary>A data folder with the tutorial seen and the given PlayerPrefs strings (saved boards,
-    /// a mode's clock or moves).</summary>
-    private static string Data(params (string Key, string Value)[] prefs)
-    {
-        var all = new Dictionary<string, string>
-        {
-            // Set after the first run; without it SaveController.Init drops the Normal-mode save.
-            ["KEY_FIRST_GAME_SECOND_UPDATE"] = "s:Update_2",
-            ["Parameter.Gameplay.SecondGame"] = "s:True",
-            ["MassTime"] = "s:" + Lib.SerializeToString(new float[0]),
-        };
-        foreach (var pref in prefs)
-            all[pref.Key] = "s:" + pref.Value;
-        var dir = PlayerProcess.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), JsonSerializer.Serialize(all));
-        return dir;
-    }
-
-    /// <summary>A saved board (Parameter.Gameplay.SavePucks*): score and world x, y per puck. The
-    /// screen shows world (x, y) at pixel (640 + 48x, 360 + 48y).</summary>
-    private static string Board(params (int Score, float X, float Y)[] pucks)
-    {
-        return Lib.SerializeToString(pucks.Select(p => new PuckInfoForSave(p.Score, new Vector2(p.X, p.Y), Vector2.zero)).ToList());
-    }
 
     // ---------------------------------------------------------------- perks, through the HUD buttons
 
     private static Game NormalBoard(params (int Score, float X, float Y)[] pucks)
     {
-        var game = new Game(Data(("Parameter.Gameplay.SavePucks", Board(pucks))), "--seed", "1");
+        var game = new Game(SavedGame(("Parameter.Gameplay.SavePucks", SavedPucks(pucks))), "--seed", "1");
         game.Do("wait 1");
         return game;
     }
@@ -240,7 +139,7 @@ public class ModesAndPerksTests
     {
         for (int s = seed; s < seed + 150; s++)
         {
-            var game = new Game(Data(("Parameter.Gameplay.SavePucks", Board((2, -6f, 0f), (4, 0f, 2f), (8, 6f, 0f)))),
+            var game = new Game(SavedGame(("Parameter.Gameplay.SavePucks", SavedPucks((2, -6f, 0f), (4, 0f, 2f), (8, 6f, 0f)))),
                 "--seed", s.ToString(CultureInfo.InvariantCulture));
             game.Do("wait 4.5");
             var shot = game.Screen();
@@ -371,7 +270,7 @@ public class ModesAndPerksTests
     [Fact]
     public void TimerMode_EndsWhenTheClockRunsOut()
     {
-        using var game = new Game(Data(("Parameter.Gameplay.SavePucksTimerMode", Board((2, -3f, 0f), (4, 3f, 0f))),
+        using var game = new Game(SavedGame(("Parameter.Gameplay.SavePucksTimerMode", SavedPucks((2, -3f, 0f), (4, 3f, 0f))),
             ("Parameter.Gameplay.TimerInTimerMode", "4")), "--seed", "1", "--mode", "Timer");
         game.Do("wait 1");
         var shot = game.Screen();
@@ -387,7 +286,7 @@ public class ModesAndPerksTests
     [Fact]
     public void TimerMode_AnAbsorbedPuckAddsTime()
     {
-        using var game = new Game(Data(("Parameter.Gameplay.SavePucksTimerMode", Board((2, -3f, 0f), (2, 3f, 0f))),
+        using var game = new Game(SavedGame(("Parameter.Gameplay.SavePucksTimerMode", SavedPucks((2, -3f, 0f), (2, 3f, 0f))),
             ("Parameter.Gameplay.TimerInTimerMode", "4")), "--seed", "1", "--mode", "Timer");
         game.Do("wait 1");
         game.Flick(new Puck(2, 496, 360, "Normal", false), 784, 360, 96f);
@@ -402,7 +301,7 @@ public class ModesAndPerksTests
     [Fact]
     public void BlitzMode_EndsWhenAMoveTakesTooLong()
     {
-        using var game = new Game(Data(("Parameter.Gameplay.SavePucksBlitzMode", Board((2, -3f, 0f), (4, 3f, 0f)))),
+        using var game = new Game(SavedGame(("Parameter.Gameplay.SavePucksBlitzMode", SavedPucks((2, -3f, 0f), (4, 3f, 0f)))),
             "--seed", "1", "--mode", "Blitz");
         game.Do("wait 1");
         Assert.Equal("0:04", game.Screen().Hud("Menu.Hud.Mode"));
@@ -417,7 +316,7 @@ public class ModesAndPerksTests
     [Fact]
     public void BlitzMode_ALaunchRefillsTheClock()
     {
-        using var game = new Game(Data(("Parameter.Gameplay.SavePucksBlitzMode", Board((2, -3f, 0f), (4, 3f, 0f)))),
+        using var game = new Game(SavedGame(("Parameter.Gameplay.SavePucksBlitzMode", SavedPucks((2, -3f, 0f), (4, 3f, 0f)))),
             "--seed", "1", "--mode", "Blitz");
         game.Do("wait 3");
         game.Flick(new Puck(2, 496, 360, "Normal", false), 496, 200, 100f);
@@ -430,7 +329,7 @@ public class ModesAndPerksTests
     [Fact]
     public void LimitMoveMode_EndsAfterTheLastMove()
     {
-        using var game = new Game(Data(("Parameter.Gameplay.SavePucksLimitMoveMode", Board((2, -3f, 0f), (4, 3f, 0f))),
+        using var game = new Game(SavedGame(("Parameter.Gameplay.SavePucksLimitMoveMode", SavedPucks((2, -3f, 0f), (4, 3f, 0f))),
             ("Parameter.Gameplay.CountInLimitMoveMode", "1")), "--seed", "1", "--mode", "LimitMove");
         game.Do("wait 1");
         Assert.Equal("1", game.Screen().Hud("Menu.Hud.Mode"));
@@ -449,7 +348,7 @@ public class ModesAndPerksTests
     public void LimitMoveMode_AComboEarnsTheLastMoveBack()
     {
         // 2, 2, 4 in a row: the left 2 takes the other 2, then the 4, a combo of two.
-        using var game = new Game(Data(("Parameter.Gameplay.SavePucksLimitMoveMode", Board((2, -6f, 0f), (2, -3f, 0f), (4, 1f, 0f))),
+        using var game = new Game(SavedGame(("Parameter.Gameplay.SavePucksLimitMoveMode", SavedPucks((2, -6f, 0f), (2, -3f, 0f), (4, 1f, 0f))),
             ("Parameter.Gameplay.CountInLimitMoveMode", "1")), "--seed", "1", "--mode", "LimitMove");
         game.Do("wait 1");
         game.Flick(new Puck(2, 352, 360, "Normal", false), 688, 360, 152f);
@@ -464,7 +363,7 @@ public class ModesAndPerksTests
     [Fact]
     public void TimeGenerationMode_FillsOnTheClockAndEnds()
     {
-        using var game = new Game(Data(), "--seed", "1", "--mode", "TimeGeneration");
+        using var game = new Game(SavedGame(), "--seed", "1", "--mode", "TimeGeneration");
         var counts = new List<int>();
         Shot shot = null;
         for (int i = 0; i < 15 && (shot == null || shot.Status != "Loose"); i++)
@@ -488,7 +387,7 @@ public class ModesAndPerksTests
         foreach (var y in new[] { -3f, 3f })
             foreach (var x in new[] { -9f, -5.4f, -1.8f, 1.8f, 5.4f, 9f })
                 board.Add((2 << board.Count % 11, x, y));
-        using var game = new Game(Data(("Parameter.Gameplay.SavePucksTimeGeneratingMode", Board(board.ToArray()))),
+        using var game = new Game(SavedGame(("Parameter.Gameplay.SavePucksTimeGeneratingMode", SavedPucks(board.ToArray()))),
             "--seed", "1", "--mode", "TimeGeneration");
         game.Do("wait 1");
         var shot = game.Screen();

@@ -9,6 +9,7 @@ using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
 using Xunit;
+using static PlayerProcess;
 
 /// <summary>
 /// Network and cloud jobs (issue 9), played through the player. The player's --net option points
@@ -31,39 +32,12 @@ public class NetworkTests
         });
     }
 
-    /// <summary>A data folder whose PlayerPrefs (stand-in file) already hold these strings.</summary>
-    private static string DataWithPrefs(Dictionary<string, string> prefs)
-    {
-        string dir = PlayerProcess.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"),
-            JsonSerializer.Serialize(prefs.ToDictionary(p => p.Key, p => "s:" + p.Value)));
-        return dir;
-    }
-
-    private static Dictionary<string, string> Prefs(string dataDir)
-    {
-        var raw = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(dataDir, "PlayerPrefs.json")));
-        return raw.ToDictionary(p => p.Key, p => p.Value.Substring(2));
-    }
-
-    /// <summary>The lines of the last `screen` report.</summary>
-    private static string LastScreen(string output)
-    {
-        int at = output.LastIndexOf("screen time=", StringComparison.Ordinal);
-        return output.Substring(at, output.IndexOf("\nend", at, StringComparison.Ordinal) - at);
-    }
-
-    private static string[] Screens(string output)
-    {
-        return output.Split("screen time=").Skip(1).Select(s => s.Substring(0, s.IndexOf("\nend", StringComparison.Ordinal))).ToArray();
-    }
-
     [Fact]
     public void InternetCheckSucceedsAgainstTheLocalServer()
     {
         using var server = new LocalServer();
         server.Pages["/probe"] = "ok";
-        string output = PlayerProcess.Run(OpenServices + "click Services.Cloud.Load\nframes 150\nquit\n", null, "--net", server.Base);
+        string output = Run(OpenServices + "click Services.Cloud.Load\nframes 150\nquit\n", null, "--net", server.Base);
         Assert.Contains("/probe", server.Requests);
         // Online, the cloud load goes on to the user service.
         Assert.Contains("[Log] App42 GetUser 11111", output);
@@ -73,8 +47,8 @@ public class NetworkTests
     public void InternetCheckFailsAfterFiveSecondsWhenTheAddressDoesNotAnswer()
     {
         using var server = new LocalServer { Hold = true };
-        string data = DataWithPrefs(new Dictionary<string, string> { ["LocalyUserSaver.Score."] = "50" });
-        string output = PlayerProcess.Run(OpenServices + "click Services.Cloud.Load\nwait 4.9\nscreen\nwait 0.2\nscreen\nclick Services.Back\nframes 2\nscreen\nquit\n",
+        string data = DataWithPrefs(("LocalyUserSaver.Score.", "50"));
+        string output = Run(OpenServices + "click Services.Cloud.Load\nwait 4.9\nscreen\nwait 0.2\nscreen\nclick Services.Back\nframes 2\nscreen\nquit\n",
             data, "--net", server.Base);
         Assert.Contains("/probe", server.Requests);
         var screens = Screens(output);
@@ -91,7 +65,7 @@ public class NetworkTests
         using var server = new LocalServer();
         server.Pages["/MoreGames/ver0"] = Feed(2, ("a", "Alpha", server.Base + "img/a.png"));
         server.Pages["/img/a.png"] = "IMAGE-A";
-        string output = PlayerProcess.Run("frames 150\nquit\n", null, "--net", server.Base);
+        string output = Run("frames 150\nquit\n", null, "--net", server.Base);
         Assert.Equal(new[] { "/MoreGames/ver0", "/img/a.png" }, server.Requests.ToArray());
         // The response text reached the request's callback, the image body the download's.
         Assert.Contains("[Log] json = {\"Version\":\"2\"", output);
@@ -103,8 +77,8 @@ public class NetworkTests
     {
         using var server = new LocalServer();
         server.Pages["/MoreGames/ver0"] = Feed(2, ("a", "Alpha", server.Base + "img/a.png"), ("b", "Beta", server.Base + "img/b.png"), ("c", "Gamma", server.Base + "img/c.png"));
-        string data = PlayerProcess.NewDataDir();
-        string output = PlayerProcess.Run("frames 100\nclick Menu.Main.MoreGames\nframes 50\nscreen\nclick Menu.MoreGames.next\nscreen\n" +
+        string data = NewDataDir();
+        string output = Run("frames 100\nclick Menu.Main.MoreGames\nframes 50\nscreen\nclick Menu.MoreGames.next\nscreen\n" +
             "click Menu.MoreGames.previous\nclick Menu.MoreGames.previous\nscreen\nclick Menu.MoreGames.image\nframes 2\nquit\n", data, "--net", server.Base);
         var screens = Screens(output);
         Assert.Contains("text Menu.MoreGames.text: Gamma", screens[0]);
@@ -122,13 +96,10 @@ public class NetworkTests
     {
         using var server = new LocalServer();
         server.Pages["/MoreGames/ver3"] = Feed(4, ("new", "Fresh", server.Base + "img/new.png"));
-        string data = DataWithPrefs(new Dictionary<string, string>
-        {
-            ["version.last.json"] = Feed(3, ("old", "Cached", server.Base + "img/old.png")),
+        string data = DataWithPrefs(("version.last.json", Feed(3, ("old", "Cached", server.Base + "img/old.png"))),
             // Written as the game writes it: DateTime.Now.ToString() in the same culture.
-            ["version.last.save.date"] = DateTime.Now.AddDays(-daysOld).ToString(),
-        });
-        string output = PlayerProcess.Run("frames 100\nclick Menu.Main.MoreGames\nframes 50\nscreen\nquit\n", data, "--net", server.Base);
+            ("version.last.save.date", DateTime.Now.AddDays(-daysOld).ToString()));
+        string output = Run("frames 100\nclick Menu.Main.MoreGames\nframes 50\nscreen\nquit\n", data, "--net", server.Base);
         Assert.Equal(refreshed, server.Requests.Contains("/MoreGames/ver3"));
         var cached = Prefs(data)["version.last.json"];
         if (refreshed)
@@ -136,21 +107,21 @@ public class NetworkTests
             // The reply is merged into the cached list and the week starts again.
             Assert.Contains("\"Version\":\"4\"", cached);
             Assert.Contains("Cached", cached);
-            Assert.Contains("text Menu.MoreGames.text: Fresh", LastScreen(output));
+            Assert.Contains("text Menu.MoreGames.text: Fresh", Screens(output).Last());
             Assert.True(DateTime.Now - DateTime.Parse(Prefs(data)["version.last.save.date"]) < TimeSpan.FromHours(1));
         }
         else
         {
             Assert.Contains("[Log]  Wait = ", output);
             Assert.Contains("\"Version\":\"3\"", cached);
-            Assert.Contains("text Menu.MoreGames.text: Cached", LastScreen(output));
+            Assert.Contains("text Menu.MoreGames.text: Cached", Screens(output).Last());
         }
     }
 
     [Fact]
     public void BrowserShowOpensTheUtUrlOrTheRawUrl()
     {
-        string output = PlayerProcess.Run(OpenServices + "click Services.Browser\nquit\n");
+        string output = Run(OpenServices + "click Services.Browser\nquit\n");
         Assert.Contains("[Log] Application.OpenURL market://details?id=com.example.game", output);
         Assert.Contains("[Log] Application.OpenURL http://127.0.0.1/feedback", output);
         Assert.Contains("[Log] Application.OpenURL http://127.0.0.1/raw", output);
@@ -159,7 +130,7 @@ public class NetworkTests
     [Fact]
     public void UtLoadLoadsTheSceneAdditively()
     {
-        string output = PlayerProcess.Run(OpenServices + "click Services.Load\nframes 5\nquit\n");
+        string output = Run(OpenServices + "click Services.Load\nframes 5\nquit\n");
         Assert.Contains("[Log] Application.LoadLevelAdditive Level2", output);
     }
 
@@ -168,16 +139,16 @@ public class NetworkTests
     {
         using var server = new LocalServer();
         server.Pages["/probe"] = "ok";
-        string first = DataWithPrefs(new Dictionary<string, string> { ["Parameter.Gameplay.BestScore"] = "120" });
-        PlayerProcess.Run(OpenServices + "click Services.Cloud.Load\nframes 100\nclick Services.Cloud.Save\nframes 100\nquit\n", first, "--net", server.Base);
+        string first = DataWithPrefs(("Parameter.Gameplay.BestScore", "120"));
+        Run(OpenServices + "click Services.Cloud.Load\nframes 100\nclick Services.Cloud.Save\nframes 100\nquit\n", first, "--net", server.Base);
         Assert.Contains("\"userName\": \"11111\"", File.ReadAllText(Path.Combine(first, "app42", "users.json")));
         Assert.Contains("\"score\": 120", File.ReadAllText(Path.Combine(first, "app42", "test", "Nomal mode.json")));
 
         // Another device (fresh PlayerPrefs), the same cloud.
-        string second = PlayerProcess.NewDataDir();
+        string second = NewDataDir();
         CopyCloud(first, second);
-        string output = PlayerProcess.Run(OpenServices + "click Services.Cloud.Load\nframes 100\nclick Services.Back\nframes 2\nscreen\nquit\n", second, "--net", server.Base);
-        Assert.Contains("text Menu.Main.Best: 120", LastScreen(output));
+        string output = Run(OpenServices + "click Services.Cloud.Load\nframes 100\nclick Services.Back\nframes 2\nscreen\nquit\n", second, "--net", server.Base);
+        Assert.Contains("text Menu.Main.Best: 120", Screens(output).Last());
     }
 
     [Theory]
@@ -187,13 +158,13 @@ public class NetworkTests
     {
         using var server = new LocalServer();
         server.Pages["/probe"] = "ok";
-        string data = DataWithPrefs(new Dictionary<string, string> { ["Parameter.Gameplay.BestScore"] = "50", ["LocalyUserSaver.Score."] = "50" });
+        string data = DataWithPrefs(("Parameter.Gameplay.BestScore", "50"), ("LocalyUserSaver.Score.", "50"));
         Directory.CreateDirectory(Path.Combine(data, "app42", "test"));
         File.WriteAllText(Path.Combine(data, "app42", "users.json"), "[{\"userName\":\"11111\",\"email\":\"11111@player.example\"}]");
         File.WriteAllText(Path.Combine(data, "app42", "test", "Nomal mode.json"),
             "[{\"docId\":\"1\",\"jsonDoc\":{\"name\":\"11111\",\"score\":" + stored + "}}]");
-        string output = PlayerProcess.Run(OpenServices + "click Services.Cloud.Load\nframes 100\nclick Services.Back\nframes 2\nscreen\nquit\n", data, "--net", server.Base);
-        Assert.Contains("text Menu.Main.Best: " + best + "\n", LastScreen(output) + "\n");
+        string output = Run(OpenServices + "click Services.Cloud.Load\nframes 100\nclick Services.Back\nframes 2\nscreen\nquit\n", data, "--net", server.Base);
+        Assert.Contains("text Menu.Main.Best: " + best + "\n", Screens(output).Last() + "\n");
         Assert.Equal(best.ToString(), Prefs(data)["LocalyUserSaver.Score."]);
     }
 

@@ -1,13 +1,11 @@
 using System;
-using System.Collections;
-using System.Diagnostics;
 using System.IO;
-using System.Reflection;
-using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static InProcess;
+using static PlayerProcess;
 
 /// <summary>
 /// The services (issue 8): each job played from the player with the markup's buttons, where the
@@ -20,7 +18,7 @@ public class ServiceTests
 
     private static string Services(string commands, string dataDir = null)
     {
-        return PlayerProcess.Run("wait 1\nclick Menu.Main.Services\n" + commands + "\nquit\n", dataDir);
+        return Run("wait 1\nclick Menu.Main.Services\n" + commands + "\nquit\n", dataDir);
     }
 
     private static int Count(string text, string part)
@@ -28,17 +26,10 @@ public class ServiceTests
         return Regex.Matches(text, Regex.Escape(part)).Count;
     }
 
-    private static string Seeded(string json)
-    {
-        var dir = PlayerProcess.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), json);
-        return dir;
-    }
-
     [Fact]
     public void Analytics_EventTransactionUserIdAndMilestone()
     {
-        var dir = PlayerProcess.NewDataDir();
+        var dir = NewDataDir();
         var output = Services("click Services.Analytics", dir);
         Assert.Contains("Analytics.CustomEvent services {value=1}", output);
         Assert.Contains("Analytics.CustomEvent services.level {count=3}", output);
@@ -48,7 +39,7 @@ public class ServiceTests
         Assert.Contains("Analytics.Transaction noads 0.99 USD", output);
         Assert.DoesNotContain("GameSession2", output);
         // AnaliticsController: the second start is a milestone.
-        Assert.Contains("Analytics.CustomEvent GameSession2 {value=1}", PlayerProcess.Run("frames 5\nquit\n", dir));
+        Assert.Contains("Analytics.CustomEvent GameSession2 {value=1}", Run("frames 5\nquit\n", dir));
     }
 
     [Fact]
@@ -69,7 +60,7 @@ public class ServiceTests
     [Fact]
     public void Ads_BlockedThenSkipped()
     {
-        var dir = PlayerProcess.NewDataDir();
+        var dir = NewDataDir();
         var output = Services("click Services.Ad.Block\nclick Services.Ad\nscreen", dir);
         Assert.DoesNotContain("AdNetwork.Show", output);
         Assert.DoesNotContain("Check timer", output);
@@ -81,8 +72,8 @@ public class ServiceTests
     public void Shop_TabsDialogsBuyButtonsAndAnUnpaidPurchase()
     {
         // Crowns enough for the perk's price, but the best score is short of its dependency.
-        var output = PlayerProcess.Run("wait 1\nclick Menu.Main.Shop\nwait 1\nclick Shop.Tab.Perks.button\nclick Shop.Item.Bounce.more\nwait 1\nscreen\nquit\n",
-                                       Seeded("{\"Parameter.Gameplay.Crowns\":\"s:25\"}"));
+        var output = Run("wait 1\nclick Menu.Main.Shop\nwait 1\nclick Shop.Tab.Perks.button\nclick Shop.Item.Bounce.more\nwait 1\nscreen\nquit\n",
+                         DataWithPrefs(("Parameter.Gameplay.Crowns", "25")));
         Assert.Contains("button Shop.Tab.Perks.button interactable=False", output);
         Assert.Contains("button Shop.Tab.Items.button interactable=True", output);
         Assert.DoesNotContain("Shop.Item.NoAds", output.Substring(output.LastIndexOf("screen time=")));
@@ -91,10 +82,10 @@ public class ServiceTests
 
         // The dependency met: the perk is bought for its 10 crowns, then 5 left can't pay it again;
         // the in-app item goes to the billing stand-in, which answers unpaid.
-        output = PlayerProcess.Run("wait 1\nclick Menu.Main.Shop\nwait 1\nclick Shop.Tab.Perks.button\nwait 1\nscreen\n" +
-                                   "click Shop.Item.Bounce.buy\nwait 1\nscreen\nclick Shop.Buy.ok\nwait 1\nscreen\n" +
-                                   "click Shop.Tab.Items.button\nclick Shop.Item.NoAds.buy\nclick Shop.Buy.ok\nwait 1\nscreen\nquit\n",
-                                   Seeded("{\"Parameter.Gameplay.BestScore\":\"s:150\",\"Parameter.Gameplay.Crowns\":\"s:15\"}"));
+        output = Run("wait 1\nclick Menu.Main.Shop\nwait 1\nclick Shop.Tab.Perks.button\nwait 1\nscreen\n" +
+                     "click Shop.Item.Bounce.buy\nwait 1\nscreen\nclick Shop.Buy.ok\nwait 1\nscreen\n" +
+                     "click Shop.Tab.Items.button\nclick Shop.Item.NoAds.buy\nclick Shop.Buy.ok\nwait 1\nscreen\nquit\n",
+                     DataWithPrefs(("Parameter.Gameplay.BestScore", "150"), ("Parameter.Gameplay.Crowns", "15")));
         var screens = output.Split("screen time=");
         Assert.Contains("button Shop.Item.Bounce.buy interactable=True", screens[1]);
         Assert.Contains("text Shop.Buy.info: Bounce perk", screens[2]);
@@ -141,14 +132,14 @@ public class ServiceTests
     [Fact]
     public void Share_WithItsText()
     {
-        var output = Services("click Services.Share", Seeded("{\"Parameter.Gameplay.BestScore\":\"s:42\",\"Parameter.Gameplay.Crowns\":\"s:3\"}"));
+        var output = Services("click Services.Share", DataWithPrefs(("Parameter.Gameplay.BestScore", "42"), ("Parameter.Gameplay.Crowns", "3")));
         Assert.Contains("AndroidJavaObject.CallStatic com.ari.tool.UnityAndroidTool.share(Share, , Best 42 with 3 crowns)", output);
     }
 
     [Fact]
     public void Social_TwitterPost_NotSignedIn()
     {
-        var output = Services("click Services.Social", Seeded("{\"Parameter.Gameplay.BestScore\":\"s:42\"}"));
+        var output = Services("click Services.Social", DataWithPrefs(("Parameter.Gameplay.BestScore", "42")));
         Assert.Contains("SocialSignIn.Login Twitter: not signed in", output);
         Assert.Contains("SocialSignIn.Post Twitter 'Best 42': not signed in", output);
         Assert.Contains("SocialSignIn.Logout Twitter", output);
@@ -157,14 +148,14 @@ public class ServiceTests
     [Fact]
     public void Rate_PromptsOnce_AndStopsAfterInRated()
     {
-        var dir = PlayerProcess.NewDataDir();
-        var output = PlayerProcess.Run("wait 2\nscreen\nwait 2\nscreen\nclick Dialog.Rate.No\nwait 155\nscreen\nquit\n", dir);
+        var dir = NewDataDir();
+        var output = Run("wait 2\nscreen\nwait 2\nscreen\nclick Dialog.Rate.No\nwait 155\nscreen\nquit\n", dir);
         var screens = output.Split("screen time=");
         Assert.DoesNotContain("dialog Dialog.Rate", screens[1]);
         Assert.Contains("dialog Dialog.Rate", screens[2]);
         Assert.DoesNotContain("dialog Dialog.Rate", screens[3]);
         Assert.Contains("\"comexamplegame.rate.israted\":\"s:True\"", File.ReadAllText(Path.Combine(dir, "PlayerPrefs.json")));
-        Assert.DoesNotContain("dialog Dialog.Rate", PlayerProcess.Run("wait 5\nscreen\nquit\n", dir));
+        Assert.DoesNotContain("dialog Dialog.Rate", Run("wait 5\nscreen\nquit\n", dir));
     }
 
     [Fact]
@@ -185,107 +176,23 @@ public class ServiceTests
         using (var player = new PlayerSession())
         {
             // Ut.Sound at Parameter.System.VolumeSound 1, then 0 after the sound switch.
-            var output = player.Type("wait 1\nclick Menu.Main.Services\nclick Services.Sound\nclick Services.Back\nclick Menu.Main.Sound\n" +
-                                     "click Menu.Main.Services\nclick Services.Sound\nclick Services.Back\nclick Menu.Main.Modes\nclick Panel.Modes.Normal\nwait 3\nscreen");
-            Assert.Contains("[Log] AudioSource.PlayClipAtPoint Audio/Click volume 1", output);
-            Assert.Contains("[Log] AudioSource.PlayClipAtPoint Audio/Click volume 0", output);
+            player.Do("wait 1\nclick Menu.Main.Services\nclick Services.Sound\nclick Services.Back\nclick Menu.Main.Sound\n" +
+                      "click Menu.Main.Services\nclick Services.Sound\nclick Services.Back\nclick Menu.Main.Modes\nclick Panel.Modes.Normal\nwait 3");
+            var screen = player.Screen();
+            Assert.Contains("[Log] AudioSource.PlayClipAtPoint Audio/Click volume 1", player.Log.ToString());
+            Assert.Contains("[Log] AudioSource.PlayClipAtPoint Audio/Click volume 0", player.Log.ToString());
             // AudioController's named sounds, scaled by the same parameter: pulling a puck.
-            var puck = Regex.Match(output, @"puck score=\d+ at (\d+),(\d+)");
+            var puck = Regex.Match(screen, @"puck score=\d+ at (\d+),(\d+)");
             int x = int.Parse(puck.Groups[1].Value), y = int.Parse(puck.Groups[2].Value);
-            output = player.Type("touch " + x + " " + y + "\ndrag " + x + " " + (y > 640 ? y - 150 : y + 150) + "\nframes 5\nrelease\nframes 5\nscreen");
-            Assert.Contains("[Log] AudioSource.Play Audio/OnPress volume 0", output);
-            Assert.Contains("[Log] AudioSource.Play Audio/Release volume 0", output);
-        }
-    }
-
-    /// <summary>
-    /// The player typed at one command block after another, so that a touch can follow what the
-    /// screen showed; each block ends with a screen, read up to its "end".
-    /// </summary>
-    private sealed class PlayerSession : IDisposable
-    {
-        private readonly Process mProcess;
-
-        public PlayerSession()
-        {
-            var info = new ProcessStartInfo("dotnet")
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                UseShellExecute = false,
-                WorkingDirectory = AppContext.BaseDirectory,
-            };
-            info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "player.dll"));
-            info.ArgumentList.Add("--data");
-            info.ArgumentList.Add(PlayerProcess.NewDataDir());
-            mProcess = Process.Start(info);
-        }
-
-        public string Type(string commands)
-        {
-            mProcess.StandardInput.WriteLine(commands);
-            mProcess.StandardInput.Flush();
-            var output = new StringBuilder();
-            string line;
-            while ((line = mProcess.StandardOutput.ReadLine()) != null && line != "end")
-                output.AppendLine(line);
-            return output.ToString();
-        }
-
-        public void Dispose()
-        {
-            try
-            {
-                mProcess.StandardInput.WriteLine("quit");
-                mProcess.StandardInput.Close();
-            }
-            catch (IOException)
-            {
-            }
-            if (!mProcess.WaitForExit(60000))
-                mProcess.Kill();
-            mProcess.Dispose();
+            player.Log.Clear();
+            player.Do("touch " + x + " " + y + "\ndrag " + x + " " + (y > 640 ? y - 150 : y + 150) + "\nframes 5\nrelease\nframes 5");
+            player.Screen();
+            Assert.Contains("[Log] AudioSource.Play Audio/OnPress volume 0", player.Log.ToString());
+            Assert.Contains("[Log] AudioSource.Play Audio/Release volume 0", player.Log.ToString());
         }
     }
 
     // ---------------------------------------------------------------- rules, in-process
-
-    private static string Capture(Action action)
-    {
-        var saved = Console.Out;
-        var writer = new StringWriter();
-        Console.SetOut(writer);
-        try { action(); }
-        finally { Console.SetOut(saved); }
-        return writer.ToString();
-    }
-
-    /// <summary>A scene whose TemplateRoot reads the markup, with its own data folder, after its Start.</summary>
-    private static string Build(string markup, string prefs = null)
-    {
-        var dir = PlayerProcess.NewDataDir();
-        if (prefs != null)
-            File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), prefs);
-        Application.persistentDataPath = dir;
-        // The interpreter fills its parameter cache once per process: this scene's must be found.
-        var cache = typeof(Expression.Interpreter).GetField("mParameters", BindingFlags.NonPublic | BindingFlags.Static);
-        ((IDictionary)cache.GetValue(null)).Clear();
-        return Capture(() =>
-        {
-            Engine.LoadScene(() => new GameObject("Root").AddComponent<TemplateRoot>().Configuration = new TextAsset("<Root>" + markup + "</Root>"));
-            Engine.Frame();
-        });
-    }
-
-    private static string Run(string expression)
-    {
-        return Capture(() => Expression.Create(TemplateRoot.Instance, expression).Execute());
-    }
-
-    private static void Frames(int count)
-    {
-        Capture(() => { for (int i = 0; i < count; i++) Engine.Frame(); });
-    }
 
     private static T Find<T>(string name) where T : TemplateBase
     {
@@ -327,11 +234,11 @@ public class ServiceTests
         var item = Find<TemplateUiMarketTabItem>("Item");
         Assert.False(item.CanBuy());
         Assert.True(Find<TemplateUiMarketTabItem>("InApp").CanBuy());
-        Run("Ut.Parameter.Set('Best',100)");
+        Execute("Ut.Parameter.Set('Best',100)");
         Assert.False(item.CanBuy());
-        Run("Ut.Parameter.Set('Crowns',10)");
+        Execute("Ut.Parameter.Set('Crowns',10)");
         Assert.True(item.CanBuy());
-        Run("Ut.Parameter.Set('Mode','easy')");
+        Execute("Ut.Parameter.Set('Mode','easy')");
         Assert.False(item.CanBuy());
     }
 
@@ -341,20 +248,28 @@ public class ServiceTests
                "\",\"comtestrate.rate.update.day\":\"s:" + day.Day + "\"";
     }
 
+    /// <summary>A data folder whose PlayerPrefs hold the day of the last rate prompt.</summary>
+    private static string RatedOn(DateTime day)
+    {
+        var dir = NewDataDir();
+        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{" + RateDate(day) + "}");
+        return dir;
+    }
+
     [Fact]
     public void Rate_FiresOncePerSpan_FromTheStoredDay()
     {
         const string markup = "<Ut.Storage name='S' type='Prefs'/><Ut.Identity name='Id' productid='com.test.rate'/>" +
                               "<Ut.Parameter name='Prompts' value='0'/><Rate name='R' storage='S' span='1.00:00:00' onrate='Ut.Math(Prompts++)'/>";
-        Build(markup, "{" + RateDate(DateTime.Now.AddDays(-2)) + "}");
-        Frames(160);
+        Build(markup, RatedOn(DateTime.Now.AddDays(-2)));
+        Capture(() => Frames(160));
         Assert.Equal(1, Find<TemplateUtParameter>("Prompts").ValueAsInteger);
         Assert.Contains(RateDate(DateTime.Now), File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")));
-        Frames(7600);
+        Capture(() => Frames(7600));
         Assert.Equal(1, Find<TemplateUtParameter>("Prompts").ValueAsInteger);
 
-        Build(markup, "{" + RateDate(DateTime.Now) + "}");
-        Frames(160);
+        Build(markup, RatedOn(DateTime.Now));
+        Capture(() => Frames(160));
         Assert.Equal(0, Find<TemplateUtParameter>("Prompts").ValueAsInteger);
     }
 
@@ -363,22 +278,22 @@ public class ServiceTests
     {
         Build("<Ut.Parameter name='Score' value='7'/><In.Share name='Share' androidtitle='Title' text='Default text'/>");
         const string call = "AndroidJavaObject.CallStatic com.ari.tool.UnityAndroidTool.share(Title, , ";
-        Assert.Contains(call + "Default text)", Run("In.Share()"));
-        Assert.Contains(call + "Got 7)", Run("In.Share('Got PARAMETER0',Score)"));
-        Assert.Contains(call + "Got 7 and 3)", Run("In.Share('Got PARAMETER0 and PARAMETER1',Score,3)"));
-        Assert.Contains(call + "I scored 7 in #game. Can you do better? Beat 2)", Run("In.Share('#game','Beat PARAMETER1',Score,2)"));
+        Assert.Contains(call + "Default text)", Execute("In.Share()"));
+        Assert.Contains(call + "Got 7)", Execute("In.Share('Got PARAMETER0',Score)"));
+        Assert.Contains(call + "Got 7 and 3)", Execute("In.Share('Got PARAMETER0 and PARAMETER1',Score,3)"));
+        Assert.Contains(call + "I scored 7 in #game. Can you do better? Beat 2)", Execute("In.Share('#game','Beat PARAMETER1',Score,2)"));
     }
 
     [Fact]
     public void InAnalytics_Prefix_SendsEachEventTwice_ZeroMeansNone()
     {
         Build("<Ut.Parameter name='Prefix' value='v2'/><In.Analytics name='A' prefix='Prefix'/>");
-        var output = Run("In.Analytics.Log('start')");
+        var output = Execute("In.Analytics.Log('start')");
         Assert.Contains("Analytics.CustomEvent start {value=1}", output);
         Assert.Contains("Analytics.CustomEvent v2_start {value=1}", output);
 
         Build("<Ut.Parameter name='Prefix' value='0'/><In.Analytics name='A' prefix='Prefix'/>");
-        output = Run("In.Analytics.Log('start',3)");
+        output = Execute("In.Analytics.Log('start',3)");
         Assert.Contains("Analytics.CustomEvent start {count=3}", output);
         Assert.DoesNotContain("_start", output);
     }

@@ -1,14 +1,13 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Text.Json;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static InProcess;
+using static PlayerProcess;
 
 /// <summary>
 /// The game session (issue 7) played through the player: save and resume across runs, restart and
@@ -16,27 +15,14 @@ using Xunit;
 /// shuffle, the feedback prompt and the leaderboard button. Boards are set up as the game's own
 /// save (Parameter.Gameplay.SavePucks) in the data folder. Then the rules they rest on.
 /// </summary>
-public class SessionTests : IClassFixture<SessionTests.Scene>
+public class SessionTests : IClassFixture<PlayerScene>
 {
     // ---------------------------------------------------------------- jobs, through the player
-
-    private static string[] Screens(string output)
-    {
-        return output.Split("\nscreen time=").Skip(1).Select(s => s.Substring(0, s.IndexOf("\nend", StringComparison.Ordinal))).ToArray();
-    }
 
     /// <summary>The pucks in play (not the ghosts of a new wave), as "score at x,y", in screen order.</summary>
     private static string[] Pucks(string screen)
     {
-        return Regex.Matches(screen, @"^puck score=(\d+) at (-?\d+,-?\d+) state=\w+ phantom=False", RegexOptions.Multiline)
-            .Select(m => m.Groups[1].Value + " at " + m.Groups[2].Value).ToArray();
-    }
-
-    private static string Text(string screen, string node)
-    {
-        var match = Regex.Match(screen, "^  text " + Regex.Escape(node) + ": (.*)$", RegexOptions.Multiline);
-        Assert.True(match.Success, node + " is not shown in\n" + screen);
-        return match.Groups[1].Value;
+        return PlayerProcess.Pucks(screen).Where(p => !p.Phantom).Select(p => p.Score + " at " + p.X + "," + p.Y).ToArray();
     }
 
     /// <summary>A data folder holding a saved Normal-mode board ("score,x,y[,vx,vy];..." in world
@@ -51,40 +37,15 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
     {
         var saved = pucks.Split(';').Select(p => p.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray())
             .Select(f => new PuckInfoForSave((int)f[0], new Vector2(f[1], f[2]), f.Length > 3 ? new Vector2(f[3], f[4]) : Vector2.zero)).ToList();
-        var prefs = new Dictionary<string, string>
-        {
-            ["KEY_FIRST_GAME_SECOND_UPDATE"] = "s:Update_2",
-            ["Parameter.Gameplay.SecondGame"] = "s:True",
-            ["Parameter.Gameplay.SavePucks" + mode] = "s:" + Lib.SerializeToString(saved),
-            ["SpawnCount"] = "i:0",
-            ["MassTime"] = "s:" + Lib.SerializeToString(new float[0]),
-        };
-        foreach (var (key, value) in more)
-            prefs[key] = "s:" + value;
-        var dir = PlayerProcess.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), JsonSerializer.Serialize(prefs));
-        return dir;
-    }
-
-    private static string Pref(string dataDir, string key)
-    {
-        var prefs = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(dataDir, "PlayerPrefs.json")));
-        return prefs.TryGetValue(key, out var value) ? value.Substring(2) : null;
+        return SavedGame(more.Prepend(("Parameter.Gameplay.SavePucks" + mode, Lib.SerializeToString(saved))).ToArray());
     }
 
     /// <summary>--net pointing at a folder of this machine that answers the connection probe.</summary>
     private static string[] Online()
     {
-        var dir = PlayerProcess.NewDataDir();
+        var dir = NewDataDir();
         File.WriteAllText(Path.Combine(dir, "probe"), "ok");
         return new[] { "--net", new Uri(dir + Path.DirectorySeparatorChar).AbsoluteUri, "--seed", "1" };
-    }
-
-    // 1280x720, 15 world units high: 48 px a unit, the origin at 640,360.
-    /// <summary>Touch the puck at screen (x, y), pull it to (toX, toY) and let go.</summary>
-    private static string Flick(int x, int y, int toX, int toY)
-    {
-        return "touch " + x + " " + y + "\ndrag " + (x + toX) / 2 + " " + (y + toY) / 2 + "\ndrag " + toX + " " + toY + "\nrelease\n";
     }
 
     private const string Play = "wait 0.5\nclick Menu.Main.Play\nwait 1\n";
@@ -94,11 +55,11 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
     {
         // Two 2048s side by side: flicking one into the other makes a crown.
         var data = Board("2048,-4,0;2048,0,0;8,-8,4;16,4,4;32,8,-4", ("Parameter.Gameplay.SaveScore", "500"), ("Parameter.Gameplay.Crowns", "2"));
-        var played = Screens(PlayerProcess.Run(Play + Flick(448, 360, 380, 360) + "wait 8\nscreen\nquit\n", data, "--seed", "1"))[0];
+        var played = Screens(Run(Play + Flick(448, 360, 380, 360) + "wait 8\nscreen\nquit\n", data, "--seed", "1"))[0];
         Assert.Equal("4596", Text(played, "Menu.Hud.Score"));
         Assert.Equal("3", Text(played, "Menu.Hud.Crowns"));
 
-        var again = Screens(PlayerProcess.Run("wait 0.5\nscreen\nclick Menu.Main.Play\nwait 1\nscreen\nquit\n", data, "--seed", "2"));
+        var again = Screens(Run("wait 0.5\nscreen\nclick Menu.Main.Play\nwait 1\nscreen\nquit\n", data, "--seed", "2"));
         Assert.Equal("3", Text(again[0], "Menu.Main.Crowns"));
         Assert.Equal("4596", Text(again[1], "Menu.Hud.Score"));
         Assert.Equal("3", Text(again[1], "Menu.Hud.Crowns"));
@@ -115,13 +76,13 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
         var data = Board("2,-8,4;4,-4,4;8,0,4;16,4,4;32,-4,0" + morePucks, ("Parameter.Gameplay.SaveScore", "500"),
                          ("KEY_IS_UNDO_READY", Lib.SerializeToString(true)));
         var commands = Play + "screen\n" + string.Concat(buttons.Split(';').Select(b => "click " + b + "\n")) + "frames 1\nscreen\nwait 1.1\nscreen\nquit\n";
-        var screens = Screens(PlayerProcess.Run(commands, data));
+        var screens = Screens(Run(commands, data));
         Assert.NotEmpty(Pucks(screens[0]));
         Assert.DoesNotContain("\npuck ", screens[1]);
-        Assert.Equal("", Pref(data, "Parameter.Gameplay.SavePucks"));
-        Assert.Equal("0", Pref(data, "Parameter.Gameplay.SaveScore"));
+        Assert.Equal("", Prefs(data)["Parameter.Gameplay.SavePucks"]);
+        Assert.Equal("0", Prefs(data)["Parameter.Gameplay.SaveScore"]);
 
-        var again = Screens(PlayerProcess.Run("wait 0.5\nclick Menu.Main.Play\nwait 0.8\nscreen\nquit\n", data))[0];
+        var again = Screens(Run("wait 0.5\nclick Menu.Main.Play\nwait 0.8\nscreen\nquit\n", data))[0];
         Assert.DoesNotContain("\npuck ", again);
         Assert.Equal("0", Text(again, "Menu.Hud.Score"));
     }
@@ -130,8 +91,8 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
     public void Pause_FreezesPucksAndTheSpawnTimer_ResumeLetsThemGoOn()
     {
         var data = Board("2,-4,0;4,4,4");
-        var screens = Screens(PlayerProcess.Run(Play + Flick(448, 360, 520, 360) + "frames 5\nclick Menu.Hud.Pause\nframes 1\nscreen\nwait 4\nscreen\n" +
-                                                "click Menu.Pause.Resume\nframes 10\nscreen\nwait 3\nscreen\nquit\n", data));
+        var screens = Screens(Run(Play + Flick(448, 360, 520, 360) + "frames 5\nclick Menu.Hud.Pause\nframes 1\nscreen\nwait 4\nscreen\n" +
+                                  "click Menu.Pause.Resume\nframes 10\nscreen\nwait 3\nscreen\nquit\n", data));
         Assert.Contains("status=Pause paused=True pucks=2", screens[0]);
         Assert.Contains("\nmenu Menu.Pause\n", screens[0]);
         Assert.Contains("\ncamera Main Camera depth=0", screens[0]);
@@ -151,7 +112,7 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
     {
         var data = Board("2,-8,4;4,-4,4;8,0,4;16,4,4;32,8,4;64,-8,0;128,-4,0;256,0,0;512,4,0;1024,8,0;2048,-4,-4;6,4,-4",
                          ("Parameter.Gameplay.SaveScore", "100"));
-        return PlayerProcess.Run(Play + "screen\n" + Flick(1024, 360, 900, 360) + "wait 7.5\nscreen\n" + then + "quit\n", data, Online());
+        return Run(Play + "screen\n" + Flick(1024, 360, 900, 360) + "wait 7.5\nscreen\n" + then + "quit\n", data, Online());
     }
 
     [Theory]
@@ -185,8 +146,8 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
     public void Undo_InTimerAndLimitMoveModes_GivesExtraTimeOrMoves(string mode, string saved, string value, string launch, string after)
     {
         var data = Board(mode + "Mode", "2,-4,0;4,4,4", (saved, value));
-        var screens = Screens(PlayerProcess.Run(Play + launch + "wait 6\nscreen\nclick Panel.Undo.Ads\nwait 1\nclick Dialog.Reward.Ok\nwait 0.6\nscreen\nquit\n",
-                                                data, Online().Concat(new[] { "--mode", mode }).ToArray()));
+        var screens = Screens(Run(Play + launch + "wait 6\nscreen\nclick Panel.Undo.Ads\nwait 1\nclick Dialog.Reward.Ok\nwait 0.6\nscreen\nquit\n",
+                                  data, Online().Concat(new[] { "--mode", mode }).ToArray()));
         Assert.Contains("status=Loose", screens[0]);
         Assert.Contains("\nmenu Menu.Hud\n", screens[1]);
         Assert.Equal(after, Text(screens[1], "Menu.Hud.Mode"));
@@ -210,9 +171,9 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
     [Fact]
     public void Tutorial_PagesSlideLeftAndRight_CloseStartsTheGame()
     {
-        var screens = Screens(PlayerProcess.Run("wait 0.5\nclick Menu.Main.Play\nwait 1.1\nscreen\n" +
-                                                "click Dialog.Tutorial.Right\nwait 1.1\nscreen\nclick Dialog.Tutorial.Right\nwait 1.1\nscreen\n" +
-                                                "click Dialog.Tutorial.Left\nwait 1.1\nscreen\nclick Dialog.Tutorial.Close\nwait 2\nscreen\nquit\n"));
+        var screens = Screens(Run("wait 0.5\nclick Menu.Main.Play\nwait 1.1\nscreen\n" +
+                                  "click Dialog.Tutorial.Right\nwait 1.1\nscreen\nclick Dialog.Tutorial.Right\nwait 1.1\nscreen\n" +
+                                  "click Dialog.Tutorial.Left\nwait 1.1\nscreen\nclick Dialog.Tutorial.Close\nwait 2\nscreen\nquit\n"));
         string Page(string screen) => Regex.Match(screen, @"scroll Dialog.Tutorial x=(-?\d+)").Groups[1].Value +
                                       (screen.Contains("button Dialog.Tutorial.Left") ? " left" : "") +
                                       (screen.Contains("button Dialog.Tutorial.Right") ? " right" : "");
@@ -229,7 +190,7 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
     [Fact]
     public void Shake_PushesThePucks()
     {
-        var screens = Screens(PlayerProcess.Run(Play + "screen\nclick Menu.Hud.Shake\nwait 1\nscreen\nquit\n", Board(Six), "--seed", "1"));
+        var screens = Screens(Run(Play + "screen\nclick Menu.Hud.Shake\nwait 1\nscreen\nquit\n", Board(Six), "--seed", "1"));
         var before = Pucks(screens[0]);
         var after = Pucks(screens[1]);
         Assert.Equal(6, after.Length);
@@ -239,7 +200,7 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
     [Fact]
     public void Shuffle_PlacesThePucksAnew_WithTheSameScores()
     {
-        var screens = Screens(PlayerProcess.Run(Play + "screen\nclick Menu.Hud.Shuffle\nwait 1\nscreen\nquit\n", Board(Six), "--seed", "1"));
+        var screens = Screens(Run(Play + "screen\nclick Menu.Hud.Shuffle\nwait 1\nscreen\nquit\n", Board(Six), "--seed", "1"));
         string Scores(string screen) => string.Join(" ", Regex.Matches(screen, @"^puck score=(\d+)", RegexOptions.Multiline).Select(m => int.Parse(m.Groups[1].Value)).OrderBy(s => s));
         Assert.Equal("2 4 8 16 32 64", Scores(screens[0]));
         Assert.Equal("2 4 8 16 32 64", Scores(screens[1]));
@@ -254,20 +215,20 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
     {
         const string Again = "click Menu.Hud.Pause\nclick Menu.Pause.Home\nwait 1\nclick Menu.Main.Play\nwait 1\nscreen\n";
         var data = Board("2,-4,0;4,4,4", ("KEY_GAME_SESSION_COUNTER_FOR_SHARING", Lib.SerializeToString(4)));
-        var output = PlayerProcess.Run(Play + "screen\nclick Menu.Hud.Pause\nclick Menu.Pause.Restart\nwait 1\n" + Again +
-                                       "click Dialog.Feedback.Yes\nwait 1\n" + Again + "quit\n", data, Online());
+        var output = Run(Play + "screen\nclick Menu.Hud.Pause\nclick Menu.Pause.Restart\nwait 1\n" + Again +
+                         "click Dialog.Feedback.Yes\nwait 1\n" + Again + "quit\n", data, Online());
         var screens = Screens(output);
         Assert.DoesNotContain("dialog Dialog.Feedback", screens[0]);
         Assert.Contains("\ndialog Dialog.Feedback\n", screens[1]);
         Assert.DoesNotContain("dialog Dialog.Feedback", screens[2]);
         Assert.Contains("[Log] Application.OpenURL http://127.0.0.1/feedback", output);
-        Assert.Equal("5", Lib.DeserializeString<int>(Pref(data, "KEY_GAME_SESSION_COUNTER_FOR_SHARING")).ToString());
+        Assert.Equal("5", Lib.DeserializeString<int>(Prefs(data)["KEY_GAME_SESSION_COUNTER_FOR_SHARING"]).ToString());
     }
 
     [Fact]
     public void Leaderboard_ButtonAsksForTheLeaderboard()
     {
-        var output = PlayerProcess.Run("wait 0.5\nclick Menu.Main.Leaderboard\nframes 1\nquit\n");
+        var output = Run("wait 0.5\nclick Menu.Main.Leaderboard\nframes 1\nquit\n");
         Assert.Contains("[Log] TemplateMarketLeaderboard.ShowAll", output);
         Assert.Contains("not signed in", output);
     }
@@ -280,8 +241,8 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
     public void SaveString_RoundTrip_ScoresPositionsVelocities()
     {
         var data = Board("8,-4,2,6,0;2,4,-4", ("Parameter.Gameplay.SaveScore", "40"));
-        var screens = Screens(PlayerProcess.Run(Play + "click Menu.Hud.Pause\nframes 1\nscreen\nquit\n", data));
-        var saved = Lib.DeserializeString<List<PuckInfoForSave>>(Pref(data, "Parameter.Gameplay.SavePucks")).OrderBy(p => p.Score).ToList();
+        var screens = Screens(Run(Play + "click Menu.Hud.Pause\nframes 1\nscreen\nquit\n", data));
+        var saved = Lib.DeserializeString<List<PuckInfoForSave>>(Prefs(data)["Parameter.Gameplay.SavePucks"]).OrderBy(p => p.Score).ToList();
         Assert.Equal(new[] { 2, 8 }, saved.Select(p => p.Score));
         Assert.Equal(new Vector2(4f, -4f), saved[0].Position);
         Assert.Equal(Vector2.zero, saved[0].Velocity);
@@ -290,7 +251,7 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
         var shown = Regex.Match(screens[0], @"puck score=8 at (\d+),456 ");
         Assert.True(shown.Success, screens[0]);
         Assert.InRange(int.Parse(shown.Groups[1].Value), 639 + 48 * saved[1].Position.x, 641 + 48 * saved[1].Position.x);
-        Assert.Equal("40", Pref(data, "Parameter.Gameplay.SaveScore"));
+        Assert.Equal("40", Prefs(data)["Parameter.Gameplay.SaveScore"]);
     }
 
     [Theory]
@@ -300,7 +261,7 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
     {
         var data = Board("2,-8,4;4,-4,4;8,0,4;16,4,4;32,8,4;64,-8,0;128,-4,0;256,0,0;512,4,0;1024,8,0;2048,-4,-4;6,4,-4",
                          ("KEY_IS_UNDO_READY", Lib.SerializeToString(undoReady)));
-        var screen = Screens(PlayerProcess.Run(Play + "screen\nquit\n", data))[0];
+        var screen = Screens(Run(Play + "screen\nquit\n", data))[0];
         Assert.Equal(12, Pucks(screen).Length);
         Assert.Equal(lost, screen.Contains("status=Loose"));
         Assert.Equal(lost, screen.Contains("\nmenu Menu.Scores.Loose\n"));
@@ -315,56 +276,8 @@ public class SessionTests : IClassFixture<SessionTests.Scene>
     {
         var data = Board("2,-4,0", ("KEY_GAME_SESSION_COUNTER_FOR_SHARING", Lib.SerializeToString(sessions)),
                          ("KEY_DOES_FEEDBACK_SUCCESS", Lib.SerializeToString(given)));
-        var screen = Screens(PlayerProcess.Run(Play + "wait 5\nscreen\nquit\n", data, online ? Online() : new string[0]))[0];
+        var screen = Screens(Run(Play + "wait 5\nscreen\nquit\n", data, online ? Online() : new string[0]))[0];
         Assert.Equal(shown, screen.Contains("\ndialog Dialog.Feedback\n"));
-    }
-
-    /// <summary>The player's scene in-process, playing, for the pause rules; taken down afterwards.</summary>
-    public sealed class Scene : IDisposable
-    {
-        private readonly SceneBuilder mBuilder = new SceneBuilder { DataPath = PlayerProcess.NewDataDir() };
-
-        public Scene()
-        {
-            var cache = typeof(Expression.Interpreter).GetField("mParameters", BindingFlags.NonPublic | BindingFlags.Static);
-            ((IDictionary)cache.GetValue(null)).Clear();
-            Capture(() =>
-            {
-                mBuilder.Build();
-                Engine.Frame();
-                GUIWrapper.Instance.ParameterSecondGame.Value = true;
-                GUIController.Instance.ButtonPlay();
-                Engine.Frame();
-            });
-        }
-
-        public void Dispose()
-        {
-            var roots = new HashSet<GameObject> { mBuilder.Prefabs };
-            foreach (var transform in UnityEngine.Object.FindObjectsOfType<Transform>())
-            {
-                var root = transform;
-                while (root.parent != null)
-                    root = root.parent;
-                roots.Add(root.gameObject);
-            }
-            Capture(() =>
-            {
-                foreach (var root in roots)
-                    UnityEngine.Object.Destroy(root);
-                Engine.Frame();
-            });
-        }
-    }
-
-    private static string Capture(Action action)
-    {
-        var saved = Console.Out;
-        var writer = new StringWriter();
-        Console.SetOut(writer);
-        try { action(); }
-        finally { Console.SetOut(saved); }
-        return writer.ToString();
     }
 
     [Theory]

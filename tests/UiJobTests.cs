@@ -1,14 +1,11 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Text.Json;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static InProcess;
+using static PlayerProcess;
 
 /// <summary>
 /// The UI jobs (issue 4), each played from the player with clicks on the shipped markup; then the
@@ -19,39 +16,11 @@ public class UiJobTests
 {
     // ---------------------------------------------------------------- jobs, through the player
 
-    private static string Play(string commands, string dataDir = null, params string[] args)
-    {
-        return PlayerProcess.Run(commands + "\nquit\n", dataDir, args);
-    }
-
-    private static string[] Screens(string output)
-    {
-        return output.Split("screen time=").Skip(1).Select(s => s.Substring(0, s.IndexOf("\nend", StringComparison.Ordinal))).ToArray();
-    }
-
-    private static string DataWithPrefs(Dictionary<string, string> prefs)
-    {
-        var dir = PlayerProcess.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), JsonSerializer.Serialize(prefs.ToDictionary(p => p.Key, p => "s:" + p.Value)));
-        return dir;
-    }
-
-    private static string SecondGame()
-    {
-        return DataWithPrefs(new Dictionary<string, string> { ["Parameter.Gameplay.SecondGame"] = "True" });
-    }
-
-    private static string Pref(string dataDir, string key)
-    {
-        var raw = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(dataDir, "PlayerPrefs.json")));
-        return raw[key].Substring(2);
-    }
-
     [Fact]
     public void Menus_ShownAndHiddenWithTheirAnimations()
     {
         // Menu.Main.Shop: Ui.Menu.Show(Menu.Shop,Anim.Show,Anim.Hide); Menu.Shop.Back: Ui.Menu.Show(Menu.Main).
-        var output = Play("wait 1\nclick Menu.Main.Shop\nscreen\nframes 1\nscreen\nclick Menu.Shop.Back\nscreen");
+        var output = Run("wait 1\nclick Menu.Main.Shop\nscreen\nframes 1\nscreen\nclick Menu.Shop.Back\nscreen");
         var screens = Screens(output);
         Assert.Contains("[Log] Animation.Play Anim/Hide on Menu.Main", output);
         Assert.Contains("[Log] Animation.Play Anim/Show on Menu.Shop", output);
@@ -68,8 +37,8 @@ public class UiJobTests
     public void Dialogs_StackedOnTop_HiddenByName()
     {
         // Dialog.Rate shows 3 s after the first start; Play then shows the tutorial over it.
-        var screens = Screens(Play("wait 4\nclick Menu.Main.Play\nscreen\nclick Dialog.Rate.No\nframes 1\nscreen\n" +
-                                   "click Dialog.Tutorial.Close\nframes 1\nscreen"));
+        var screens = Screens(Run("wait 4\nclick Menu.Main.Play\nscreen\nclick Dialog.Rate.No\nframes 1\nscreen\n" +
+                                  "click Dialog.Tutorial.Close\nframes 1\nscreen"));
         int rate = screens[0].IndexOf("dialog Dialog.Rate", StringComparison.Ordinal);
         // The scene holds the tutorial before the rate dialog; shown last, it is moved to the front.
         Assert.True(rate >= 0 && rate < screens[0].IndexOf("dialog Dialog.Tutorial", StringComparison.Ordinal));
@@ -83,8 +52,8 @@ public class UiJobTests
     public void Panels_ShownWithTheLossMenu_HiddenWithTheirAnimation()
     {
         // TimeGeneration fills the board: the loss command shows Menu.Scores.Loose and Panel.Undo.
-        var output = Play("wait 1\nclick Menu.Main.Play\nwait 30\nscreen\nclick Panel.Undo.Close\nscreen\nframes 1\nscreen",
-                          SecondGame(), "--mode", "TimeGeneration", "--seed", "1");
+        var output = Run("wait 1\nclick Menu.Main.Play\nwait 30\nscreen\nclick Panel.Undo.Close\nscreen\nframes 1\nscreen",
+                         DataWithPrefs(("Parameter.Gameplay.SecondGame", "True")), "--mode", "TimeGeneration", "--seed", "1");
         var screens = Screens(output);
         Assert.Contains("menu Menu.Scores.Loose", screens[0]);
         Assert.Contains("panel Panel.Undo", screens[0]);
@@ -96,8 +65,8 @@ public class UiJobTests
     [Fact]
     public void Background_HiddenByAlphaOrWithItsClip_ShownAgain()
     {
-        var output = Play("wait 1\nscreen\nclick Menu.Main.Services\nscreen\nclick Services.Back\nscreen\nclick Menu.Main.Play\nframes 1\nscreen\n" +
-                          "click Menu.Hud.Pause\nclick Menu.Pause.Home\nscreen", SecondGame());
+        var output = Run("wait 1\nscreen\nclick Menu.Main.Services\nscreen\nclick Services.Back\nscreen\nclick Menu.Main.Play\nframes 1\nscreen\n" +
+                         "click Menu.Hud.Pause\nclick Menu.Pause.Home\nscreen", DataWithPrefs(("Parameter.Gameplay.SecondGame", "True")));
         var screens = Screens(output);
         Assert.Contains("background Background.Menu alpha=1", screens[0]);
         Assert.Contains("background Background.Menu alpha=0", screens[1]);
@@ -111,7 +80,7 @@ public class UiJobTests
     [Fact]
     public void TogglePanel_ShowsForward_HidesBackward()
     {
-        var output = Play("wait 1\nclick Menu.Main.Modes\nscreen\nclick Menu.Main.Modes\nscreen\nframes 1\nscreen\nclick Menu.Main.Modes\nscreen");
+        var output = Run("wait 1\nclick Menu.Main.Modes\nscreen\nclick Menu.Main.Modes\nscreen\nframes 1\nscreen\nclick Menu.Main.Modes\nscreen");
         var screens = Screens(output);
         Assert.Contains("panel Panel.Modes", screens[0]);
         Assert.Contains("[Log] Animation.Play Anim/Show backward on Panel.Modes", output);
@@ -125,7 +94,7 @@ public class UiJobTests
     public void ItemHide_HidesATemplate_OrAButtonAfterItsClip()
     {
         // Services.Item: Ui.Item.Hide(Panel.Info);Ui.Item.Hide(Services.Item,Anim.Hide).
-        var output = Play("wait 1\nclick Menu.Main.Services\nclick Services.Info\nframes 1\nscreen\nclick Services.Item\nscreen\nframes 1\nscreen");
+        var output = Run("wait 1\nclick Menu.Main.Services\nclick Services.Info\nframes 1\nscreen\nclick Services.Item\nscreen\nframes 1\nscreen");
         var screens = Screens(output);
         Assert.Contains("panel Panel.Info", screens[0]);
         Assert.Contains("panel Panel.Info", screens[1]);
@@ -139,7 +108,7 @@ public class UiJobTests
     public void Button_RunsOnPress_AndIgnoresPressesWithinItsDelay()
     {
         // Menu.Main.Play: onpress Ut.Sound.Play(Sound.Click), delay 1 s.
-        var parts = Play("wait 1\nscreen\nclick Menu.Main.Play\nclick Menu.Main.Play\nscreen\nwait 1.1\nclick Menu.Main.Play\nscreen").Split("screen time=");
+        var parts = Run("wait 1\nscreen\nclick Menu.Main.Play\nclick Menu.Main.Play\nscreen\nwait 1.1\nclick Menu.Main.Play\nscreen").Split("screen time=");
         Assert.Single(Regex.Matches(parts[1], "PlayClipAtPoint Audio/Click"));
         Assert.Single(Regex.Matches(parts[2], "PlayClipAtPoint Audio/Click"));
     }
@@ -147,8 +116,8 @@ public class UiJobTests
     [Fact]
     public void Text_FollowsItsParameter()
     {
-        var dir = DataWithPrefs(new Dictionary<string, string> { ["Parameter.Gameplay.SecondGame"] = "True", ["Parameter.Gameplay.BestScore"] = "50" });
-        var screens = Screens(Play("wait 1\nscreen\nclick Menu.Main.Play\nwait 1\nscreen\nclick Menu.Hud.Perk.Bounce\nscreen", dir, "--seed", "1"));
+        var dir = DataWithPrefs(("Parameter.Gameplay.SecondGame", "True"), ("Parameter.Gameplay.BestScore", "50"));
+        var screens = Screens(Run("wait 1\nscreen\nclick Menu.Main.Play\nwait 1\nscreen\nclick Menu.Hud.Perk.Bounce\nscreen", dir, "--seed", "1"));
         Assert.Contains("text Menu.Main.Best: 50", screens[0]);
         // The game gives three perks at the start of play and takes one per use.
         Assert.Contains("text Menu.Hud.Perk.Bounce.Count: 3", screens[1]);
@@ -158,9 +127,9 @@ public class UiJobTests
     [Fact]
     public void SliderAndToggle_FollowTheirParameters_AndSetThem()
     {
-        var dir = DataWithPrefs(new Dictionary<string, string> { ["Parameter.System.VolumeMusic"] = "0.0", ["Parameter.System.VolumeSound"] = "0" });
-        var output = Play("wait 1\nclick Menu.Main.Options\nscreen\nslide Menu.Options.Music 1\nclick Menu.Options.Sound\nclick Menu.Options.Ok\n" +
-                          "click Menu.Main.Services\nclick Services.Sound\nwait 1.5\nscreen", dir);
+        var dir = DataWithPrefs(("Parameter.System.VolumeMusic", "0.0"), ("Parameter.System.VolumeSound", "0"));
+        var output = Run("wait 1\nclick Menu.Main.Options\nscreen\nslide Menu.Options.Music 1\nclick Menu.Options.Sound\nclick Menu.Options.Ok\n" +
+                         "click Menu.Main.Services\nclick Services.Sound\nwait 1.5\nscreen", dir);
         var screens = Screens(output);
         Assert.Contains("slider Menu.Options.Music value=0", screens[0]);
         Assert.Contains("toggle Menu.Options.Sound on=False", screens[0]);
@@ -168,15 +137,15 @@ public class UiJobTests
         Assert.Contains("audio Music.Gameplay.One clip=Audio/MusicOne volume=0", screens[0]);
         Assert.Contains("audio Music.Gameplay.One clip=Audio/MusicOne volume=1", screens[1]);
         Assert.Contains("[Log] AudioSource.PlayClipAtPoint Audio/Click volume 1", output.Split("screen time=")[1]);
-        Assert.Equal("1.0", Pref(dir, "Parameter.System.VolumeMusic"));
-        Assert.Equal("1", Pref(dir, "Parameter.System.VolumeSound"));
+        Assert.Equal("1.0", Prefs(dir)["Parameter.System.VolumeMusic"]);
+        Assert.Equal("1", Prefs(dir)["Parameter.System.VolumeSound"]);
     }
 
     [Fact]
     public void ToggleController_FlipsItsParameterAndImages()
     {
-        var dir = PlayerProcess.NewDataDir();
-        var output = Play("wait 1\nclick Menu.Main.Sound\nwait 1.5\nscreen\nclick Menu.Main.Sound\nscreen\nclick Menu.Main.Sound", dir);
+        var dir = NewDataDir();
+        var output = Run("wait 1\nclick Menu.Main.Sound\nwait 1.5\nscreen\nclick Menu.Main.Sound\nscreen\nclick Menu.Main.Sound", dir);
         var screens = Screens(output);
         Assert.Contains("image Menu.Main.Sound.Off", screens[0]);
         Assert.DoesNotContain("image Menu.Main.Sound.On", screens[0]);
@@ -185,33 +154,30 @@ public class UiJobTests
         Assert.Contains("image Menu.Main.Sound.On", screens[1]);
         Assert.DoesNotContain("image Menu.Main.Sound.Off", screens[1]);
         Assert.Contains("[Log] AudioSource.PlayClipAtPoint Audio/Click volume 1", output.Split("screen time=")[1]);
-        Assert.Equal("0", Pref(dir, "Parameter.System.VolumeSound"));
-        Assert.Contains("image Menu.Main.Sound.Off", Screens(Play("wait 1\nscreen", dir))[0]);
+        Assert.Equal("0", Prefs(dir)["Parameter.System.VolumeSound"]);
+        Assert.Contains("image Menu.Main.Sound.Off", Screens(Run("wait 1\nscreen", dir))[0]);
     }
 
     [Fact]
     public void Options_CancelRestores_OkKeeps()
     {
-        var dir = PlayerProcess.NewDataDir();
-        var screens = Screens(Play("wait 1\nclick Menu.Main.Options\nslide Menu.Options.Music 0.25\nclick Menu.Options.Sound\nclick Menu.Options.Cancel\n" +
-                                   "click Menu.Main.Options\nscreen\nslide Menu.Options.Music 0.5\nclick Menu.Options.Ok\nclick Menu.Main.Options\nscreen", dir));
+        var dir = NewDataDir();
+        var screens = Screens(Run("wait 1\nclick Menu.Main.Options\nslide Menu.Options.Music 0.25\nclick Menu.Options.Sound\nclick Menu.Options.Cancel\n" +
+                                  "click Menu.Main.Options\nscreen\nslide Menu.Options.Music 0.5\nclick Menu.Options.Ok\nclick Menu.Main.Options\nscreen", dir));
         Assert.Contains("slider Menu.Options.Music value=1", screens[0]);
         Assert.Contains("toggle Menu.Options.Sound on=True", screens[0]);
         Assert.Contains("slider Menu.Options.Music value=0.5", screens[1]);
-        Assert.Equal("0.5", Pref(dir, "Parameter.System.VolumeMusic"));
-        Assert.Equal("1", Pref(dir, "Parameter.System.VolumeSound"));
+        Assert.Equal("0.5", Prefs(dir)["Parameter.System.VolumeMusic"]);
+        Assert.Equal("1", Prefs(dir)["Parameter.System.VolumeSound"]);
     }
 
     [Fact]
     public void Scores_CountUpToTheirTargetsOnShow()
     {
         // The best score of the mode (40) counts up from 0 over 1 s once the loss menu is shown.
-        var dir = DataWithPrefs(new Dictionary<string, string>
-        {
-            ["Parameter.Gameplay.SecondGame"] = "True", ["Parameter.Gameplay.BestScoreTimeGeneratingMode"] = "40",
-        });
-        var output = Play("wait 1\nclick Menu.Main.Play\n" + string.Concat(Enumerable.Repeat("wait 0.2\nscreen\n", 150)), dir,
-                          "--mode", "TimeGeneration", "--seed", "1");
+        var dir = DataWithPrefs(("Parameter.Gameplay.SecondGame", "True"), ("Parameter.Gameplay.BestScoreTimeGeneratingMode", "40"));
+        var output = Run("wait 1\nclick Menu.Main.Play\n" + string.Concat(Enumerable.Repeat("wait 0.2\nscreen\n", 150)), dir,
+                         "--mode", "TimeGeneration", "--seed", "1");
         var shown = Screens(output).Where(s => s.Contains("menu Menu.Scores.Loose"))
             .Select(s => int.Parse(Regex.Match(s, @"text Menu\.Scores\.Loose\.Best: (\d+)").Groups[1].Value)).ToList();
         Assert.NotEmpty(shown);
@@ -224,7 +190,7 @@ public class UiJobTests
     [Fact]
     public void Top_RowsFromItsDataFile_RebuiltOnEachShow()
     {
-        var screen = Screens(Play("wait 1\nclick Menu.Main.Top\nclick Menu.Top.Back\nclick Menu.Main.Top\nframes 1\nscreen"))[0];
+        var screen = Screens(Run("wait 1\nclick Menu.Main.Top\nclick Menu.Top.Back\nclick Menu.Main.Top\nframes 1\nscreen"))[0];
         var rows = Regex.Matches(screen, @"text place: (\d+)\n  text name: (\w+)\n  text score: (\d+)").Select(m => m.Value.Replace("\n", " | ")).ToArray();
         Assert.Equal(new[]
         {
@@ -237,7 +203,7 @@ public class UiJobTests
     [Fact]
     public void ImageAndRawImage_ShowTheirPlaceholderSpriteAndTexture()
     {
-        var screens = Screens(Play("wait 1\nscreen\nclick Menu.Main.MoreGames\nwait 1\nscreen"));
+        var screens = Screens(Run("wait 1\nscreen\nclick Menu.Main.MoreGames\nwait 1\nscreen"));
         // Ui.Image sprite="Sprites/Logo"; the more-games image gets the texture of the game's image URL.
         Assert.Contains("image Menu.Main.Logo sprite=Sprites/Logo", screens[0]);
         Assert.Contains("rawimage Menu.MoreGames.image texture=file://Resources/MoreGames/game.svg", screens[1]);
@@ -247,50 +213,6 @@ public class UiJobTests
 
     private const string Clips = "<Ut.Resource name='Anim.Show' file='Anim/Show.anim'/><Ut.Resource name='Anim.Hide' file='Anim/Hide.anim'/>";
 
-    /// <summary>
-    /// Builds a scene whose TemplateRoot reads the markup, with a Button node for each name given,
-    /// and runs its Start.
-    /// </summary>
-    private static TemplateBase Build(string markup, params string[] buttons)
-    {
-        Application.persistentDataPath = PlayerProcess.NewDataDir();
-        // Static state of earlier in-process scenes: the interpreter's parameters and the dialog stack.
-        ((IDictionary)typeof(Expression.Interpreter).GetField("mParameters", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-        var stack = typeof(ExpressionCommandUiDialogShow).GetField("mDialogStack", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        stack.GetType().GetMethod("Clear").Invoke(stack, null);
-        var saved = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            Engine.LoadScene(() =>
-            {
-                var go = new GameObject("Root");
-                foreach (var button in buttons)
-                {
-                    var node = new GameObject(button);
-                    node.transform.parent = go.transform;
-                    node.AddComponent<Button>();
-                }
-                go.AddComponent<TemplateRoot>().Configuration = new TextAsset("<Root>" + markup + "</Root>");
-            });
-            Engine.Frame();
-        }
-        finally { Console.SetOut(saved); }
-        Assert.DoesNotContain("[Error]", log.ToString());
-        return TemplateRoot.Instance;
-    }
-
-    private static void Run(string expression)
-    {
-        Expression.Create(TemplateRoot.Instance, expression).Execute();
-    }
-
-    private static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++) { Engine.Frame(); }
-    }
-
     [Theory]
     [InlineData("Ui.Dialog.Hide(Anim.Hide)", "DlgA", "DlgB")]
     [InlineData("Ui.Dialog.Hide(DlgB,Anim.Hide)", "DlgB", "DlgA")]
@@ -299,17 +221,17 @@ public class UiJobTests
         var root = Build(Clips + "<Ui.Dialog name='DlgA'/><Ui.Dialog name='DlgB'/>");
         var dialogs = new[] { "DlgA", "DlgB" }.ToDictionary(n => n, n => root.FindTemplate<TemplateUiDialog>(n).gameObject);
         foreach (var dialog in dialogs.Values) { dialog.SetActive(false); }
-        Run("Ui.Dialog.Show(DlgB,Anim.Show)");
-        Run("Ui.Dialog.Show(DlgA,Anim.Show)");
+        Execute("Ui.Dialog.Show(DlgB,Anim.Show)");
+        Execute("Ui.Dialog.Show(DlgA,Anim.Show)");
         // The newest is the last sibling, drawn in front.
         Assert.Same(dialogs["DlgA"].transform, root.transform.Cast<Transform>().Last());
-        Run(hide);
+        Execute(hide);
         Frames(1);
         Assert.False(dialogs[hidden].activeSelf);
         Assert.True(dialogs[left].activeSelf);
         // The one left is now the top; then the stack is empty and a hide does nothing.
-        Run("Ui.Dialog.Hide(Anim.Hide)");
-        Run("Ui.Dialog.Hide(Anim.Hide)");
+        Execute("Ui.Dialog.Hide(Anim.Hide)");
+        Execute("Ui.Dialog.Hide(Anim.Hide)");
         Frames(1);
         Assert.False(dialogs[left].activeSelf);
     }
@@ -320,7 +242,7 @@ public class UiJobTests
     [InlineData("delay='00:00:01'", 55, 2)]
     public void ButtonDelay_IgnoresPressesUntilItEnds(string delay, int framesBetween, int presses)
     {
-        var root = Build("<Ut.Parameter name='BtnCount' value='0'/><Ui.Button bind='BtnNode' onpress=\"Ut.Math('BtnCount++')\" " + delay + "/>", "BtnNode");
+        var root = Build("<Ut.Parameter name='BtnCount' value='0'/><Ui.Button bind='BtnNode' onpress=\"Ut.Math('BtnCount++')\" " + delay + "/>", null, "BtnNode");
         var button = root.FindTemplate<TemplateUiButton>("BtnNode").GetComponent<Button>();
         button.Press();
         Frames(framesBetween);

@@ -1,17 +1,18 @@
 using UnityEngine;
 
 /// <summary>
-/// Hands gameplay progress to the markup's achievements: each combo is written into a parameter
-/// that the markup watches to report achievements. Init must run after TemplateRoot has built the tree.
+/// Hands gameplay progress to the markup's achievements: each combo is reported, with its size as
+/// the progress, to the achievement that Market.Achievements names. Init must run after TemplateRoot
+/// has built the tree.
 /// </summary>
 public class AchievementsController : MimelixMonoBehaviour
 {
     public static AchievementsController Instance;
 
     [Header("Config")]
-    public string URLParameterCombo = "Parameter.Achievements.Combo";
+    public string URLAchievementCombo = "Achievement.Combo";
 
-    private TemplateUtParameter ParameterCombo;
+    private TemplateMarketAchievements Achievements;
 
     void Awake()
     {
@@ -20,11 +21,11 @@ public class AchievementsController : MimelixMonoBehaviour
 
     public void Init()
     {
-        ParameterCombo = TemplateRoot.Instance.FindTemplate<TemplateUtParameter>(URLParameterCombo);
+        Achievements = TemplateRoot.Instance.FindTemplate<TemplateMarketAchievements>();
     }
 
     public void SetParameterCombo(int combo)
     {
-        ParameterCombo.Value = combo;
+        Achievements.Report(URLAchievementCombo, combo);
     }
 }

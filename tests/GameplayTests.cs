@@ -108,6 +108,8 @@ public class GameplayTests : IClassFixture<PlayerScene>
         Assert.Contains("\nlabel sprite=Sprites/Combo2 at ", screens[1]);
         Assert.Contains("\npanel Panel.Praise\n", screens[1]);
         Assert.Equal("GOOD", Text(screens[1], "Panel.Badge.Text"));
+        // The combo is reported as an achievement, which fails while nobody is signed in.
+        Assert.Contains("ServiceCenter.ReportAchievement: failed - user not authenticated", output);
 
         // The absorbed pucks leave the board; the labels go when their animation ends.
         Assert.Contains(" pucks=1\n", screens[2]);

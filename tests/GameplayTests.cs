@@ -115,6 +115,7 @@ public class GameplayTests : IClassFixture<PlayerScene>
         Assert.Contains(" pucks=1\n", screens[2]);
         Assert.Single(Pucks(screens[2]), p => !p.Phantom);
         Assert.DoesNotContain("\nlabel ", screens[2]);
+        Assert.DoesNotContain("\npanel Panel.Praise\n", screens[2]);
         Assert.Equal("20", Text(screens[2], "Menu.Hud.Best"));
     }
 

@@ -20,6 +20,9 @@ public class PucksPerkController : RokittMonoBehaviour
     public string URLParamBounceCount = "Parameter.Gameplay.Perk.BounceCount";
     public string URLParamDestroyerCount = "Parameter.Gameplay.Perk.DestroyerCount";
     public string URLParamMultiplyCount = "Parameter.Gameplay.Perk.MultiplyCount";
+    public string URLNotifierBounceBought = "Notifier.Perk.Bounce.Bought";
+    public string URLNotifierDestroyerBought = "Notifier.Perk.Destroyer.Bought";
+    public string URLNotifierMultiplyBought = "Notifier.Perk.Multiply.Bought";
 
     public int MinCountOfPuxForDestroying = 2;
 
@@ -28,6 +31,7 @@ public class PucksPerkController : RokittMonoBehaviour
     private TemplateUtParameter ParamMultiplyPerk;
 
     private PuckGeneric[] pucks;
+    private bool mIsSubscribedToShop;
 
     /// <summary>
     /// Must run after TemplateRoot is ready; copies the inspector counts into the bound parameters
@@ -41,6 +45,15 @@ public class PucksPerkController : RokittMonoBehaviour
         ParamDestroyerPerk.Value = CountOfDestroyerPerk;
         ParamMultiplyPerk = TemplateRoot.Instance.FindTemplate<TemplateUtParameter>(URLParamMultiplyCount);
         ParamMultiplyPerk.Value = CountOfMultiplyPerk;
+
+        // The shop's perk items notify these when bought; Init runs again at each restart, so
+        // the handlers are added once.
+        if (mIsSubscribedToShop)
+            return;
+        mIsSubscribedToShop = true;
+        TemplateRoot.Instance.FindTemplate<TemplateUtNotifier>(URLNotifierBounceBought).OnNotify += parameter => AddPerkBounce();
+        TemplateRoot.Instance.FindTemplate<TemplateUtNotifier>(URLNotifierDestroyerBought).OnNotify += parameter => AddPerkDestroyer();
+        TemplateRoot.Instance.FindTemplate<TemplateUtNotifier>(URLNotifierMultiplyBought).OnNotify += parameter => AddPerkMultiply();
     }
 
     [ContextMenu("CallBouncePerk")]

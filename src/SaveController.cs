@@ -384,12 +384,16 @@ public class SaveController : RokittMonoBehaviour
     void ReShufflePux()
     {
         List<PuckInfoForSave> newList = new List<PuckInfoForSave>();
+        List<PuckInfoForSave> phantoms = new List<PuckInfoForSave>();
         PuckGeneric[] pucks = PoolManagerPuck.Instance.SelfTransform.GetComponentsInChildren<PuckGeneric>();
 
         for (int i = 0; i < pucks.Length; i++)
         {
-            newList.Add(new PuckInfoForSave(pucks[i]));
+            (pucks[i].IsPhantomState ? phantoms : newList).Add(new PuckInfoForSave(pucks[i]));
         }
+        // The new wave's ghosts come back last, so that each finds the same pucks in play as before.
+        int countInPlay = newList.Count;
+        newList.AddRange(phantoms);
 
         for (int i = 0; i < pucks.Length; i++)
         {
@@ -404,8 +408,9 @@ public class SaveController : RokittMonoBehaviour
         int j = 0;
 
         GamePlayObjectsGenerator.Instance.FreePositionOnStart();
-        // The pucks come back as they were, in play, not as a new wave's ghosts.
-        GamePlayObjectsGenerator.Instance.IsFirstGenerating = true;
+        // Each puck comes back as it was, in play or a new wave's ghost; the generator's own flag
+        // is kept.
+        bool isFirstGenerating = GamePlayObjectsGenerator.Instance.IsFirstGenerating;
 
         for (int i = 0; i < pucks.Length; i++)
         {
@@ -416,10 +421,11 @@ public class SaveController : RokittMonoBehaviour
 
             index.Add(num);
 
+            GamePlayObjectsGenerator.Instance.IsFirstGenerating = j < countInPlay;
             GamePlayObjectsGenerator.Instance.GeneratePuck(newList[j].Score);
             j++;
         }
-        GamePlayObjectsGenerator.Instance.SetSecondGenerqating();
+        GamePlayObjectsGenerator.Instance.IsFirstGenerating = isFirstGenerating;
     }
 
     /// <summary>

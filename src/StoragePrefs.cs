@@ -3,26 +3,29 @@ using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// Storage layer on PlayerPrefs (Ut.Storage type="Prefs"). Each key is a PlayerPrefs entry holding
-/// the value as text, written at once and read back with its type through Parameter.Parse; a float
-/// always keeps a '.' so that it comes back as a float. Setting null deletes the key.
+/// Storage layer on PlayerPrefs (Ut.Storage type="Prefs"). Each key is a PlayerPrefs entry under
+/// PREFIX, apart from the keys the scripts write to PlayerPrefs themselves, holding the value as
+/// text, written at once and read back with its type through Parameter.Parse; a float always keeps
+/// a '.' so that it comes back as a float. Setting null deletes the key.
 /// </summary>
 public class StoragePrefs : MonoBehaviour, IStorage
 {
+    public const string PREFIX = "Storage.";
+
     public bool HasKey(string key)
     {
-        return PlayerPrefs.HasKey(key);
+        return PlayerPrefs.HasKey(PREFIX + key);
     }
 
     public object GetValue(string key)
     {
-        return PlayerPrefs.HasKey(key) ? Parameter.Parse(PlayerPrefs.GetString(key)) : null;
+        return HasKey(key) ? Parameter.Parse(PlayerPrefs.GetString(PREFIX + key)) : null;
     }
 
     public void SetValue(string key, object value)
     {
-        if (value == null) { PlayerPrefs.DeleteKey(key); return; }
-        PlayerPrefs.SetString(key, ToText(value));
+        if (value == null) { PlayerPrefs.DeleteKey(PREFIX + key); return; }
+        PlayerPrefs.SetString(PREFIX + key, ToText(value));
     }
 
     public bool Load()

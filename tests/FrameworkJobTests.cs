@@ -60,7 +60,7 @@ public class FrameworkJobTests
         Assert.Contains("text Services.Counter: 1", screens[1]);
         // max="5.0": seven counts stop at 5.
         Assert.Contains("text Services.Counter: 5", screens[2]);
-        Assert.Equal("5", Prefs(dir)["Parameter.Test.Counter"]);
+        Assert.Equal("5", Prefs(dir)["Storage.Parameter.Test.Counter"]);
         // The stored value replaces the markup's in the next run; min="0.0" holds Set(-2) at 0.
         screens = Screens(Run(Services + "screen\nclick Services.Set\nscreen", dir));
         Assert.Contains("text Services.Counter: 5", screens[0]);
@@ -93,7 +93,7 @@ public class FrameworkJobTests
     {
         // AnaliticsController listens to both notifiers: ShowAd (with a value) logs the ads milestone,
         // ShareResultEvent the sessions before the first share.
-        var output = Run(Services + "screen\nclick Services.Notify", DataWithPrefs(("Parameter.Ads.Shown", "1")));
+        var output = Run(Services + "screen\nclick Services.Notify", DataWithPrefs(("Storage.Parameter.Ads.Shown", "1")));
         output = output.Substring(output.LastIndexOf("\nend", StringComparison.Ordinal));
         Assert.Contains("[Log] Analytics.CustomEvent AdsShown1 {value=1}", output);
         Assert.Contains("[Log] Analytics.CustomEvent SessionBeforePlayerShare {count=0}", output);
@@ -127,12 +127,12 @@ public class FrameworkJobTests
         var dir = NewDataDir();
         var screen = Screens(Run("wait 1\nclick Menu.Main.Shop\nframes 1\nscreen", dir))[0];
         Assert.Contains("menu Menu.Shop", screen);
-        Assert.Equal("shop", Prefs(dir)["Route.Route.Start"]);
+        Assert.Equal("shop", Prefs(dir)["Storage.Route.Route.Start"]);
         var screens = Screens(Run("frames 1\nscreen\nclick Menu.Shop.Back\nframes 1\nscreen", dir));
         Assert.Contains("menu Menu.Shop", screens[0]);
         Assert.DoesNotContain("menu Menu.Main", screens[0]);
         Assert.Contains("menu Menu.Main", screens[1]);
-        Assert.Equal("main", Prefs(dir)["Route.Route.Start"]);
+        Assert.Equal("main", Prefs(dir)["Storage.Route.Route.Start"]);
     }
 
     [Fact]
@@ -143,10 +143,10 @@ public class FrameworkJobTests
         var output = Run(Services + "click Services.Timer.Run\nclick Services.Timer.Run\nscreen\nclick Services.Timer.SetTime", dir);
         Assert.Contains("text Services.Bonus: 1", Screens(output)[0]);
         var prefs = Prefs(dir);
-        Assert.Equal("Action.Bonus.Big", prefs["Timer.Timer.Bonus.Action"]);
-        Assert.Contains("TemplateUtTimer.SetTime - time is loaded from storage: " + prefs["Timer.Timer.Bonus.Time"], output);
+        Assert.Equal("Action.Bonus.Big", prefs["Storage.Timer.Timer.Bonus.Action"]);
+        Assert.Contains("TemplateUtTimer.SetTime - time is loaded from storage: " + prefs["Storage.Timer.Timer.Bonus.Time"], output);
         // Next run, once the stored time has passed: Big.
-        prefs["Timer.Timer.Bonus.Time"] = Stamp(TimeSpan.FromMinutes(-2));
+        prefs["Storage.Timer.Timer.Bonus.Time"] = Stamp(TimeSpan.FromMinutes(-2));
         WritePrefs(dir, prefs.Select(p => (p.Key, p.Value)));
         Assert.Contains("text Services.Bonus: 11", Screens(Run(Services + "click Services.Timer.Run\nscreen", dir))[0]);
     }
@@ -154,9 +154,9 @@ public class FrameworkJobTests
     [Fact]
     public void Timer_DeactivatedActionIsSkipped_AndStaysOff()
     {
-        var dir = DataWithPrefs(("Timer.Timer.Bonus.Time", Stamp(TimeSpan.FromMinutes(-2))), ("Timer.Timer.Bonus.Action", "Action.Bonus.Big"));
+        var dir = DataWithPrefs(("Storage.Timer.Timer.Bonus.Time", Stamp(TimeSpan.FromMinutes(-2))), ("Storage.Timer.Timer.Bonus.Action", "Action.Bonus.Big"));
         Assert.Contains("text Services.Bonus: 1", Screens(Run(Services + "click Services.Timer.Deactivate\nclick Services.Timer.Run\nscreen", dir))[0]);
-        Assert.Equal("False", Prefs(dir)["Timer.Timer.Bonus.Action.Bonus.Big"]);
+        Assert.Equal("False", Prefs(dir)["Storage.Timer.Timer.Bonus.Action.Bonus.Big"]);
     }
 
     [Fact]
@@ -164,12 +164,12 @@ public class FrameworkJobTests
     {
         // Timer.Auto (period 10 s) was due 34 s ago: three actions at start, the next one in about
         // 4 s, then every 10 s; the ticks are stored.
-        var dir = DataWithPrefs(("Timer.Timer.Auto.Time", Stamp(TimeSpan.FromSeconds(-34))), ("Parameter.Test.Ticks", "7"));
+        var dir = DataWithPrefs(("Storage.Timer.Timer.Auto.Time", Stamp(TimeSpan.FromSeconds(-34))), ("Storage.Parameter.Test.Ticks", "7"));
         var screens = Screens(Run(Services + "screen\nwait 9\nscreen\nwait 10\nscreen", dir));
         Assert.Contains("text Services.Ticks: 10", screens[0]);
         Assert.Contains("text Services.Ticks: 11", screens[1]);
         Assert.Contains("text Services.Ticks: 12", screens[2]);
-        Assert.Equal("12", Prefs(dir)["Parameter.Test.Ticks"]);
+        Assert.Equal("12", Prefs(dir)["Storage.Parameter.Test.Ticks"]);
     }
 
     [Fact]

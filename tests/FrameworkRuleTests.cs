@@ -136,7 +136,7 @@ public class FrameworkRuleTests
         Application.persistentDataPath = PlayerProcess.NewDataDir();
         var storage = new GameObject("PrefsTyped").AddComponent<StoragePrefs>();
         storage.SetValue("Typed", value);
-        Assert.Equal(text, PlayerPrefs.GetString("Typed"));
+        Assert.Equal(text, PlayerPrefs.GetString("Storage.Typed"));
         AssertTyped(value, storage.GetValue("Typed"));
     }
 
@@ -146,9 +146,9 @@ public class FrameworkRuleTests
         var dir = PlayerProcess.NewDataDir();
         const string markup = "<Ut.Storage name='StoreBox' type='Prefs'/><Ut.Parameter name='StoreKept' value='3' storage='StoreBox'/>";
         Build(markup, dir);
-        Assert.False(PlayerPrefs.HasKey("StoreKept"));
+        Assert.False(PlayerPrefs.HasKey("Storage.StoreKept"));
         Execute("Ut.Parameter.Set('StoreKept',4)");
-        Assert.Equal("4", PlayerPrefs.GetString("StoreKept"));
+        Assert.Equal("4", PlayerPrefs.GetString("Storage.StoreKept"));
         Build(markup, dir);
         AssertTyped(4, ValueOf("StoreKept"));
     }

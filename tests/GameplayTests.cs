@@ -20,8 +20,8 @@ public class GameplayTests : IClassFixture<PlayerScene>
     /// <summary>A data folder with a Normal-mode board saved as SaveController.Saving does, tutorial seen.</summary>
     private static string Board(int score, int best, params (int Score, float X, float Y)[] pucks)
     {
-        return SavedGame(("Parameter.Gameplay.SavePucks", SavedPucks(pucks)), ("Parameter.Gameplay.SaveScore", score.ToString(CultureInfo.InvariantCulture)),
-                         ("Parameter.Gameplay.BestScore", best.ToString(CultureInfo.InvariantCulture)));
+        return SavedGame(("Storage.Parameter.Gameplay.SavePucks", SavedPucks(pucks)), ("Storage.Parameter.Gameplay.SaveScore", score.ToString(CultureInfo.InvariantCulture)),
+                         ("Storage.Parameter.Gameplay.BestScore", best.ToString(CultureInfo.InvariantCulture)));
     }
 
     // The player's screen is 1280x720 and the camera shows 15 world units of height: 48 px a unit.

@@ -77,7 +77,7 @@ public class ModesAndPerksTests
 
     private static Game NormalBoard(params (int Score, float X, float Y)[] pucks)
     {
-        var game = new Game(SavedGame(("Parameter.Gameplay.SavePucks", SavedPucks(pucks))), "--seed", "1");
+        var game = new Game(SavedGame(("Storage.Parameter.Gameplay.SavePucks", SavedPucks(pucks))), "--seed", "1");
         game.Do("wait 1");
         return game;
     }
@@ -139,7 +139,7 @@ public class ModesAndPerksTests
     {
         for (int s = seed; s < seed + 150; s++)
         {
-            var game = new Game(SavedGame(("Parameter.Gameplay.SavePucks", SavedPucks((2, -6f, 0f), (4, 0f, 2f), (8, 6f, 0f)))),
+            var game = new Game(SavedGame(("Storage.Parameter.Gameplay.SavePucks", SavedPucks((2, -6f, 0f), (4, 0f, 2f), (8, 6f, 0f)))),
                 "--seed", s.ToString(CultureInfo.InvariantCulture));
             game.Do("wait 4.5");
             var shot = game.Screen();
@@ -270,8 +270,8 @@ public class ModesAndPerksTests
     [Fact]
     public void TimerMode_EndsWhenTheClockRunsOut()
     {
-        using var game = new Game(SavedGame(("Parameter.Gameplay.SavePucksTimerMode", SavedPucks((2, -3f, 0f), (4, 3f, 0f))),
-            ("Parameter.Gameplay.TimerInTimerMode", "4")), "--seed", "1", "--mode", "Timer");
+        using var game = new Game(SavedGame(("Storage.Parameter.Gameplay.SavePucksTimerMode", SavedPucks((2, -3f, 0f), (4, 3f, 0f))),
+            ("Storage.Parameter.Gameplay.TimerInTimerMode", "4")), "--seed", "1", "--mode", "Timer");
         game.Do("wait 1");
         var shot = game.Screen();
         Assert.Equal("Playing", shot.Status);
@@ -286,8 +286,8 @@ public class ModesAndPerksTests
     [Fact]
     public void TimerMode_AnAbsorbedPuckAddsTime()
     {
-        using var game = new Game(SavedGame(("Parameter.Gameplay.SavePucksTimerMode", SavedPucks((2, -3f, 0f), (2, 3f, 0f))),
-            ("Parameter.Gameplay.TimerInTimerMode", "4")), "--seed", "1", "--mode", "Timer");
+        using var game = new Game(SavedGame(("Storage.Parameter.Gameplay.SavePucksTimerMode", SavedPucks((2, -3f, 0f), (2, 3f, 0f))),
+            ("Storage.Parameter.Gameplay.TimerInTimerMode", "4")), "--seed", "1", "--mode", "Timer");
         game.Do("wait 1");
         game.Flick(new Puck(2, 496, 360, "Normal", false), 784, 360, 96f);
         game.Do("wait 3.5");
@@ -301,7 +301,7 @@ public class ModesAndPerksTests
     [Fact]
     public void BlitzMode_EndsWhenAMoveTakesTooLong()
     {
-        using var game = new Game(SavedGame(("Parameter.Gameplay.SavePucksBlitzMode", SavedPucks((2, -3f, 0f), (4, 3f, 0f)))),
+        using var game = new Game(SavedGame(("Storage.Parameter.Gameplay.SavePucksBlitzMode", SavedPucks((2, -3f, 0f), (4, 3f, 0f)))),
             "--seed", "1", "--mode", "Blitz");
         game.Do("wait 1");
         Assert.Equal("0:04", game.Screen().Hud("Menu.Hud.Mode"));
@@ -316,7 +316,7 @@ public class ModesAndPerksTests
     [Fact]
     public void BlitzMode_ALaunchRefillsTheClock()
     {
-        using var game = new Game(SavedGame(("Parameter.Gameplay.SavePucksBlitzMode", SavedPucks((2, -3f, 0f), (4, 3f, 0f)))),
+        using var game = new Game(SavedGame(("Storage.Parameter.Gameplay.SavePucksBlitzMode", SavedPucks((2, -3f, 0f), (4, 3f, 0f)))),
             "--seed", "1", "--mode", "Blitz");
         game.Do("wait 3");
         game.Flick(new Puck(2, 496, 360, "Normal", false), 496, 200, 100f);
@@ -329,8 +329,8 @@ public class ModesAndPerksTests
     [Fact]
     public void LimitMoveMode_EndsAfterTheLastMove()
     {
-        using var game = new Game(SavedGame(("Parameter.Gameplay.SavePucksLimitMoveMode", SavedPucks((2, -3f, 0f), (4, 3f, 0f))),
-            ("Parameter.Gameplay.CountInLimitMoveMode", "1")), "--seed", "1", "--mode", "LimitMove");
+        using var game = new Game(SavedGame(("Storage.Parameter.Gameplay.SavePucksLimitMoveMode", SavedPucks((2, -3f, 0f), (4, 3f, 0f))),
+            ("Storage.Parameter.Gameplay.CountInLimitMoveMode", "1")), "--seed", "1", "--mode", "LimitMove");
         game.Do("wait 1");
         Assert.Equal("1", game.Screen().Hud("Menu.Hud.Mode"));
         game.Flick(new Puck(2, 496, 360, "Normal", false), 496, 200, 100f);
@@ -348,8 +348,8 @@ public class ModesAndPerksTests
     public void LimitMoveMode_AComboEarnsTheLastMoveBack()
     {
         // 2, 2, 4 in a row: the left 2 takes the other 2, then the 4, a combo of two.
-        using var game = new Game(SavedGame(("Parameter.Gameplay.SavePucksLimitMoveMode", SavedPucks((2, -6f, 0f), (2, -3f, 0f), (4, 1f, 0f))),
-            ("Parameter.Gameplay.CountInLimitMoveMode", "1")), "--seed", "1", "--mode", "LimitMove");
+        using var game = new Game(SavedGame(("Storage.Parameter.Gameplay.SavePucksLimitMoveMode", SavedPucks((2, -6f, 0f), (2, -3f, 0f), (4, 1f, 0f))),
+            ("Storage.Parameter.Gameplay.CountInLimitMoveMode", "1")), "--seed", "1", "--mode", "LimitMove");
         game.Do("wait 1");
         game.Flick(new Puck(2, 352, 360, "Normal", false), 688, 360, 152f);
         game.Do("wait 0.5");
@@ -387,7 +387,7 @@ public class ModesAndPerksTests
         foreach (var y in new[] { -3f, 3f })
             foreach (var x in new[] { -9f, -5.4f, -1.8f, 1.8f, 5.4f, 9f })
                 board.Add((2 << board.Count % 11, x, y));
-        using var game = new Game(SavedGame(("Parameter.Gameplay.SavePucksTimeGeneratingMode", SavedPucks(board.ToArray()))),
+        using var game = new Game(SavedGame(("Storage.Parameter.Gameplay.SavePucksTimeGeneratingMode", SavedPucks(board.ToArray()))),
             "--seed", "1", "--mode", "TimeGeneration");
         game.Do("wait 1");
         var shot = game.Screen();

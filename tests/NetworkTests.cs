@@ -139,7 +139,7 @@ public class NetworkTests
     {
         using var server = new LocalServer();
         server.Pages["/probe"] = "ok";
-        string first = DataWithPrefs(("Parameter.Gameplay.BestScore", "120"));
+        string first = DataWithPrefs(("Storage.Parameter.Gameplay.BestScore", "120"));
         Run(OpenServices + "click Services.Cloud.Load\nframes 100\nclick Services.Cloud.Save\nframes 100\nquit\n", first, "--net", server.Base);
         Assert.Contains("\"userName\": \"11111\"", File.ReadAllText(Path.Combine(first, "app42", "users.json")));
         Assert.Contains("\"score\": 120", File.ReadAllText(Path.Combine(first, "app42", "test", "Nomal mode.json")));
@@ -158,7 +158,7 @@ public class NetworkTests
     {
         using var server = new LocalServer();
         server.Pages["/probe"] = "ok";
-        string data = DataWithPrefs(("Parameter.Gameplay.BestScore", "50"), ("LocalyUserSaver.Score.", "50"));
+        string data = DataWithPrefs(("Storage.Parameter.Gameplay.BestScore", "50"), ("LocalyUserSaver.Score.", "50"));
         Directory.CreateDirectory(Path.Combine(data, "app42", "test"));
         File.WriteAllText(Path.Combine(data, "app42", "users.json"), "[{\"userName\":\"11111\",\"email\":\"11111@player.example\"}]");
         File.WriteAllText(Path.Combine(data, "app42", "test", "Nomal mode.json"),

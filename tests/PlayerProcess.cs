@@ -103,7 +103,7 @@ public static class PlayerProcess
     public static string SavedGame(params (string Key, string Value)[] strings)
     {
         // Set after the first run; without it SaveController.Init drops the Normal-mode save.
-        var saved = new[] { ("KEY_FIRST_GAME_SECOND_UPDATE", "Update_2"), ("Parameter.Gameplay.SecondGame", "True"), ("MassTime", Lib.SerializeToString(new float[0])) };
+        var saved = new[] { ("KEY_FIRST_GAME_SECOND_UPDATE", "Update_2"), ("Storage.Parameter.Gameplay.SecondGame", "True"), ("MassTime", Lib.SerializeToString(new float[0])) };
         return DataWithPrefs(saved.Concat(strings).ToArray());
     }
 

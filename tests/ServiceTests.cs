@@ -65,7 +65,9 @@ public class ServiceTests
         Assert.DoesNotContain("AdNetwork.Show", output);
         Assert.DoesNotContain("Check timer", output);
         Assert.Contains("text Services.AdsShown: 0", output);
-        Assert.Contains("\"Advertizer.Blocked\":\"s:True\"", File.ReadAllText(Path.Combine(dir, "PlayerPrefs.json")));
+        Assert.Contains("\"Storage.Advertizer.Blocked\":\"s:True\"", File.ReadAllText(Path.Combine(dir, "PlayerPrefs.json")));
+        // The block holds at the next start.
+        Assert.DoesNotContain("AdNetwork.Show", Services("click Services.Ad\nscreen", dir));
     }
 
     [Fact]
@@ -73,7 +75,7 @@ public class ServiceTests
     {
         // Crowns enough for the perk's price, but the best score is short of its dependency.
         var output = Run("wait 1\nclick Menu.Main.Shop\nwait 1\nclick Shop.Tab.Perks.button\nclick Shop.Item.Bounce.more\nwait 1\nscreen\nquit\n",
-                         DataWithPrefs(("Parameter.Gameplay.Crowns", "25")));
+                         DataWithPrefs(("Storage.Parameter.Gameplay.Crowns", "25")));
         Assert.Contains("button Shop.Tab.Perks.button interactable=False", output);
         Assert.Contains("button Shop.Tab.Items.button interactable=True", output);
         Assert.DoesNotContain("Shop.Item.NoAds", output.Substring(output.LastIndexOf("screen time=")));
@@ -84,8 +86,11 @@ public class ServiceTests
         // the in-app item goes to the billing stand-in, which answers unpaid.
         output = Run("wait 1\nclick Menu.Main.Shop\nwait 1\nclick Shop.Tab.Perks.button\nwait 1\nscreen\n" +
                      "click Shop.Item.Bounce.buy\nwait 1\nscreen\nclick Shop.Buy.ok\nwait 1\nscreen\n" +
-                     "click Shop.Tab.Items.button\nclick Shop.Item.NoAds.buy\nclick Shop.Buy.ok\nwait 1\nscreen\nquit\n",
-                     DataWithPrefs(("Parameter.Gameplay.BestScore", "150"), ("Parameter.Gameplay.Crowns", "15")));
+                     "click Shop.Tab.Items.button\nclick Shop.Item.NoAds.buy\nclick Shop.Buy.ok\nwait 1\nscreen\n" +
+                     "click Menu.Shop.Back\nwait 1\nclick Menu.Main.Play\nwait 1\nscreen\nclick Menu.Hud.Pause\nclick Menu.Pause.Restart\nwait 1\nscreen\n" +
+                     "click Menu.Hud.Perk.Bounce\nscreen\nquit\n",
+                     DataWithPrefs(("Storage.Parameter.Gameplay.BestScore", "150"), ("Storage.Parameter.Gameplay.Crowns", "15"),
+                                   ("Storage.Parameter.Gameplay.SecondGame", "True")));
         var screens = output.Split("screen time=");
         Assert.Contains("button Shop.Item.Bounce.buy interactable=True", screens[1]);
         Assert.Contains("text Shop.Buy.info: Bounce perk", screens[2]);
@@ -96,6 +101,10 @@ public class ServiceTests
         Assert.Contains("[Log] Billing.Purchase noads: unpaid", screens[3]);
         Assert.Contains("[Error] Error 1 : unpaid", screens[3]);
         Assert.DoesNotContain("Shop.Buy.ok", screens[4]);
+        // The bought perk joins the game's three, through a restart, and is used from there.
+        Assert.Contains("text Menu.Hud.Perk.Bounce.Count: 4", screens[5]);
+        Assert.Contains("text Menu.Hud.Perk.Bounce.Count: 4", screens[6]);
+        Assert.Contains("text Menu.Hud.Perk.Bounce.Count: 3", screens[7]);
     }
 
     [Fact]
@@ -132,14 +141,14 @@ public class ServiceTests
     [Fact]
     public void Share_WithItsText()
     {
-        var output = Services("click Services.Share", DataWithPrefs(("Parameter.Gameplay.BestScore", "42"), ("Parameter.Gameplay.Crowns", "3")));
+        var output = Services("click Services.Share", DataWithPrefs(("Storage.Parameter.Gameplay.BestScore", "42"), ("Storage.Parameter.Gameplay.Crowns", "3")));
         Assert.Contains("AndroidJavaObject.CallStatic com.ari.tool.UnityAndroidTool.share(Share, , Best 42 with 3 crowns)", output);
     }
 
     [Fact]
     public void Social_TwitterPost_NotSignedIn()
     {
-        var output = Services("click Services.Social", DataWithPrefs(("Parameter.Gameplay.BestScore", "42")));
+        var output = Services("click Services.Social", DataWithPrefs(("Storage.Parameter.Gameplay.BestScore", "42")));
         Assert.Contains("SocialSignIn.Login Twitter: not signed in", output);
         Assert.Contains("SocialSignIn.Post Twitter 'Best 42': not signed in", output);
         Assert.Contains("SocialSignIn.Logout Twitter", output);
@@ -154,7 +163,7 @@ public class ServiceTests
         Assert.DoesNotContain("dialog Dialog.Rate", screens[1]);
         Assert.Contains("dialog Dialog.Rate", screens[2]);
         Assert.DoesNotContain("dialog Dialog.Rate", screens[3]);
-        Assert.Contains("\"comexamplegame.rate.israted\":\"s:True\"", File.ReadAllText(Path.Combine(dir, "PlayerPrefs.json")));
+        Assert.Contains("\"Storage.comexamplegame.rate.israted\":\"s:True\"", File.ReadAllText(Path.Combine(dir, "PlayerPrefs.json")));
         Assert.DoesNotContain("dialog Dialog.Rate", Run("wait 5\nscreen\nquit\n", dir));
     }
 
@@ -244,8 +253,8 @@ public class ServiceTests
 
     private static string RateDate(DateTime day)
     {
-        return "\"comtestrate.rate.update.year\":\"s:" + day.Year + "\",\"comtestrate.rate.update.month\":\"s:" + day.Month +
-               "\",\"comtestrate.rate.update.day\":\"s:" + day.Day + "\"";
+        return "\"Storage.comtestrate.rate.update.year\":\"s:" + day.Year + "\",\"Storage.comtestrate.rate.update.month\":\"s:" + day.Month +
+               "\",\"Storage.comtestrate.rate.update.day\":\"s:" + day.Day + "\"";
     }
 
     /// <summary>A data folder whose PlayerPrefs hold the day of the last rate prompt.</summary>

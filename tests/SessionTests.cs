@@ -37,7 +37,7 @@ public class SessionTests : IClassFixture<PlayerScene>
     {
         var saved = pucks.Split(';').Select(p => p.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray())
             .Select(f => new PuckInfoForSave((int)f[0], new Vector2(f[1], f[2]), f.Length > 3 ? new Vector2(f[3], f[4]) : Vector2.zero)).ToList();
-        return SavedGame(more.Prepend(("Parameter.Gameplay.SavePucks" + mode, Lib.SerializeToString(saved))).ToArray());
+        return SavedGame(more.Prepend(("Storage.Parameter.Gameplay.SavePucks" + mode, Lib.SerializeToString(saved))).ToArray());
     }
 
     /// <summary>--net pointing at a folder of this machine that answers the connection probe.</summary>
@@ -54,7 +54,7 @@ public class SessionTests : IClassFixture<PlayerScene>
     public void SaveAndResume_QuitThenStartAgain_BringsBackBoardScoreAndCrowns()
     {
         // Two 2048s side by side: flicking one into the other makes a crown.
-        var data = Board("2048,-4,0;2048,0,0;8,-8,4;16,4,4;32,8,-4", ("Parameter.Gameplay.SaveScore", "500"), ("Parameter.Gameplay.Crowns", "2"));
+        var data = Board("2048,-4,0;2048,0,0;8,-8,4;16,4,4;32,8,-4", ("Storage.Parameter.Gameplay.SaveScore", "500"), ("Storage.Parameter.Gameplay.Crowns", "2"));
         var played = Screens(Run(Play + Flick(448, 360, 380, 360) + "wait 8\nscreen\nquit\n", data, "--seed", "1"))[0];
         Assert.Equal("4596", Text(played, "Menu.Hud.Score"));
         Assert.Equal("3", Text(played, "Menu.Hud.Crowns"));
@@ -73,14 +73,14 @@ public class SessionTests : IClassFixture<PlayerScene>
     [InlineData("Menu.Scores.Loose.Home", ";1,8,-4;3,-8,-4;5,0,-4;6,4,-4;7,-4,-4;9,8,4;10,-8,0")]
     public void RestartAndReset_EmptyTheBoardAndTheSave(string buttons, string morePucks)
     {
-        var data = Board("2,-8,4;4,-4,4;8,0,4;16,4,4;32,-4,0" + morePucks, ("Parameter.Gameplay.SaveScore", "500"),
+        var data = Board("2,-8,4;4,-4,4;8,0,4;16,4,4;32,-4,0" + morePucks, ("Storage.Parameter.Gameplay.SaveScore", "500"),
                          ("KEY_IS_UNDO_READY", Lib.SerializeToString(true)));
         var commands = Play + "screen\n" + string.Concat(buttons.Split(';').Select(b => "click " + b + "\n")) + "frames 1\nscreen\nwait 1.1\nscreen\nquit\n";
         var screens = Screens(Run(commands, data));
         Assert.NotEmpty(Pucks(screens[0]));
         Assert.DoesNotContain("\npuck ", screens[1]);
-        Assert.Equal("", Prefs(data)["Parameter.Gameplay.SavePucks"]);
-        Assert.Equal("0", Prefs(data)["Parameter.Gameplay.SaveScore"]);
+        Assert.Equal("", Prefs(data)["Storage.Parameter.Gameplay.SavePucks"]);
+        Assert.Equal("0", Prefs(data)["Storage.Parameter.Gameplay.SaveScore"]);
 
         var again = Screens(Run("wait 0.5\nclick Menu.Main.Play\nwait 0.8\nscreen\nquit\n", data))[0];
         Assert.DoesNotContain("\npuck ", again);
@@ -111,7 +111,7 @@ public class SessionTests : IClassFixture<PlayerScene>
     private static string LostOnAFullBoard(string then)
     {
         var data = Board("2,-8,4;4,-4,4;8,0,4;16,4,4;32,8,4;64,-8,0;128,-4,0;256,0,0;512,4,0;1024,8,0;2048,-4,-4;6,4,-4",
-                         ("Parameter.Gameplay.SaveScore", "100"));
+                         ("Storage.Parameter.Gameplay.SaveScore", "100"));
         return Run(Play + "screen\n" + Flick(1024, 360, 900, 360) + "wait 7.5\nscreen\n" + then + "quit\n", data, Online());
     }
 
@@ -141,8 +141,8 @@ public class SessionTests : IClassFixture<PlayerScene>
     /// <summary>Lost in Timer mode (time out) or LimitMove mode (no moves left), the undo brings back
     /// the mode's saved board and values, plus the extra time or moves when below them.</summary>
     [Theory]
-    [InlineData("Timer", "Parameter.Gameplay.TimerInTimerMode", "5", "", "0:04")]
-    [InlineData("LimitMove", "Parameter.Gameplay.CountInLimitMoveMode", "1", "touch 448 360\ndrag 520 360\nrelease\n", "4")]
+    [InlineData("Timer", "Storage.Parameter.Gameplay.TimerInTimerMode", "5", "", "0:04")]
+    [InlineData("LimitMove", "Storage.Parameter.Gameplay.CountInLimitMoveMode", "1", "touch 448 360\ndrag 520 360\nrelease\n", "4")]
     public void Undo_InTimerAndLimitMoveModes_GivesExtraTimeOrMoves(string mode, string saved, string value, string launch, string after)
     {
         var data = Board(mode + "Mode", "2,-4,0;4,4,4", (saved, value));
@@ -208,6 +208,17 @@ public class SessionTests : IClassFixture<PlayerScene>
         Assert.Equal(6, Pucks(screens[1]).Length);
         Assert.Contains("pucks=6", screens[1]);
         Assert.True(Pucks(screens[0]).Intersect(Pucks(screens[1])).Count() < 2);
+
+        // A new wave's ghosts stay ghosts, and the count stays.
+        screens = Screens(Run(Play + Flick(256, 552, 350, 552) + "wait 4\nscreen\nclick Menu.Hud.Shuffle\nwait 1\nscreen\nquit\n", Board(Six), "--seed", "1"));
+        Assert.Equal(2, PlayerProcess.Pucks(screens[0]).Count(p => p.Phantom));
+        Assert.Equal(2, PlayerProcess.Pucks(screens[1]).Count(p => p.Phantom));
+        Assert.Contains("pucks=8", screens[1]);
+
+        // A shuffle on the empty board of a restart: the first wave still comes in play.
+        var shot = Screens(Run(Play + "click Menu.Hud.Pause\nclick Menu.Pause.Restart\nclick Menu.Hud.Shuffle\nwait 3\nscreen\nquit\n", Board(Six), "--seed", "1"))[0];
+        Assert.NotEmpty(Pucks(shot));
+        Assert.DoesNotContain("phantom=True", shot);
     }
 
     [Fact]
@@ -240,9 +251,9 @@ public class SessionTests : IClassFixture<PlayerScene>
     [Fact]
     public void SaveString_RoundTrip_ScoresPositionsVelocities()
     {
-        var data = Board("8,-4,2,6,0;2,4,-4", ("Parameter.Gameplay.SaveScore", "40"));
+        var data = Board("8,-4,2,6,0;2,4,-4", ("Storage.Parameter.Gameplay.SaveScore", "40"));
         var screens = Screens(Run(Play + "click Menu.Hud.Pause\nframes 1\nscreen\nquit\n", data));
-        var saved = Lib.DeserializeString<List<PuckInfoForSave>>(Prefs(data)["Parameter.Gameplay.SavePucks"]).OrderBy(p => p.Score).ToList();
+        var saved = Lib.DeserializeString<List<PuckInfoForSave>>(Prefs(data)["Storage.Parameter.Gameplay.SavePucks"]).OrderBy(p => p.Score).ToList();
         Assert.Equal(new[] { 2, 8 }, saved.Select(p => p.Score));
         Assert.Equal(new Vector2(4f, -4f), saved[0].Position);
         Assert.Equal(Vector2.zero, saved[0].Velocity);
@@ -251,7 +262,7 @@ public class SessionTests : IClassFixture<PlayerScene>
         var shown = Regex.Match(screens[0], @"puck score=8 at (\d+),456 ");
         Assert.True(shown.Success, screens[0]);
         Assert.InRange(int.Parse(shown.Groups[1].Value), 639 + 48 * saved[1].Position.x, 641 + 48 * saved[1].Position.x);
-        Assert.Equal("40", Prefs(data)["Parameter.Gameplay.SaveScore"]);
+        Assert.Equal("40", Prefs(data)["Storage.Parameter.Gameplay.SaveScore"]);
     }
 
     [Theory]

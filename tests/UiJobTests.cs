@@ -53,7 +53,7 @@ public class UiJobTests
     {
         // TimeGeneration fills the board: the loss command shows Menu.Scores.Loose and Panel.Undo.
         var output = Run("wait 1\nclick Menu.Main.Play\nwait 30\nscreen\nclick Panel.Undo.Close\nscreen\nframes 1\nscreen",
-                         DataWithPrefs(("Parameter.Gameplay.SecondGame", "True")), "--mode", "TimeGeneration", "--seed", "1");
+                         DataWithPrefs(("Storage.Parameter.Gameplay.SecondGame", "True")), "--mode", "TimeGeneration", "--seed", "1");
         var screens = Screens(output);
         Assert.Contains("menu Menu.Scores.Loose", screens[0]);
         Assert.Contains("panel Panel.Undo", screens[0]);
@@ -66,7 +66,7 @@ public class UiJobTests
     public void Background_HiddenByAlphaOrWithItsClip_ShownAgain()
     {
         var output = Run("wait 1\nscreen\nclick Menu.Main.Services\nscreen\nclick Services.Back\nscreen\nclick Menu.Main.Play\nframes 1\nscreen\n" +
-                         "click Menu.Hud.Pause\nclick Menu.Pause.Home\nscreen", DataWithPrefs(("Parameter.Gameplay.SecondGame", "True")));
+                         "click Menu.Hud.Pause\nclick Menu.Pause.Home\nscreen", DataWithPrefs(("Storage.Parameter.Gameplay.SecondGame", "True")));
         var screens = Screens(output);
         Assert.Contains("background Background.Menu alpha=1", screens[0]);
         Assert.Contains("background Background.Menu alpha=0", screens[1]);
@@ -116,7 +116,7 @@ public class UiJobTests
     [Fact]
     public void Text_FollowsItsParameter()
     {
-        var dir = DataWithPrefs(("Parameter.Gameplay.SecondGame", "True"), ("Parameter.Gameplay.BestScore", "50"));
+        var dir = DataWithPrefs(("Storage.Parameter.Gameplay.SecondGame", "True"), ("Storage.Parameter.Gameplay.BestScore", "50"));
         var screens = Screens(Run("wait 1\nscreen\nclick Menu.Main.Play\nwait 1\nscreen\nclick Menu.Hud.Perk.Bounce\nscreen", dir, "--seed", "1"));
         Assert.Contains("text Menu.Main.Best: 50", screens[0]);
         // The game gives three perks at the start of play and takes one per use.
@@ -127,7 +127,7 @@ public class UiJobTests
     [Fact]
     public void SliderAndToggle_FollowTheirParameters_AndSetThem()
     {
-        var dir = DataWithPrefs(("Parameter.System.VolumeMusic", "0.0"), ("Parameter.System.VolumeSound", "0"));
+        var dir = DataWithPrefs(("Storage.Parameter.System.VolumeMusic", "0.0"), ("Storage.Parameter.System.VolumeSound", "0"));
         var output = Run("wait 1\nclick Menu.Main.Options\nscreen\nslide Menu.Options.Music 1\nclick Menu.Options.Sound\nclick Menu.Options.Ok\n" +
                          "click Menu.Main.Services\nclick Services.Sound\nwait 1.5\nscreen", dir);
         var screens = Screens(output);
@@ -137,8 +137,8 @@ public class UiJobTests
         Assert.Contains("audio Music.Gameplay.One clip=Audio/MusicOne volume=0", screens[0]);
         Assert.Contains("audio Music.Gameplay.One clip=Audio/MusicOne volume=1", screens[1]);
         Assert.Contains("[Log] AudioSource.PlayClipAtPoint Audio/Click volume 1", output.Split("screen time=")[1]);
-        Assert.Equal("1.0", Prefs(dir)["Parameter.System.VolumeMusic"]);
-        Assert.Equal("1", Prefs(dir)["Parameter.System.VolumeSound"]);
+        Assert.Equal("1.0", Prefs(dir)["Storage.Parameter.System.VolumeMusic"]);
+        Assert.Equal("1", Prefs(dir)["Storage.Parameter.System.VolumeSound"]);
     }
 
     [Fact]
@@ -154,7 +154,7 @@ public class UiJobTests
         Assert.Contains("image Menu.Main.Sound.On", screens[1]);
         Assert.DoesNotContain("image Menu.Main.Sound.Off", screens[1]);
         Assert.Contains("[Log] AudioSource.PlayClipAtPoint Audio/Click volume 1", output.Split("screen time=")[1]);
-        Assert.Equal("0", Prefs(dir)["Parameter.System.VolumeSound"]);
+        Assert.Equal("0", Prefs(dir)["Storage.Parameter.System.VolumeSound"]);
         Assert.Contains("image Menu.Main.Sound.Off", Screens(Run("wait 1\nscreen", dir))[0]);
     }
 
@@ -167,15 +167,15 @@ public class UiJobTests
         Assert.Contains("slider Menu.Options.Music value=1", screens[0]);
         Assert.Contains("toggle Menu.Options.Sound on=True", screens[0]);
         Assert.Contains("slider Menu.Options.Music value=0.5", screens[1]);
-        Assert.Equal("0.5", Prefs(dir)["Parameter.System.VolumeMusic"]);
-        Assert.Equal("1", Prefs(dir)["Parameter.System.VolumeSound"]);
+        Assert.Equal("0.5", Prefs(dir)["Storage.Parameter.System.VolumeMusic"]);
+        Assert.Equal("1", Prefs(dir)["Storage.Parameter.System.VolumeSound"]);
     }
 
     [Fact]
     public void Scores_CountUpToTheirTargetsOnShow()
     {
         // The best score of the mode (40) counts up from 0 over 1 s once the loss menu is shown.
-        var dir = DataWithPrefs(("Parameter.Gameplay.SecondGame", "True"), ("Parameter.Gameplay.BestScoreTimeGeneratingMode", "40"));
+        var dir = DataWithPrefs(("Storage.Parameter.Gameplay.SecondGame", "True"), ("Storage.Parameter.Gameplay.BestScoreTimeGeneratingMode", "40"));
         var output = Run("wait 1\nclick Menu.Main.Play\n" + string.Concat(Enumerable.Repeat("wait 0.2\nscreen\n", 150)), dir,
                          "--mode", "TimeGeneration", "--seed", "1");
         var shown = Screens(output).Where(s => s.Contains("menu Menu.Scores.Loose"))

@@ -369,8 +369,10 @@ Dialog.Reward -
         Wire("Menu.Hud.Shuffle", () => SaveController.Instance.ShufflePux());
         Wire("Menu.Pause.Resume", () => GUIController.Instance.SetPauseOff());
         Wire("Menu.Pause.Restart", () => GUIController.Instance.RestartGame());
+        Wire("Menu.Pause.Restart", () => GUIController.Instance.SetPauseOff());
         Wire("Menu.Pause.Home", () => GUIController.Instance.ButtonPauseHome());
         Wire("Menu.Scores.Loose.Restart", () => GUIController.Instance.RestartGame());
+        Wire("Menu.Scores.Loose.Restart", () => GUIController.Instance.SetPauseOff());
         Wire("Menu.Scores.Loose.Home", () => GUIController.Instance.ResetGame());
         Wire("Menu.Scores.Loose.Leaderboard", () => GUIController.Instance.LeaderboardShow());
         Wire("Panel.Undo.Ads", () => GUIController.Instance.ButtonAdsUndo());

@@ -11,8 +11,9 @@ public class ExpressionCommandInRated : ExpressionCommand
 
 	protected override void OnExecute(IEnumerable<IParameter> input, IParameter result) 
 	{
-		// Looks the template up on Owner each time; if it is missing, the command does nothing.
-		var rate = Owner.FindTemplate<TemplateInRate>();
+		// Looks the template up from the root each time, so that any control may run it; if it is
+		// missing, the command does nothing.
+		var rate = Owner.Root.FindTemplate<TemplateInRate>();
 		if (rate != null) 
 		{
 			rate.IsRated = true;

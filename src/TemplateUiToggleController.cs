@@ -36,6 +36,8 @@ public class TemplateUiToggleController : TemplateBase
 		if (attribute5 == null)
 			return;
 		this.disableParam = TemplateRoot.Instance.FindTemplate<TemplateUtParameter>(attribute5.Value);
+		// The images follow the parameter when another control changes it.
+		this.disableParam.OnChange += parameter => this.OnStart();
 	}
 
 	/// <summary>

@@ -135,12 +135,11 @@ public class TemplateUtMusic : TemplateBase
         {
             if (mNextTemplateUtMusic == null)
             {
-                // The target is read as an integer, so a fractional volume such as 0.5 fades to 0.
-                if (mCurrentVolume == mVolume.ValueAsInteger)
+                if (mCurrentVolume == mVolume.ValueAsFloat)
                 {
                     return;
                 }
-                mAudioSource.volume = mCurrentVolume = FadeVolume(Time.deltaTime, mFade.ValueAsFloat, mCurrentVolume, mVolume.ValueAsInteger);
+                mAudioSource.volume = mCurrentVolume = FadeVolume(Time.deltaTime, mFade.ValueAsFloat, mCurrentVolume, mVolume.ValueAsFloat);
             }
             else
             {

@@ -124,7 +124,7 @@ public class GameplayTests : IClassFixture<PlayerScene>
     {
         var dir = Board(0, 0, (2048, -6f, 0f), (2048, -2f, 0f));
         var output = Run("frames 2\nclick Menu.Main.Play\nwait 1\nscreen\n" + Flick(-6f, 0f, -9f, 0f) +
-                         "frames 10\nscreen\nwait 2.5\nscreen\nwait 4\nscreen\nquit\n", dir);
+                         "frames 10\nscreen\nwait 2.5\nscreen\nwait 4\nscreen\nwait 2\nscreen\nquit\n", dir);
         var screens = Screens(output);
         Assert.Equal("0", Text(screens[0], "Menu.Hud.Crowns"));
         Assert.Contains("AudioSource.Play Audio/FinalMerge", output);
@@ -135,6 +135,7 @@ public class GameplayTests : IClassFixture<PlayerScene>
         Assert.DoesNotContain("\ncrown at ", screens[3]);
         Assert.Equal("1", Text(screens[3], "Menu.Hud.Crowns"));
         Assert.Contains("\npanel Panel.Crown\n", screens[3]);
+        Assert.DoesNotContain("\npanel Panel.Crown\n", screens[4]);
         Assert.Contains("Analytics.CustomEvent CrownsTake {Crown=1}", output);
     }
 
@@ -157,6 +158,8 @@ public class GameplayTests : IClassFixture<PlayerScene>
         Assert.Equal("300", Text(screens[2], "Menu.Scores.Loose.Score"));
         Assert.Equal("1000", Text(screens[2], "Menu.Scores.Loose.Best"));
         Assert.Equal("NOT BAD", Text(screens[2], "Menu.Scores.Loose.Phrase"));
+        // The loss reports the best score to the leaderboard (not signed in here).
+        Assert.Contains("TemplateMarketLeaderboard.Save: Board.Best,board.best,board.best,1000", output);
     }
 
     // ---------------------------------------------------------------- rules, in-process

@@ -387,7 +387,8 @@ public class ModesAndPerksTests
         foreach (var y in new[] { -3f, 3f })
             foreach (var x in new[] { -9f, -5.4f, -1.8f, 1.8f, 5.4f, 9f })
                 board.Add((2 << board.Count % 11, x, y));
-        using var game = new Game(SavedGame(("Storage.Parameter.Gameplay.SavePucksTimeGeneratingMode", SavedPucks(board.ToArray()))),
+        using var game = new Game(SavedGame(("Storage.Parameter.Gameplay.SavePucksTimeGeneratingMode", SavedPucks(board.ToArray())),
+                ("Storage.Parameter.Gameplay.SaveScoreTimeGeneratingMode", "300"), ("Storage.Parameter.Gameplay.BestScoreTimeGeneratingMode", "100")),
             "--seed", "1", "--mode", "TimeGeneration");
         game.Do("wait 1");
         var shot = game.Screen();
@@ -399,6 +400,18 @@ public class ModesAndPerksTests
         Assert.Contains(puck, shot.Pucks);
         Assert.Equal("Playing", shot.Status);
         game.Do("wait 1");
-        Assert.Equal("Loose", game.Screen().Status);
+        shot = game.Screen();
+        Assert.Equal("Loose", shot.Status);
+        Assert.Contains("RECORD", shot.Hud("Menu.Scores.Loose.Phrase"));
+
+        // A restart plays a fresh board, and the next loss picks its own phrase.
+        game.Do("click Menu.Scores.Loose.Restart\nwait 1.5");
+        shot = game.Screen();
+        Assert.Equal("Playing", shot.Status);
+        Assert.True(shot.Count < 12, shot.Text);
+        game.Do("wait 25");
+        shot = game.Screen();
+        Assert.Equal("Loose", shot.Status);
+        Assert.DoesNotContain("RECORD", shot.Hud("Menu.Scores.Loose.Phrase"));
     }
 }

@@ -155,10 +155,12 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Rate_PromptsOnce_AndStopsAfterInRated()
+    public void Rate_PromptsOnceADayHasPassed_AndStopsAfterYes()
     {
-        var dir = NewDataDir();
-        var output = Run("wait 2\nscreen\nwait 2\nscreen\nclick Dialog.Rate.No\nwait 155\nscreen\nquit\n", dir);
+        // Not on the first run: the span counts from it.
+        Assert.DoesNotContain("dialog Dialog.Rate", Run("wait 5\nscreen\nquit\n"));
+        var dir = RatedOn(DateTime.Now.AddDays(-1), "comexamplegame");
+        var output = Run("wait 2\nscreen\nwait 2\nscreen\nclick Dialog.Rate.Yes\nwait 1\nscreen\nquit\n", dir);
         var screens = output.Split("screen time=");
         Assert.DoesNotContain("dialog Dialog.Rate", screens[1]);
         Assert.Contains("dialog Dialog.Rate", screens[2]);
@@ -251,17 +253,17 @@ public class ServiceTests
         Assert.False(item.CanBuy());
     }
 
-    private static string RateDate(DateTime day)
+    private static string RateDate(DateTime day, string product = "comtestrate")
     {
-        return "\"Storage.comtestrate.rate.update.year\":\"s:" + day.Year + "\",\"Storage.comtestrate.rate.update.month\":\"s:" + day.Month +
-               "\",\"Storage.comtestrate.rate.update.day\":\"s:" + day.Day + "\"";
+        return "\"Storage." + product + ".rate.update.year\":\"s:" + day.Year + "\",\"Storage." + product + ".rate.update.month\":\"s:" + day.Month +
+               "\",\"Storage." + product + ".rate.update.day\":\"s:" + day.Day + "\"";
     }
 
     /// <summary>A data folder whose PlayerPrefs hold the day of the last rate prompt.</summary>
-    private static string RatedOn(DateTime day)
+    private static string RatedOn(DateTime day, string product = "comtestrate")
     {
         var dir = NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{" + RateDate(day) + "}");
+        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{" + RateDate(day, product) + "}");
         return dir;
     }
 

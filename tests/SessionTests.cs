@@ -234,6 +234,15 @@ public class SessionTests : IClassFixture<PlayerScene>
         Assert.DoesNotContain("dialog Dialog.Feedback", screens[2]);
         Assert.Contains("[Log] Application.OpenURL http://127.0.0.1/feedback", output);
         Assert.Equal("5", Lib.DeserializeString<int>(Prefs(data)["KEY_GAME_SESSION_COUNTER_FOR_SHARING"]).ToString());
+
+        // No closes the feedback prompt, not the rate prompt that came above it.
+        data = Board("2,-4,0;4,4,4", ("KEY_GAME_SESSION_COUNTER_FOR_SHARING", Lib.SerializeToString(5)), ("Storage.comexamplegame.rate.update.year", "2000"),
+                     ("Storage.comexamplegame.rate.update.month", "1"), ("Storage.comexamplegame.rate.update.day", "1"));
+        screens = Screens(Run(Play + "wait 2\nscreen\nclick Dialog.Feedback.No\nwait 1\nscreen\nquit\n", data, Online()));
+        Assert.Contains("\ndialog Dialog.Feedback\n", screens[0]);
+        Assert.Contains("\ndialog Dialog.Rate\n", screens[0]);
+        Assert.DoesNotContain("dialog Dialog.Feedback", screens[1]);
+        Assert.Contains("\ndialog Dialog.Rate\n", screens[1]);
     }
 
     [Fact]

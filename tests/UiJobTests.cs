@@ -36,9 +36,11 @@ public class UiJobTests
     [Fact]
     public void Dialogs_StackedOnTop_HiddenByName()
     {
-        // Dialog.Rate shows 3 s after the first start; Play then shows the tutorial over it.
+        // Dialog.Rate shows 3 s after a start a day past the last prompt; Play then shows the tutorial over it.
         var screens = Screens(Run("wait 4\nclick Menu.Main.Play\nscreen\nclick Dialog.Rate.No\nframes 1\nscreen\n" +
-                                  "click Dialog.Tutorial.Close\nframes 1\nscreen"));
+                                  "click Dialog.Tutorial.Close\nframes 1\nscreen",
+                                  DataWithPrefs(("Storage.comexamplegame.rate.update.year", "2000"), ("Storage.comexamplegame.rate.update.month", "1"),
+                                                ("Storage.comexamplegame.rate.update.day", "1"))));
         int rate = screens[0].IndexOf("dialog Dialog.Rate", StringComparison.Ordinal);
         // The scene holds the tutorial before the rate dialog; shown last, it is moved to the front.
         Assert.True(rate >= 0 && rate < screens[0].IndexOf("dialog Dialog.Tutorial", StringComparison.Ordinal));
@@ -149,13 +151,16 @@ public class UiJobTests
         var screens = Screens(output);
         Assert.Contains("image Menu.Main.Sound.Off", screens[0]);
         Assert.DoesNotContain("image Menu.Main.Sound.On", screens[0]);
-        // onpressoff: Ut.Music.Stop(); onpresson: Ut.Sound.Play(Sound.Click) at the new volume.
-        Assert.Contains("audio Music.Gameplay.One clip=Audio/MusicOne volume=0", screens[0]);
+        // The music follows its own volume; turned on, the sound clicks once at the new volume.
+        Assert.Contains("audio Music.Gameplay.One clip=Audio/MusicOne volume=1", screens[0]);
         Assert.Contains("image Menu.Main.Sound.On", screens[1]);
         Assert.DoesNotContain("image Menu.Main.Sound.Off", screens[1]);
-        Assert.Contains("[Log] AudioSource.PlayClipAtPoint Audio/Click volume 1", output.Split("screen time=")[1]);
+        Assert.Single(Regex.Matches(output.Split("screen time=")[1], "PlayClipAtPoint Audio/Click volume 1"));
         Assert.Equal("0", Prefs(dir)["Storage.Parameter.System.VolumeSound"]);
-        Assert.Contains("image Menu.Main.Sound.Off", Screens(Run("wait 1\nscreen", dir))[0]);
+        // Kept across runs, and the image follows the Options' switch on the same parameter.
+        screens = Screens(Run("wait 1\nscreen\nclick Menu.Main.Options\nclick Menu.Options.Sound\nclick Menu.Options.Ok\nscreen", dir));
+        Assert.Contains("image Menu.Main.Sound.Off", screens[0]);
+        Assert.Contains("image Menu.Main.Sound.On", screens[1]);
     }
 
     [Fact]
@@ -163,10 +168,11 @@ public class UiJobTests
     {
         var dir = NewDataDir();
         var screens = Screens(Run("wait 1\nclick Menu.Main.Options\nslide Menu.Options.Music 0.25\nclick Menu.Options.Sound\nclick Menu.Options.Cancel\n" +
-                                  "click Menu.Main.Options\nscreen\nslide Menu.Options.Music 0.5\nclick Menu.Options.Ok\nclick Menu.Main.Options\nscreen", dir));
+                                  "click Menu.Main.Options\nscreen\nslide Menu.Options.Music 0.5\nclick Menu.Options.Ok\nwait 2\nclick Menu.Main.Options\nscreen", dir));
         Assert.Contains("slider Menu.Options.Music value=1", screens[0]);
         Assert.Contains("toggle Menu.Options.Sound on=True", screens[0]);
         Assert.Contains("slider Menu.Options.Music value=0.5", screens[1]);
+        Assert.Contains("audio Music.Gameplay.One clip=Audio/MusicOne volume=0.5", screens[1]);
         Assert.Equal("0.5", Prefs(dir)["Storage.Parameter.System.VolumeMusic"]);
         Assert.Equal("1", Prefs(dir)["Storage.Parameter.System.VolumeSound"]);
     }

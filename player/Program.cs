@@ -127,7 +127,7 @@ public static class Program
             Engine.Frame();
     }
 
-    // ui (issue 4): the event system's part for a slider: it is dragged to VALUE.
+    // The event system's part for a slider: it is dragged to VALUE.
     private static void Slide(string name, float value)
     {
         foreach (var slider in UnityEngine.Object.FindObjectsOfType<Slider>())
@@ -156,7 +156,7 @@ public static class Program
         }
         if (match == null)
         {
-            // ui (issue 4): a toggle takes a click too
+            // A toggle takes a click too
             foreach (var toggle in UnityEngine.Object.FindObjectsOfType<Toggle>())
             {
                 if (string.Equals(toggle.gameObject.name, name, StringComparison.OrdinalIgnoreCase))

@@ -2,8 +2,8 @@
 // code the smallest scene the scripts and the markup need. TemplateRoot's object comes first (so
 // its Start builds the template tree before Initializator.Start), with the UI nodes the markup
 // binds below it; then the cameras, one object per controller and per timer queue, the Gameplay
-// root with the pool managers, and the pools' prefab objects with their inspector values
-// (reference/gameplay.md, section 2 and Appendix B). Tests may build the scene with it too.
+// root with the pool managers, and the pools' prefab objects with their inspector values. Tests
+// may build the scene with it too.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,9 +35,9 @@ public class SceneBuilder
     /// <summary>The UI nodes by name, as built from UiTree.</summary>
     public readonly Dictionary<string, GameObject> Nodes = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
 
-    // The UI nodes the markup binds (/work/notes/scene-nodes.md), one per line, indented two spaces
-    // per level below TemplateRoot's object: name, "-" when the node starts inactive, then the
-    // components it carries (UnityEngine.UI, UnityEngine or the game's scripts, by class name).
+    // The UI nodes the markup binds, one per line, indented two spaces per level below
+    // TemplateRoot's object: name, "-" when the node starts inactive, then the components it
+    // carries (UnityEngine.UI, UnityEngine or the game's scripts, by class name).
     // Nodes added here beyond the markup's: Menu.Hud.Bar and Menu.Scores.Loose.Circles (BarController),
     // Panel.Undo.Buttons/.Triangle/.NoInternet (UndoInternetConnectionController, UndoButtonsController),
     // Dialog.Tutorial's ScrollRect and pages (TutorialController).
@@ -320,7 +320,7 @@ Dialog.Reward -
         tutorialController.MaxCountOfWindows = pages.Count;
         tutorialController.AnimationMove = Curve(0f, 0f, 1f, 1f);
         tutorialController.AnimationElastic = new AnimationCurve();
-        // session (issue 7): the tutorial's own camera, switched on as the dialog shows and off by
+        // The tutorial's own camera, switched on as the dialog shows and off by
         // its Close button (TutorialCloseController).
         var tutorialCamera = new GameObject("Tutorial Camera");
         tutorialCamera.AddComponent<Camera>().depth = 1f;
@@ -350,8 +350,8 @@ Dialog.Reward -
         Node("Panel.Undo.Share").AddComponent<ShareButtonController>();
     }
 
-    // The buttons' onClick listeners set in the original scene's inspector (scene-nodes.md); the
-    // markup's own onpress listeners come after them.
+    // The buttons' onClick listeners that the scene sets on its nodes; the markup's own onpress
+    // listeners come after them.
     private void WireButtons()
     {
         Wire("Menu.Main.Play", () => GUIController.Instance.ButtonPlay());
@@ -806,7 +806,7 @@ Dialog.Reward -
         return go;
     }
 
-    // ---------------------------------------------------------------- network (issue 9)
+    // ---------------------------------------------------------------- network
 
     /// <summary>Base URL of the addresses the game reaches (player option --net): the connection
     /// probes get NetBase + "probe", the more-games feed NetBase + "MoreGames/ver" + version, the
@@ -834,7 +834,7 @@ Dialog.Reward -
             () => SaveInApp42Template.SetData(Initializator.Instance.IdAndroidUser, GUIWrapper.Instance.ParameterBestScore.ValueAsInteger));
     }
 
-    // ---------------------------------------------------------------- services (issue 8)
+    // ---------------------------------------------------------------- services
 
     // The services menu's button for the game's buy-undo flow (Configuration.xml, services block).
     private void BuildServiceNodes()

@@ -77,7 +77,7 @@ public static class ScreenReport
         foreach (var crown in UnityEngine.Object.FindObjectsOfType<SpriteCrown>())
             output.WriteLine("crown at " + ScreenPoint(crown.crown.transform.position));
         PrintAudio(output);
-        // session (issue 7): the cameras that draw, with their depth (pause and loss set the main one to 0, play to -2)
+        // The cameras that draw, with their depth (pause and loss set the main one to 0, play to -2)
         foreach (var camera in UnityEngine.Object.FindObjectsOfType<Camera>())
         {
             if (camera.enabled)
@@ -156,7 +156,7 @@ public static class ScreenReport
 
     private static void PrintItem(TextWriter output, Component item)
     {
-        // ui (issue 4): a background shows by its CanvasGroup's alpha and stays active
+        // A background shows by its CanvasGroup's alpha and stays active
         if (item is TemplateBackground)
         {
             output.WriteLine("background " + item.gameObject.name + " alpha=" + Number(item.GetComponent<CanvasGroup>().alpha));
@@ -195,11 +195,11 @@ public static class ScreenReport
         var image = go.GetComponent<Image>();
         if (image != null && image.enabled)
             output.WriteLine("  image " + go.name + " sprite=" + (image.sprite != null ? image.sprite.name : "none"));
-        // ui (issue 4): a raw image shows the texture it was given
+        // A raw image shows the texture it was given
         var rawImage = go.GetComponent<RawImage>();
         if (rawImage != null && rawImage.enabled)
             output.WriteLine("  rawimage " + go.name + " texture=" + (rawImage.texture != null ? rawImage.texture.name : "none"));
-        // session (issue 7): the tutorial's pages slide the scroll content sideways
+        // The tutorial's pages slide the scroll content sideways
         var scroll = go.GetComponent<ScrollRect>();
         if (scroll != null && scroll.enabled && scroll.content != null)
             output.WriteLine("  scroll " + go.name + " x=" + Number(scroll.content.localPosition.x));
@@ -212,7 +212,7 @@ public static class ScreenReport
         return value.ToString("0.###", CultureInfo.InvariantCulture);
     }
 
-    // ---------------------------------------------------------------- framework (issue 3)
+    // ---------------------------------------------------------------- framework
 
     /// <summary>
     /// The `tree` command: the template tree TemplateRoot built, one template a line, indented by

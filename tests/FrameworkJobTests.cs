@@ -6,7 +6,7 @@ using Xunit;
 using static PlayerProcess;
 
 /// <summary>
-/// The markup framework's jobs (issue 3), each played from the player with the shipped markup:
+/// The markup framework's jobs, each played from the player with the shipped markup:
 /// the tree it builds, setup before start, parameters and the Ut commands, driven by the buttons
 /// of the markup's menus, the start trigger and the game's own calls.
 /// </summary>

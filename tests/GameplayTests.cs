@@ -9,7 +9,7 @@ using static InProcess;
 using static PlayerProcess;
 
 /// <summary>
-/// The gameplay core (issues 5, 6): start, flick, merge and combo, crown and loss through the player,
+/// The gameplay core: start, flick, merge and combo, crown and loss through the player,
 /// on boards saved as the game saves them; then, in-process on the player's scene, the rules they
 /// rest on.
 /// </summary>

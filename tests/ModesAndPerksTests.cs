@@ -7,7 +7,7 @@ using Xunit;
 using static PlayerProcess;
 
 /// <summary>
-/// Perks, bonuses and obstacles, and the game modes with their ends (issue 6, second part), played
+/// Perks, bonuses and obstacles, and the game modes with their ends, played
 /// through the player: boards are laid out as the game's own saves in the data folder, bonuses and
 /// obstacles come from the spawn table in the first wave after the saved board (--seed picks a run
 /// that rolls the wanted one), and each flick aims at what the last screen showed. Then the rule

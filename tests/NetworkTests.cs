@@ -12,7 +12,7 @@ using Xunit;
 using static PlayerProcess;
 
 /// <summary>
-/// Network and cloud jobs (issue 9), played through the player. The player's --net option points
+/// Network and cloud jobs, played through the player. The player's --net option points
 /// every address the code names at a LocalServer: the connection probes ask BASE/probe, the
 /// more-games feed BASE/MoreGames/ver + version. The cloud store lives in the data folder (app42/).
 /// </summary>
@@ -77,6 +77,7 @@ public class NetworkTests
     {
         using var server = new LocalServer();
         server.Pages["/MoreGames/ver0"] = Feed(2, ("a", "Alpha", server.Base + "img/a.png"), ("b", "Beta", server.Base + "img/b.png"), ("c", "Gamma", server.Base + "img/c.png"));
+        server.Pages["/img/a.png"] = "IMAGE-A";
         string data = NewDataDir();
         string output = Run("frames 100\nclick Menu.Main.MoreGames\nframes 50\nscreen\nclick Menu.MoreGames.next\nscreen\n" +
             "click Menu.MoreGames.previous\nclick Menu.MoreGames.previous\nscreen\nclick Menu.MoreGames.image\nframes 2\nquit\n", data, "--net", server.Base);
@@ -84,6 +85,9 @@ public class NetworkTests
         Assert.Contains("text Menu.MoreGames.text: Gamma", screens[0]);
         Assert.Contains("text Menu.MoreGames.text: Alpha", screens[1]);
         Assert.Contains("text Menu.MoreGames.text: Beta", screens[2]);
+        // An image read shows; one that failed (not served) shows none.
+        Assert.Contains("rawimage Menu.MoreGames.image texture=" + server.Base + "img/a.png", screens[1]);
+        Assert.Contains("rawimage Menu.MoreGames.image texture=none", screens[0]);
         Assert.Contains("[Log] Application.OpenURL market://details?id=b", output);
         Assert.Contains("\"GameName\":\"Gamma\"", Prefs(data)["version.last.json"]);
         Assert.True(Prefs(data).ContainsKey("version.last.save.date"));

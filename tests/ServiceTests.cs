@@ -8,7 +8,7 @@ using static InProcess;
 using static PlayerProcess;
 
 /// <summary>
-/// The services (issue 8): each job played from the player with the markup's buttons, where the
+/// The services: each job played from the player with the markup's buttons, where the
 /// stand-ins log what they were asked; and the rules they rest on, in-process: the ad limiter,
 /// CanBuy, the rate span, In.Share's text, the analytics prefix and the purchase events.
 /// </summary>

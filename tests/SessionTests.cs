@@ -10,7 +10,7 @@ using static InProcess;
 using static PlayerProcess;
 
 /// <summary>
-/// The game session (issue 7) played through the player: save and resume across runs, restart and
+/// The game session played through the player: save and resume across runs, restart and
 /// reset, pause, the undo offer on a full board (ad, share, buy), the tutorial pages, shake and
 /// shuffle, the feedback prompt and the leaderboard button. Boards are set up as the game's own
 /// save (Parameter.Gameplay.SavePucks) in the data folder. Then the rules they rest on.
@@ -40,12 +40,17 @@ public class SessionTests : IClassFixture<PlayerScene>
         return SavedGame(more.Prepend(("Storage.Parameter.Gameplay.SavePucks" + mode, Lib.SerializeToString(saved))).ToArray());
     }
 
-    /// <summary>--net pointing at a folder of this machine that answers the connection probe.</summary>
+    /// <summary>The player's default --net: the Resources folder beside it, which answers the
+    /// connection probe.</summary>
     private static string[] Online()
     {
-        var dir = NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "probe"), "ok");
-        return new[] { "--net", new Uri(dir + Path.DirectorySeparatorChar).AbsoluteUri, "--seed", "1" };
+        return new[] { "--seed", "1" };
+    }
+
+    /// <summary>--net pointing at a folder of this machine where the connection probe finds nothing.</summary>
+    private static string[] Offline()
+    {
+        return new[] { "--net", new Uri(NewDataDir() + Path.DirectorySeparatorChar).AbsoluteUri };
     }
 
     private const string Play = "wait 0.5\nclick Menu.Main.Play\nwait 1\n";
@@ -296,7 +301,7 @@ public class SessionTests : IClassFixture<PlayerScene>
     {
         var data = Board("2,-4,0", ("KEY_GAME_SESSION_COUNTER_FOR_SHARING", Lib.SerializeToString(sessions)),
                          ("KEY_DOES_FEEDBACK_SUCCESS", Lib.SerializeToString(given)));
-        var screen = Screens(Run(Play + "wait 5\nscreen\nquit\n", data, online ? Online() : new string[0]))[0];
+        var screen = Screens(Run(Play + "wait 5\nscreen\nquit\n", data, online ? Online() : Offline()))[0];
         Assert.Equal(shown, screen.Contains("\ndialog Dialog.Feedback\n"));
     }
 

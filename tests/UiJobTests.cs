@@ -8,7 +8,7 @@ using static InProcess;
 using static PlayerProcess;
 
 /// <summary>
-/// The UI jobs (issue 4), each played from the player with clicks on the shipped markup; then the
+/// The UI jobs, each played from the player with clicks on the shipped markup; then the
 /// rules they rest on, in-process: the dialog stack, the button delay, Options' snapshot and
 /// Ui.Scores' interpolation.
 /// </summary>
@@ -210,9 +210,9 @@ public class UiJobTests
     public void ImageAndRawImage_ShowTheirPlaceholderSpriteAndTexture()
     {
         var screens = Screens(Run("wait 1\nscreen\nclick Menu.Main.MoreGames\nwait 1\nscreen"));
-        // Ui.Image sprite="Sprites/Logo"; the more-games image gets the texture of the game's image URL.
+        // Ui.Image sprite="Sprites/Logo"; the shipped more-games feed names no image, so none shows.
         Assert.Contains("image Menu.Main.Logo sprite=Sprites/Logo", screens[0]);
-        Assert.Contains("rawimage Menu.MoreGames.image texture=file://Resources/MoreGames/game.svg", screens[1]);
+        Assert.Contains("rawimage Menu.MoreGames.image texture=none", screens[1]);
     }
 
     // ---------------------------------------------------------------- rules, in-process

@@ -110,7 +110,7 @@ namespace UnityEngine
                 if (other != state && other.playing)
                     other.Finish();
             state.playing = true;
-            // ui (issue 4): logs what plays, as audio does
+            // Logs what plays, as audio does
             Debug.Log("Animation.Play " + animation + (state.speed < 0f ? " backward" : "") + " on " + name);
             if (state.length <= 0f)
                 state.Finish();

@@ -106,12 +106,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>A blank placeholder texture named after the URL once done (Unity also hands back a
-		/// stand-in texture when the body is no image); null before.</summary>
+		/// stand-in texture when the body is no image); null before, and when the request failed.</summary>
 		public Texture2D texture
 		{
 			get
 			{
-				if (!done)
+				if (!done || failure != null)
 					return null;
 				if (image == null)
 				{

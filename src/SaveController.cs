@@ -378,8 +378,8 @@ public class SaveController : RokittMonoBehaviour
     }
 
     /// <summary>
-    /// Captures every puck's score, hides all pucks, then spawns fresh pucks with the same scores
-    /// at generator-chosen positions.
+    /// Captures the score of every puck that stays on the board, hides all pucks, then spawns fresh
+    /// pucks with the same scores at generator-chosen positions.
     /// </summary>
     void ReShufflePux()
     {
@@ -389,6 +389,8 @@ public class SaveController : RokittMonoBehaviour
 
         for (int i = 0; i < pucks.Length; i++)
         {
+            // A puck that a merge has absorbed is leaving the board and does not come back.
+            if (pucks[i].State == PuckState.Destroing) continue;
             (pucks[i].IsPhantomState ? phantoms : newList).Add(new PuckInfoForSave(pucks[i]));
         }
         // The new wave's ghosts come back last, so that each finds the same pucks in play as before.
@@ -412,7 +414,7 @@ public class SaveController : RokittMonoBehaviour
         // is kept.
         bool isFirstGenerating = GamePlayObjectsGenerator.Instance.IsFirstGenerating;
 
-        for (int i = 0; i < pucks.Length; i++)
+        for (int i = 0; i < newList.Count; i++)
         {
             if (index.Contains(num))
             {

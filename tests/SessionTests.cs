@@ -224,6 +224,10 @@ public class SessionTests : IClassFixture<PlayerScene>
         var shot = Screens(Run(Play + "click Menu.Hud.Pause\nclick Menu.Pause.Restart\nclick Menu.Hud.Shuffle\nwait 3\nscreen\nquit\n", Board(Six), "--seed", "1"))[0];
         Assert.NotEmpty(Pucks(shot));
         Assert.DoesNotContain("phantom=True", shot);
+
+        // A shuffle while a merge's absorbed 2 is leaving the board: it does not come back.
+        shot = Screens(Run("wait 0.5\nclick Menu.Main.Play\nwait 0.6\nclick Menu.Hud.Shuffle\nwait 1.4\nscreen\nquit\n", Board("2,-4,0,6,0;2,0,0;4,4,4;8,-4,-4"), "--seed", "1"))[0];
+        Assert.Equal("4 4 8", Scores(shot));
     }
 
     [Fact]

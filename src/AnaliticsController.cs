@@ -108,14 +108,13 @@ public class AnaliticsController : MimelixMonoBehaviour
 	#endregion
 
 	/// <summary>
-	/// Adds one to the play-session count cached at Init, not to the current value, so repeated
-	/// calls in one run store the same number.
+	/// Adds one to the play-session count and stores it, so each call in a run counts.
 	/// </summary>
 	public void PlaySession() 
 	{
 	 	// Milestones are checked directly because the change handler for this parameter is never
 	 	// subscribed, even though OnDestroy removes it.
-	 	GamePlaySession.Value = gamePlaySession + 1;
+	 	GamePlaySession.Value = ++gamePlaySession;
 		OnChangeGamePlaySessionData();
 	}
 	/// <summary>

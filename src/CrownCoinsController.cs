@@ -10,8 +10,8 @@ public class CrownCoinsController : RokittMonoBehaviour
     {
         // Keeps CoinsCount mirrored from the crowns parameter on every change.
         GUIWrapper.Instance.ParameterCrowns.OnChange += GetCrownToCoins;
-        // The value read here is not stored; CoinsCount stays 0 until the first change event.
-        int r = GUIWrapper.Instance.ParameterCrowns.ValueAsInteger;
+        // Starts from the crowns already owned.
+        CoinsCount = GUIWrapper.Instance.ParameterCrowns.ValueAsInteger;
     }
 
     public void GetCrownToCoins(IParameter par)

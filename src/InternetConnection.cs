@@ -35,7 +35,8 @@ public class InternetConnection : MonoBehaviour
 
     void Awake()
     {
-        if (instance == null)
+        // The getter may have found this instance before its Awake.
+        if (instance == null || instance == this)
         {
             instance = this;
             DontDestroyOnLoad(this);
@@ -52,11 +53,12 @@ public class InternetConnection : MonoBehaviour
 
     /// <summary>
     /// Two requests race and the first success reports true. The 5-second StopCore reports the
-    /// final result if none succeeds.
+    /// final result if none succeeds; a new check replaces the time-out of the one before.
     /// </summary>
     public void CheckInternetConnection(Action<bool> action)
     {
         ClearCore();
+        CancelInvoke("StopCore");
         isConnect = false;
         mAction = action;
         core = StartCoroutine(WWWIt(FirstUrl, (x) =>

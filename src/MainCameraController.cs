@@ -11,6 +11,8 @@ public class MainCameraController : MimelixMonoBehaviour
     float mTimer;
 
     Camera[] allCamera;
+    Vector3[] cameraPositions;
+    Vector3[] shakePositions;
     /// <summary>
     /// Z is forced to -50 so the camera sits in front of the 2D scene. The camera list is captured
     /// once, so cameras created later are not shaken.
@@ -25,6 +27,13 @@ public class MainCameraController : MimelixMonoBehaviour
     public void Shake()
     {
         mTimer = 0;
+        // The places before the shake: the curve moves each object from there, and the end of the
+        // shake puts it back.
+        if (!isShaking)
+        {
+            cameraPositions = System.Array.ConvertAll(allCamera, c => c.transform.position);
+            shakePositions = System.Array.ConvertAll(ShakeController.Instance.shakes, s => s.transform.position);
+        }
         isShaking = true;
     }
 
@@ -38,17 +47,16 @@ public class MainCameraController : MimelixMonoBehaviour
         {
             for (int i = 0; i < allCamera.Length; i++)
             {
-                allCamera[i].transform.position = new Vector3(animCamera.Evaluate(mTimer), animCamera.Evaluate(mTimer), allCamera[i].transform.position.z);
+                allCamera[i].transform.position = new Vector3(cameraPositions[i].x + animCamera.Evaluate(mTimer), cameraPositions[i].y + animCamera.Evaluate(mTimer), allCamera[i].transform.position.z);
             }
             for (int i = 0; i < ShakeController.Instance.shakes.Length; i++)
             {
-                ShakeController.Instance.shakes[i].transform.position = new Vector3(animCamera.Evaluate(mTimer), animCamera.Evaluate(mTimer), ShakeController.Instance.shakes[i].transform.position.z);
+                ShakeController.Instance.shakes[i].transform.position = new Vector3(shakePositions[i].x + animCamera.Evaluate(mTimer), shakePositions[i].y + animCamera.Evaluate(mTimer), ShakeController.Instance.shakes[i].transform.position.z);
             }
 
 
             mTimer += Time.deltaTime;
 
-            // The last curve position stays when the shake ends; nothing moves the cameras back.
             if (mTimer >= timer) ResetShake();
         }
     }
@@ -56,6 +64,14 @@ public class MainCameraController : MimelixMonoBehaviour
     void ResetShake()
     {
         isShaking = false;
+        for (int i = 0; i < allCamera.Length; i++)
+        {
+            allCamera[i].transform.position = cameraPositions[i];
+        }
+        for (int i = 0; i < ShakeController.Instance.shakes.Length; i++)
+        {
+            ShakeController.Instance.shakes[i].transform.position = shakePositions[i];
+        }
     }
 
     public static MainCameraController Instance {
@@ -74,7 +90,8 @@ public class MainCameraController : MimelixMonoBehaviour
     /// </summary>
     void Awake()
     {
-        if (instance == null)
+        // The getter may have found this instance before its Awake.
+        if (instance == null || instance == this)
         {
             instance = this;
             DontDestroyOnLoad(this);

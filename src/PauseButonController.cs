@@ -25,8 +25,8 @@ public class PauseButonController : MimelixMonoBehaviour
 		PauseButton.SetActive(false);
 	}
 	/// <summary>
-	/// Windows are registered in Start, so one disabled before its Start never counts, and
-	/// destroyed ones stay in the static list.
+	/// Windows are registered in Start, so one disabled before its Start never counts; destroyed
+	/// ones leave the static list.
 	/// </summary>
 	void OnDisable()
 	{
@@ -38,5 +38,10 @@ public class PauseButonController : MimelixMonoBehaviour
 		}
 		PauseButton.SetActive(true);
 
+	}
+
+	void OnDestroy()
+	{
+		windows.Remove(this);
 	}
 }

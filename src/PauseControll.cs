@@ -42,7 +42,9 @@ public class PauseControll : MimelixMonoBehaviour
                     invokeObj.Remove(cur.Value);
                 }
 
-            cur = next;
+            // A callback that cancelled the next timer, or cleared them all, leaves it out of the
+            // list: the walk goes on from the first timer still queued.
+            cur = next != null && next.List == null ? invokeObj.First : next;
         }
     }
 

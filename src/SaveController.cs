@@ -262,6 +262,10 @@ public class SaveController : RokittMonoBehaviour
 
             dataLoad = SaveStringBlitzMode;
 
+            // A clock that had run out (or was never saved) leaves the full time of a move.
+            if (GUIWrapper.Instance.ParameterTimerBlitzMode.ValueAsFloat > 0)
+                PuckController.Instance.blitzTimer = GUIWrapper.Instance.ParameterTimerBlitzMode.ValueAsFloat;
+
             SaveScoreBlitzMode = GUIWrapper.Instance.ParameterSaveScoreBlitzMode.ValueAsInteger;
         }
 

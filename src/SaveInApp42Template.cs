@@ -75,7 +75,7 @@ public class SaveInApp42Template : MimelixMonoBehaviour
         }
         else
         {
-            ScoreToSet = UserSaver.GetScore(Initializator.Instance.IdAndroidUser);
+            ScoreToSet = UserSaver.GetScore(userName);
         }
 
         if (userName != string.Empty && userName != "0")

@@ -58,7 +58,8 @@ public class ScoreController : RokittMonoBehaviour
     /// </summary>
     void Awake()
     {
-        if (instance == null)
+        // The getter may have found this instance before its Awake.
+        if (instance == null || instance == this)
         {
             instance = this;
             DontDestroyOnLoad(this);

@@ -13,6 +13,7 @@ public class Timer : MimelixMonoBehaviour
 	
 	private Rigidbody2D[] mRigidbodys;
 	private Vector3[] mVector3;
+	private bool[] mKinematic;
 	private Animator[] AnimComponents;
 	private Animator[] ActiveAnimComponents;
 	
@@ -36,6 +37,7 @@ public class Timer : MimelixMonoBehaviour
 			AnimComponents = Gameplay.GetComponentsInChildren<Animator>();
 			mRigidbodys = Gameplay.GetComponentsInChildren<Rigidbody2D>();
 			mVector3 = new Vector3[mRigidbodys.Length];
+			mKinematic = new bool[mRigidbodys.Length];
 			
 			int activeComponents = 0;
 			// Two passes: one counts the enabled animators to size the array, the next fills it.
@@ -67,15 +69,16 @@ public class Timer : MimelixMonoBehaviour
 				
 			
 		// Velocity is stored before isKinematic is set, then written back on resume. This way the
-		// bodies continue with their old motion.
+		// bodies continue with their old motion. Bodies already kinematic before the pause stay so.
 		for(int i =0;i<mRigidbodys.Length;i++){
 			if(state){
 				mVector3[i] = mRigidbodys[i].velocity;
+				mKinematic[i] = mRigidbodys[i].isKinematic;
 			}
 			else{
 				mRigidbodys[i].velocity = mVector3[i];
 			}
-			if(mRigidbodys[i].isKinematic ==!state)
+			if(!mKinematic[i] && mRigidbodys[i].isKinematic ==!state)
 				mRigidbodys[i].isKinematic = state;
 		}
 			

@@ -29,7 +29,7 @@ public class TutorialScaleController : MimelixMonoBehaviour
     public RectTransform Scroll;
 
     private RectTransform mRectTransform;
-    private float mCoef;
+    private float mCoef = 1f;
     public float WidthOfButtons = 460f;
     private float WidthOfScroll = 483f;
 
@@ -76,7 +76,7 @@ public class TutorialScaleController : MimelixMonoBehaviour
         // Places left and right mirrored around this rect's center, half of the gap between its
         // right edge and backFio's right edge.
         right.anchoredPosition = new Vector2(0.5f * ((backFio.anchoredPosition.x + backFio.rect.width * 0.5f) - (mRectTransform.anchoredPosition.x + mRectTransform.rect.width * 0.5f)), right.anchoredPosition.y);
-        left.anchoredPosition = new Vector2(-0.5f * ((backFio.anchoredPosition.x + backFio.rect.width * 0.5f) - (mRectTransform.anchoredPosition.x + mRectTransform.rect.width * 0.5f)), right.anchoredPosition.y);
+        left.anchoredPosition = new Vector2(-0.5f * ((backFio.anchoredPosition.x + backFio.rect.width * 0.5f) - (mRectTransform.anchoredPosition.x + mRectTransform.rect.width * 0.5f)), left.anchoredPosition.y);
 
 
         //for scroll view

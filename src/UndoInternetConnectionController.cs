@@ -73,7 +73,8 @@ public class UndoInternetConnectionController : MimelixMonoBehaviour
 	}
 	void Awake()
 	{
-		if (instance == null) 
+		// The getter may have found this instance before its Awake.
+		if (instance == null || instance == this) 
 		{
 			instance = this;
 			DontDestroyOnLoad(this);

@@ -374,6 +374,21 @@ public class GameplayTests : IClassFixture<PlayerScene>
         Assert.Equal(crown, UnityEngine.Object.FindObjectsOfType<SpriteCrown>().Length == 1);
     }
 
+    /// <summary>The crown coins start from the crowns already owned.</summary>
+    [Fact]
+    public void CrownCoins_StartFromTheCrownsOwned()
+    {
+        var sceneCoins = CrownCoinsController.Instance;
+        var crowns = GUIWrapper.Instance.ParameterCrowns.ValueAsInteger;
+        Capture(() => GUIWrapper.Instance.ParameterCrowns.Value = 3);
+        var coins = new GameObject("Coins").AddComponent<CrownCoinsController>();
+        coins.Init();
+        Assert.Equal(3, coins.CoinsCount);
+        UnityEngine.Object.Destroy(coins.gameObject);
+        CrownCoinsController.Instance = sceneCoins;
+        Capture(() => { GUIWrapper.Instance.ParameterCrowns.Value = crowns; Engine.Frame(); });
+    }
+
     private static readonly string[] Bests = { "", "TimerMode", "BlitzMode", "LimitMoveMode", "TimeGeneratingMode" };
 
     [Theory]

@@ -311,6 +311,12 @@ public class ModesAndPerksTests
         var shot = game.Screen();
         Assert.Equal("Loose", shot.Status);
         Assert.True(shot.Shows("Menu.Scores.Loose"), shot.Text);
+
+        // A resumed game goes on with the clock it was saved with.
+        using var resumed = new Game(SavedGame(("Storage.Parameter.Gameplay.SavePucksBlitzMode", SavedPucks((2, -3f, 0f), (4, 3f, 0f))),
+            ("Storage.Parameter.Gameplay.TimerBlitzMode", "3")), "--seed", "1", "--mode", "Blitz");
+        resumed.Do("wait 1");
+        Assert.Equal("0:02", resumed.Screen().Hud("Menu.Hud.Mode"));
     }
 
     [Fact]

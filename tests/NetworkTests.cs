@@ -57,6 +57,12 @@ public class NetworkTests
         Assert.DoesNotContain("dialog Dialog.Load\n", screens[1]);
         Assert.Contains("text Menu.Main.Best: 50", screens[2]);
         Assert.DoesNotContain("App42 GetUser", output);
+
+        // A check asked again three seconds later has its own five seconds.
+        screens = Screens(Run(OpenServices + "click Services.Cloud.Load\nwait 3\nclick Services.Cloud.Load\nwait 2.5\nscreen\nwait 3\nscreen\nquit\n",
+            DataWithPrefs(("LocalyUserSaver.Score.", "50")), "--net", server.Base));
+        Assert.Contains("dialog Dialog.Load\n", screens[0]);
+        Assert.DoesNotContain("dialog Dialog.Load\n", screens[1]);
     }
 
     [Fact]

@@ -40,6 +40,10 @@ public class ServiceTests
         Assert.DoesNotContain("GameSession2", output);
         // AnaliticsController: the second start is a milestone.
         Assert.Contains("Analytics.CustomEvent GameSession2 {value=1}", Run("frames 5\nquit\n", dir));
+        // Each play of a run counts: the tutorial's close, then Play again from the main menu.
+        Run("wait 0.5\nclick Menu.Main.Play\nwait 1\nclick Dialog.Tutorial.Close\nwait 1\nclick Menu.Hud.Pause\nclick Menu.Pause.Home\nwait 1\n" +
+            "click Menu.Main.Play\nwait 1\nquit\n", dir);
+        Assert.Equal("2", Prefs(dir)["Storage.Parameter.GamePlay.GamePlaySession"]);
     }
 
     [Fact]

@@ -309,6 +309,114 @@ public class SessionTests : IClassFixture<PlayerScene>
         Assert.Equal(shown, screen.Contains("\ndialog Dialog.Feedback\n"));
     }
 
+    /// <summary>A shake moves each camera about where it stands, and puts it back there at the end.</summary>
+    [Fact]
+    public void Shake_MovesTheCamerasAboutTheirPlaces_AndBack()
+    {
+        var camera = Camera.main.transform;
+        var start = camera.position;
+        camera.position = new Vector3(3f, 2f, start.z);
+        Capture(() => { MainCameraController.Instance.Shake(); Frames(15); });
+        Assert.True(Vector3.Distance(camera.position, new Vector3(3f, 2f, start.z)) < 0.5f, camera.position.ToString());
+        Capture(() => Frames(50));
+        Assert.Equal(new Vector3(3f, 2f, start.z), camera.position);
+        camera.position = start;
+    }
+
+    /// <summary>Pause and resume leave a body that was kinematic before the pause kinematic.</summary>
+    [Fact]
+    public void PauseAndResume_KeepAKinematicBodyKinematic()
+    {
+        var body = new GameObject("Body");
+        body.transform.parent = Timer.Instance.Gameplay.transform;
+        var rigidbody = body.AddComponent<Rigidbody2D>();
+        rigidbody.isKinematic = true;
+        Capture(() =>
+        {
+            Timer.Instance.SetPause(false);
+            Timer.Instance.SetPause(true);
+            Timer.Instance.SetPause(false);
+        });
+        Assert.True(rigidbody.isKinematic);
+        UnityEngine.Object.Destroy(body);
+    }
+
+    /// <summary>A due timer that cancels the next one, or clears the queue: the cancelled one does not
+    /// run, and the rest still run.</summary>
+    [Fact]
+    public void PauseTimers_ATimerCancelledByTheOneBeforeDoesNotRun()
+    {
+        var owner = new GameObject("Timers");
+        var queue = owner.AddComponent<PauseControll>();
+        var ran = new List<string>();
+        Action second = () => ran.Add("second");
+        queue.InvokeTimer(owner, () => { ran.Add("first"); queue.CancelInvokeTimer(owner, second); }, 0.001f);
+        queue.InvokeTimer(owner, second, 0.002f);
+        queue.InvokeTimer(owner, () => ran.Add("third"), 0.003f);
+        Capture(() => { Timer.Instance.SetPause(false); Frames(2); });
+        Assert.Equal(new[] { "first", "third" }, ran);
+
+        ran.Clear();
+        queue.InvokeTimer(owner, () => { ran.Add("first"); queue.CancelInvokeTimer(); }, 0.001f);
+        queue.InvokeTimer(owner, second, 0.002f);
+        Capture(() => Frames(2));
+        Assert.Equal(new[] { "first" }, ran);
+        UnityEngine.Object.Destroy(owner);
+    }
+
+    /// <summary>A pause window closing after a scene's windows were destroyed brings the pause button back.</summary>
+    [Fact]
+    public void PauseButton_ComesBackWhenTheLastWindowCloses_PastDestroyedWindows()
+    {
+        var button = new GameObject("Pause.Button");
+        PauseButonController Window(string name)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            var window = go.AddComponent<PauseButonController>();
+            window.PauseButton = button;
+            go.SetActive(true);
+            return window;
+        }
+        var old = Window("Window.Old");
+        Capture(() => Frames(1));
+        UnityEngine.Object.Destroy(old.gameObject);
+        var window = Window("Window.New");
+        Capture(() => Frames(1));
+        Assert.False(button.activeSelf);
+        window.gameObject.SetActive(false);
+        Assert.True(button.activeSelf);
+        UnityEngine.Object.Destroy(window.gameObject);
+        UnityEngine.Object.Destroy(button);
+    }
+
+    /// <summary>On a screen wider than every aspect entry (the player's is 16:9), the tutorial keeps
+    /// its width.</summary>
+    [Fact]
+    public void TutorialScale_OnAScreenWiderThanEveryEntry_KeepsTheWidth()
+    {
+        var go = new GameObject("Tutorial.Scale");
+        go.SetActive(false);
+        var rect = go.AddComponent<RectTransform>();
+        rect.sizeDelta = new Vector2(400f, 300f);
+        var scale = go.AddComponent<TutorialScaleController>();
+        RectTransform Part(string name)
+        {
+            var part = new GameObject(name);
+            part.transform.parent = go.transform;
+            return part.AddComponent<RectTransform>();
+        }
+        scale.left = Part("Left");
+        scale.right = Part("Right");
+        scale.backFio = Part("Back");
+        scale.Scroll = Part("Scroll");
+        scale.Tutorials = new[] { Part("Page") };
+        scale.Aspects = new[] { new TutorialAspectCamera { ScaleX = 0.8f, ScaleY = 0.8f, CameraAspect = 1.5f } };
+        Capture(() => go.SetActive(true));
+        Assert.Equal(400f, rect.sizeDelta.x);
+        UnityEngine.Object.Destroy(go);
+    }
+
     [Theory]
     [InlineData(true, true)]
     [InlineData(false, false)]

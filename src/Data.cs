@@ -44,11 +44,11 @@ public class Data
   public static Data GetFromUrl(string url)
   {
     if (string.IsNullOrEmpty(url)) { Debug.LogError("Data - not possible to create Data because url is empty!"); return new Data(); }
-    // WWW starts an asynchronous download and isDone is read immediately, so this branch only
-    // succeeds when the request has already completed; otherwise the error is logged and an empty
-    // Data returned.
+    // WWW downloads in the background, so this waits until the request has completed; a failed
+    // request is logged and an empty Data returned.
     var www = new WWW(url);
-    if (www.isDone) return new Data(www.text);
+    while (!www.isDone) { }
+    if (string.IsNullOrEmpty(www.error)) return new Data(www.text);
     Debug.LogError(string.Format("Data - not possible to download Data web page by the following url: '{0}'.", url));
     return new Data();
   }
@@ -296,13 +296,14 @@ public class Data
     public CellSprite(string name, string value) : base("sprite", name, value) { }
 
     /// <summary>
-    /// Like the web factory, the sprite is created only if the download has already finished when
-    /// checked; otherwise mSprite stays as it was and an error is logged.
+    /// Like the web factory, this waits until the download has completed; if it failed, mSprite
+    /// stays as it was and an error is logged.
     /// </summary>
     public override void Update()
     {
       var www = new WWW(Value);
-      if (www.isDone)
+      while (!www.isDone) { }
+      if (string.IsNullOrEmpty(www.error))
       {
         var texture = www.texture as Texture2D;
         // Uses the whole texture with a centred pivot.

@@ -29,10 +29,10 @@ public static class Expression
   public class Interpreter
   {
     /// <summary>
-    /// Static caches shared by every interpreter and filled only once, so parameters or commands
-    /// created after the first parse are never found.
+    /// The parameters are gathered for each interpreter, so those created or destroyed since an
+    /// earlier parse are seen as they are now; the command types are cached once for all.
     /// </summary>
-    private static Dictionary<string, List<IParameter>> mParameters = new Dictionary<string, List<IParameter>>();
+    private Dictionary<string, List<IParameter>> mParameters = new Dictionary<string, List<IParameter>>();
     private static HashSet<string> mCommands = new HashSet<string>();
 
     private TemplateBase mOwner;
@@ -94,9 +94,8 @@ public static class Expression
     public ExpressionBase CreateParameter() { var result = mOwner.gameObject.AddComponent<ExpressionBaseParameter>(); return result; }
     public ExpressionBase CreateCommand()
     {
-      // Unlike IsCommand, this lookup uses the literal's original case, so it relies on the type
-      // name's exact casing.
-      var type = Reflection.GetType("ExpressionCommand" + Current.Replace(".", string.Empty).Trim());
+      // Like IsCommand, the type is looked up in this assembly ignoring case.
+      var type = Assembly.GetAssembly(this.GetType()).GetType("ExpressionCommand" + Current.Replace(".", string.Empty).Trim(), false, true);
       var result = mOwner.gameObject.AddComponent(type) as ExpressionBase;
       return result;
     }

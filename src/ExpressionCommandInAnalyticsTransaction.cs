@@ -24,9 +24,8 @@ public class ExpressionCommandInAnalyticsTransaction : ExpressionCommand
 	{
 		if (input.Count() == 3)
 		{
-			// The amount is read as an integer, so any fraction is lost before it becomes a
-			// decimal.
-			AppAnalyticsTransaction(input.ElementAt(0).ValueAsString, (decimal)input.ElementAt(1).ValueAsInteger, input.ElementAt(2).ValueAsString);
+			// The amount is read as a float, so a price such as 0.99 keeps its fraction.
+			AppAnalyticsTransaction(input.ElementAt(0).ValueAsString, (decimal)input.ElementAt(1).ValueAsFloat, input.ElementAt(2).ValueAsString);
 		}
 		else
 		{

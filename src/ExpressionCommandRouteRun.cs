@@ -7,7 +7,7 @@ using System.Linq;
 public class ExpressionCommandRouteRun : ExpressionCommand
 {
 	/// <summary>
-	/// The first route found is cached, so later calls with another name still run the first route.
+	/// The route found is cached until a call names another route.
 	/// </summary>
 	private TemplateRoute mRoute;
 	public ExpressionCommandRouteRun ()
@@ -30,7 +30,7 @@ public class ExpressionCommandRouteRun : ExpressionCommand
 
 	public void RouteRun(string name)
 	{
-		if (mRoute == null)
+		if (mRoute == null || mRoute.name != name)
 		{
 			mRoute = TemplateRoot.Instance.FindTemplate<TemplateRoute>(name);
 		}

@@ -7,7 +7,7 @@ using System.Linq;
 public class ExpressionCommandRouteSet : ExpressionCommand
 {
 	/// <summary>
-	/// The first route found is cached, so a different name on a later call is ignored.
+	/// The route found is cached until a call names another route.
 	/// </summary>
 	private TemplateRoute mRoute;
 
@@ -31,7 +31,7 @@ public class ExpressionCommandRouteSet : ExpressionCommand
 
 	public void RouteSet(string name, string attribute)
 	{
-		if (mRoute == null)
+		if (mRoute == null || mRoute.name != name)
 		{
 			mRoute = TemplateRoot.Instance.FindTemplate<TemplateRoute>(name);
 		}

@@ -34,7 +34,7 @@ public class ExpressionCommandTogglePanel : ExpressionCommand
 
   public void TogglePanel(string togglePanelName, string toggleAnimationName)
   {
-    if (mCurrentPanel == null)
+    if (mCurrentPanel == null || mCurrentPanel.name != togglePanelName)
     {
       mCurrentPanel = TemplateRoot.Instance.FindTemplate<TemplateUiPanel>(togglePanelName);
     }

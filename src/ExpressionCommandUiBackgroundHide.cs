@@ -4,8 +4,8 @@ using UnityEngine;
 public class ExpressionCommandUiBackgroundHide : ExpressionCommand
 {
   /// <summary>
-  /// Static, so every instance of this command shares it; once set it is never reassigned, so later
-  /// calls hide this background whatever name they pass.
+  /// Static, so every instance of this command shares it; it is looked up again when a call names
+  /// another background.
   /// </summary>
   private static TemplateBackground mCurrentBackground = null;
 
@@ -35,7 +35,7 @@ public class ExpressionCommandUiBackgroundHide : ExpressionCommand
   /// </summary>
   public void HideBackground(string hideBackgroundName)
   {
-    if (mCurrentBackground == null)
+    if (mCurrentBackground == null || mCurrentBackground.name != hideBackgroundName)
     {
       mCurrentBackground = TemplateRoot.Instance.FindTemplate<TemplateBackground>(hideBackgroundName);
     }
@@ -57,7 +57,7 @@ public class ExpressionCommandUiBackgroundHide : ExpressionCommand
   /// </summary>
   public void HideBackground(string hideBackgroundName, string hideBackgroundAnimation)
   {
-    if (mCurrentBackground == null)
+    if (mCurrentBackground == null || mCurrentBackground.name != hideBackgroundName)
     {
       mCurrentBackground = TemplateRoot.Instance.FindTemplate<TemplateBackground>(hideBackgroundName);
     }

@@ -4,8 +4,8 @@ using UnityEngine;
 public class ExpressionCommandUiBackgroundShow : ExpressionCommand
 {
   /// <summary>
-  /// Static and set only once: after the first successful lookup, every call acts on that
-  /// background and the name argument is ignored.
+  /// Static, so every instance of this command shares it; it is looked up again when a call names
+  /// another background.
   /// </summary>
   private static TemplateBackground mCurrentBackground = null;
 
@@ -35,7 +35,7 @@ public class ExpressionCommandUiBackgroundShow : ExpressionCommand
   /// </summary>
   public void ShowBackground(string showBackgroundName)
   {
-    if (mCurrentBackground == null)
+    if (mCurrentBackground == null || mCurrentBackground.name != showBackgroundName)
     {
       mCurrentBackground = TemplateRoot.Instance.FindTemplate<TemplateBackground>(showBackgroundName);
     }
@@ -57,7 +57,7 @@ public class ExpressionCommandUiBackgroundShow : ExpressionCommand
   /// </summary>
   public void ShowBackground(string showBackgroundName, string showBackgroundAnimation)
   {
-    if (mCurrentBackground == null)
+    if (mCurrentBackground == null || mCurrentBackground.name != showBackgroundName)
     {
       mCurrentBackground = TemplateRoot.Instance.FindTemplate<TemplateBackground>(showBackgroundName);
     }

@@ -22,7 +22,7 @@ public class ExpressionCommandUiDialogShow : ExpressionCommand
   private static Stack<TemplateUiDialog> mDialogStack = new Stack<TemplateUiDialog>();
 
   /// <summary>
-  /// Cached per instance: after the first lookup this command always shows the same dialog.
+  /// Cached per instance until a call names another dialog.
   /// </summary>
   private TemplateUiDialog mCurrentDialog;
 
@@ -40,7 +40,7 @@ public class ExpressionCommandUiDialogShow : ExpressionCommand
 
   public void ShowDialog(string showDialogName, string showDialogAnimation)
   {
-    if (mCurrentDialog == null)
+    if (mCurrentDialog == null || mCurrentDialog.name != showDialogName)
     {
       mCurrentDialog = TemplateRoot.Instance.FindTemplate<TemplateUiDialog>(showDialogName);
     }
@@ -50,7 +50,7 @@ public class ExpressionCommandUiDialogShow : ExpressionCommand
       mCurrentDialog.gameObject.SetActive(true);
       // ShownAfter receives the clip length so the dialog counts as shown once the animation ends.
       mCurrentDialog.ShownAfter(UTGameObject.Play(mCurrentDialog.gameObject, TemplateUtResource.FindResource(showDialogAnimation).AsAnimation).length);
-      mDialogStack.Push(mCurrentDialog);
+      if (!mDialogStack.Contains(mCurrentDialog)) mDialogStack.Push(mCurrentDialog);
 
       // For example, the third dialog gives 1000 + 20 * 3 = 1060. SetDepth ignores this value and
       // moves the dialog to the last sibling, which draws it in front.

@@ -38,9 +38,7 @@ public class ExpressionCommandUiItemHide : ExpressionCommand
 
   public void HideItem(string id, string animation)
   {
-    // With an animation only a TemplateUiButton is looked up, so ids of other template types do
-    // nothing on this path.
-    var current = TemplateRoot.Instance.FindTemplate<TemplateUiButton>(id);
+    var current = TemplateRoot.Instance.FindTemplate<TemplateBase>(id);
 
     if (current != null)
     {

@@ -7,7 +7,7 @@ using UnityEngine;
 public class ExpressionCommandUiPanelHide : ExpressionCommand
 {
   /// <summary>
-  /// Cached per instance after the first lookup, so later names passed to this command are ignored.
+  /// Cached per instance until a call names another panel.
   /// </summary>
   private TemplateUiPanel mCurrentPanel;
 
@@ -34,7 +34,7 @@ public class ExpressionCommandUiPanelHide : ExpressionCommand
 
   public void HidePanel(string hidePanelName)
   {
-    if (mCurrentPanel == null)
+    if (mCurrentPanel == null || mCurrentPanel.name != hidePanelName)
     {
       mCurrentPanel = TemplateRoot.Instance.FindTemplate<TemplateUiPanel>(hidePanelName);
     }
@@ -56,7 +56,7 @@ public class ExpressionCommandUiPanelHide : ExpressionCommand
   /// </summary>
   public void HidePanel(string hidePanelName, string hidePanelAnimation)
   {
-    if (mCurrentPanel == null)
+    if (mCurrentPanel == null || mCurrentPanel.name != hidePanelName)
     {
       mCurrentPanel = TemplateRoot.Instance.FindTemplate<TemplateUiPanel>(hidePanelName);
     }

@@ -7,8 +7,7 @@ using UnityEngine;
 public class ExpressionCommandUiPanelShow : ExpressionCommand
 {
   /// <summary>
-  /// Cached after the first successful lookup; later calls reuse that panel whatever name they
-  /// pass.
+  /// Cached after a successful lookup until a call names another panel.
   /// </summary>
   private TemplateUiPanel mCurrentPanel;
 
@@ -35,7 +34,7 @@ public class ExpressionCommandUiPanelShow : ExpressionCommand
 
   public void ShowPanel(string showPanelName)
   {
-    if (mCurrentPanel == null)
+    if (mCurrentPanel == null || mCurrentPanel.name != showPanelName)
     {
       mCurrentPanel = TemplateRoot.Instance.FindTemplate<TemplateUiPanel>(showPanelName);
     }
@@ -56,7 +55,7 @@ public class ExpressionCommandUiPanelShow : ExpressionCommand
   /// </summary>
   public void ShowPanel(string showPanelName, string showPanelAnimation)
   {
-    if (mCurrentPanel == null)
+    if (mCurrentPanel == null || mCurrentPanel.name != showPanelName)
     {
       mCurrentPanel = TemplateRoot.Instance.FindTemplate<TemplateUiPanel>(showPanelName);
     }

@@ -58,12 +58,12 @@ public class ExpressionCommandUtAnimationPlay : ExpressionCommand
 	}
 
 	/// <summary>
-	/// The template is resolved only once per command instance; a different templateName on a later
-	/// call is ignored once a template has been cached.
+	/// The template is resolved once per command instance, and again when a later call names another
+	/// template.
 	/// </summary>
 	public void PlayAnimation(string templateName, string animationName)
 	{
-		if(mCurrentTemplate == null)
+		if(mCurrentTemplate == null || mCurrentTemplate.name != templateName)
 		{
 			mCurrentTemplate = TemplateRoot.Instance.FindTemplate<TemplateBase>(templateName);
 		}

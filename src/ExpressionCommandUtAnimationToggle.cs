@@ -67,7 +67,7 @@ public class ExpressionCommandUtAnimationToggle : ExpressionCommand
 	
 	public void ToggleAnimation(string templateName, string animationName)
 	{
-		if(mCurrentTemplate == null)
+		if(mCurrentTemplate == null || mCurrentTemplate.name != templateName)
 		{
 			mCurrentTemplate = TemplateRoot.Instance.FindTemplate<TemplateBase>(templateName);
 		}

@@ -2,6 +2,8 @@ using System.Linq;
 
 using System.Collections.Generic;
 
+using System.Text.RegularExpressions;
+
 using UnityEngine;
 
 /// <summary>
@@ -107,31 +109,32 @@ public class ExpressionCommandUtMath : ExpressionCommand
 			}
 			else if(expression.Contains("+", "-", "*", "/", "="))
 			{
-				// For "x=a+b", the split gives ["x","a","b"]; fewer than three pieces throws and
-				// ends up in the empty catch.
-				string[] stringSplit = expression.Split(new string[] { "+", "-", "*", "/", "=" }, System.StringSplitOptions.RemoveEmptyEntries).ToArray();
+				// For "x=a*-2", the split gives ["x","a","-2"]: a sign right after "=" or an operator
+				// stays with its literal; fewer than three pieces throws and ends up in the empty
+				// catch.
+				string[] stringSplit = Regex.Split(expression, "(?<=[^-+*/=])[-+*/=]");
 				mResult = GetParameter(stringSplit[0]);
 				mOperandA = GetParameter(stringSplit[1]);
 				mOperandB = GetParameter(stringSplit[2]);
 				
-				// The operator is found by Contains in this order, so a leading "-" in a negative
-				// literal could select Sub.
-				if(expression.Contains("+"))
+				// The operator is the one between the operands.
+				string operation = Regex.Matches(expression, "(?<=[^-+*/=])[-+*/=]")[1].Value;
+				if(operation == "+")
 				{
 					mOperation += Add;
 				}
 				else
-				if(expression.Contains("-"))
+				if(operation == "-")
 				{
 					mOperation += Sub;
 				}
 				else
-				if(expression.Contains("*"))
+				if(operation == "*")
 				{
 					mOperation += Mul;
 				}
 				else
-				if(expression.Contains("/"))
+				if(operation == "/")
 				{
 					mOperation += Div;
 				}

@@ -32,9 +32,8 @@ public class ExpressionCommandUtMusicPlay : ExpressionCommand
 	
 	public void PlayMusic(string playMusicName)
 	{
-		// The music template is looked up once and cached, so a later call with another name still
-		// plays the first music.
-		if(mTemplateUtMusic == null)
+		// The music template is cached until a call names another one.
+		if(mTemplateUtMusic == null || mTemplateUtMusic.name != playMusicName)
 		{
 			mTemplateUtMusic = TemplateRoot.Instance.FindTemplate<TemplateUtMusic>(playMusicName);
 		}

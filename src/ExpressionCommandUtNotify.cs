@@ -35,23 +35,27 @@ public class ExpressionCommandUtNotify : ExpressionCommand
 
 	public void Notify(string notifierName)
 	{
-		// The notifier is cached from the first lookup, and later names are ignored.
-		if(mCurrentNotifier == null)
+		// The notifier is cached until another name is given.
+		if(mCurrentNotifier == null || mCurrentNotifier.name != notifierName)
 		{
 			mCurrentNotifier = TemplateRoot.Instance.FindTemplate<TemplateUtNotifier>(notifierName);
 		}
-		// There is no null check here, unlike the other commands; an unknown notifier name raises
-		// an exception.
-		mCurrentNotifier.Notify();
+		if(mCurrentNotifier != null)
+			mCurrentNotifier.Notify();
+		else
+			Debug.LogError(string.Format("ExpressionCommandUtNotify '{0}' can't find notifier: {1}", name, notifierName));
 	}
 
 	public void Notify(string notifierName, IParameter paramter)
 	{
-		if(mCurrentNotifier == null)
+		if(mCurrentNotifier == null || mCurrentNotifier.name != notifierName)
 		{
 			mCurrentNotifier = TemplateRoot.Instance.FindTemplate<TemplateUtNotifier>(notifierName);
 		}
-		mCurrentNotifier.Notify(paramter);
+		if(mCurrentNotifier != null)
+			mCurrentNotifier.Notify(paramter);
+		else
+			Debug.LogError(string.Format("ExpressionCommandUtNotify '{0}' can't find notifier: {1}", name, notifierName));
 	}
 	
 	//----------------------------------------------------------------

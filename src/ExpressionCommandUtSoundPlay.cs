@@ -32,9 +32,8 @@ public class ExpressionCommandUtSoundPlay : ExpressionCommand
 	
 	public void PlaySound(string playSoundName)
 	{
-		// The sound template is resolved once and cached, so a later call with a different name
-		// still plays the first sound.
-		if(mTemplateUtSound == null)
+		// The sound template is cached until a call names another one.
+		if(mTemplateUtSound == null || mTemplateUtSound.name != playSoundName)
 		{
 			mTemplateUtSound = TemplateRoot.Instance.FindTemplate<TemplateUtSound>(playSoundName);
 		}

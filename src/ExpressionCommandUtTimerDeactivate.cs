@@ -32,9 +32,8 @@ public class ExpressionCommandUtTimerDeactivate : ExpressionCommand
 
 	public void TimerDeactivate(string name, string activityName)
 	{
-		// The timer is cached from the first lookup, so only activityName can change between later
-		// calls.
-		if(mTemplateUtTimer == null)
+		// The timer is cached until a call names another one.
+		if(mTemplateUtTimer == null || mTemplateUtTimer.name != name)
 		{
 			mTemplateUtTimer = TemplateRoot.Instance.FindTemplate<TemplateUtTimer>(name);
 		}

@@ -32,8 +32,8 @@ public class ExpressionCommandUtTimerRun : ExpressionCommand
 	
 	public void TimerRun(string name)
 	{
-		// The timer is looked up once; later names are ignored once a timer has been cached.
-		if(mTemplateUtTimer == null)
+		// The timer is cached until a call names another one.
+		if(mTemplateUtTimer == null || mTemplateUtTimer.name != name)
 		{
 			mTemplateUtTimer = TemplateRoot.Instance.FindTemplate<TemplateUtTimer>(name);
 		}

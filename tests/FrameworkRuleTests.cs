@@ -98,6 +98,35 @@ public class FrameworkRuleTests
         AssertTyped(expected, ValueOf("ClsS"));
     }
 
+    [Fact]
+    public void Interpreter_FindsCommandsInAnyCase_AndTheParametersOfTheSceneItParses()
+    {
+        Build("<Ut.Parameter name='CaseS' value='x'/><Ut.Parameter name='CaseV' value='1'/>");
+        Execute("ut.parameter.SET('CaseS',CaseV)");
+        AssertTyped(1, ValueOf("CaseS"));
+        // A new scene with its own parameters of the same names.
+        Build("<Ut.Parameter name='CaseS' value='x'/><Ut.Parameter name='CaseV' value='2'/>");
+        Execute("Ut.Parameter.Set('CaseS',CaseV)");
+        AssertTyped(2, ValueOf("CaseS"));
+    }
+
+    [Fact]
+    public void Route_SetAndRun_TheRouteNamedOnEachCall()
+    {
+        var root = Build("<Ut.Storage name='RtBox' type='Prefs'/><Ut.Parameter name='RtHit' value='none'/><Ut.Parameter name='RtName' value='RtA'/>" +
+                         "<Route name='RtA' storage='RtBox' one=\"Ut.Parameter.Set('RtHit','A1')\" two=\"Ut.Parameter.Set('RtHit','A2')\"/>" +
+                         "<Route name='RtB' storage='RtBox' one=\"Ut.Parameter.Set('RtHit','B1')\" two=\"Ut.Parameter.Set('RtHit','B2')\"/>");
+        var set = Expression.Create(root, "Route.Set(RtName,two)");
+        var run = Expression.Create(root, "Route.Run(RtName)");
+        foreach (var route in new[] { "A", "B" })
+        {
+            Execute("Ut.Parameter.Set('RtName','Rt" + route + "')");
+            set.Execute();
+            run.Execute();
+            Assert.Equal(route + "2", ValueOf("RtHit"));
+        }
+    }
+
     [Theory]
     [InlineData("MathScore++", "MathScore", 11)]
     [InlineData("MathScore-=3", "MathScore", 7)]
@@ -118,6 +147,7 @@ public class FrameworkRuleTests
     [InlineData("Ut.Math('ErrScore=5')", "[Error] ExpressionCommandUtMath - 'Root' expression contains errors: ErrScore=5")]
     [InlineData("Ut.Parameter.Set('ErrS')", "[Error] ExpressionCommandUtParameterSet 'Root' has incorrect parameters.")]
     [InlineData("Ut.Parameter.Set(ErrS,1)", "[Error] ExpressionCommandUtParameterSet 'Root' can't find parameter: 8")]
+    [InlineData("Ut.Notify(ErrNone)", "[Error] ExpressionCommandUtNotify 'Root' can't find notifier: ErrNone")]
     public void Commands_LogWrongArgumentsAndChangeNothing(string expression, string error)
     {
         Build("<Ut.Parameter name='ErrScore' value='10'/><Ut.Parameter name='ErrS' value='8'/>");

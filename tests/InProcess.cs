@@ -38,12 +38,9 @@ public static class InProcess
         return Capture(() => Expression.Create(TemplateRoot.Instance, expression).Execute());
     }
 
-    /// <summary>Empties the static state of earlier in-process scenes: the interpreter fills its
-    /// parameter cache once per process (this scene's parameters must be the ones found by name),
-    /// and the dialog stack.</summary>
+    /// <summary>Empties the static state of earlier in-process scenes: the dialog stack.</summary>
     internal static void ClearStatics()
     {
-        ((IDictionary)typeof(Expression.Interpreter).GetField("mParameters", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         var stack = typeof(ExpressionCommandUiDialogShow).GetField("mDialogStack", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         stack.GetType().GetMethod("Clear").Invoke(stack, null);
     }

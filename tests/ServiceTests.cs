@@ -310,6 +310,13 @@ public class ServiceTests
     }
 
     [Fact]
+    public void InAnalytics_Transaction_KeepsTheAmountsFraction()
+    {
+        Build("<In.Analytics name='A' analytics='unity'/>");
+        Assert.Contains("Analytics.Transaction noads 0.99 USD", Execute("In.Analytics.Transaction('noads',0.99,'USD')"));
+    }
+
+    [Fact]
     public void Market_RaisesThePurchaseEvents_FromTheBillingAnswer()
     {
         Build("<Ut.Parameter name='Owned' value='false'/><Market name='M' playmarket='app' gamecenter='app'>" +

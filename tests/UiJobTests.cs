@@ -242,6 +242,50 @@ public class UiJobTests
         Assert.False(dialogs[left].activeSelf);
     }
 
+    [Fact]
+    public void BackgroundToggleAndItemHide_ActOnTheTemplateNamedOnEachCall()
+    {
+        var root = Build(Clips + "<Background name='BgA'/><Background name='BgB'/><Ut.Parameter name='PnName' value='PnA'/>" +
+                         "<Ui.Panel name='PnA'/><Ui.Panel name='PnB'/><Ui.Panel name='PnItem'/>");
+        var alpha = new Func<string, float>(n => root.FindTemplate<TemplateBackground>(n).GetComponent<CanvasGroup>().alpha);
+        Execute("Ui.Background.Hide(BgA)");
+        Execute("Ui.Background.Hide(BgB)");
+        Assert.Equal((0f, 0f), (alpha("BgA"), alpha("BgB")));
+        Execute("Ui.Background.Show(BgA)");
+        Execute("Ui.Background.Show(BgB)");
+        Assert.Equal((1f, 1f), (alpha("BgA"), alpha("BgB")));
+        var panels = new[] { "PnA", "PnB", "PnItem" }.Select(n => root.FindTemplate<TemplateUiPanel>(n).gameObject).ToArray();
+        panels[0].SetActive(false);
+        panels[1].SetActive(false);
+        var toggle = Expression.Create(root, "Toggle.Panel(PnName,Anim.Show)");
+        toggle.Execute();
+        Execute("Ut.Parameter.Set('PnName','PnB')");
+        toggle.Execute();
+        Frames(1);
+        Assert.True(panels[0].activeSelf && panels[1].activeSelf);
+        // Any template hides with a clip, not only a button.
+        Execute("Ui.Item.Hide(PnItem,Anim.Hide)");
+        Frames(1);
+        Assert.False(panels[2].activeSelf);
+    }
+
+    [Fact]
+    public void TopData_FromAUrl_AndASpriteCellFromItsAddress()
+    {
+        using var server = new LocalServer();
+        server.Pages["/top.txt"] = "table Top(int place, sprite icon)\n{\n1, " + server.Base + "icon.png;\n};";
+        server.Pages["/icon.png"] = "IMAGE";
+        var table = Data.GetFromUrl(server.Base + "top.txt").Tables.Single();
+        var item = new GameObject("Item");
+        var icon = new GameObject("Icon");
+        icon.transform.parent = item.transform;
+        var image = icon.AddComponent<Image>();
+        var row = table.Rows.Single();
+        row.Update();
+        row.Set(item);
+        Assert.Equal(server.Base + "icon.png", image.sprite.name);
+    }
+
     [Theory]
     [InlineData("", 0, 2)]
     [InlineData("delay='00:00:01'", 25, 1)]

@@ -92,7 +92,7 @@ public class FieldGenerator : MimelixMonoBehaviour
         Vector2 tempVec = pos - new Vector2( NodesStartPosition.x, NodesStartPosition.y );
         // This uses NodeSize from Generate, the world spacing, so Init must run first.
         tempVec /= NodeSize;
-        tempVec = new Vector2( tempVec.x + NodeSize / 2, tempVec.y + NodeSize / 2 );
+        tempVec = new Vector2( tempVec.x + 0.5f, tempVec.y + 0.5f );
         int XIndex = ( int )( tempVec.x );
         int YIndex = ( int )( tempVec.y );
         if ( XIndex > GetCountX() || XIndex < 0 || YIndex > GetCountZ() || YIndex < 0 )

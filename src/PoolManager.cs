@@ -71,7 +71,7 @@ public class PoolManager : MimelixMonoBehaviour {
 			int countNeeded = LevelGenerator.Instance.GetPrefabsPoolCount(hash);
 			
 			if(Pools[i].Objects.Count>=countNeeded){
-				return;
+				continue;
 			}
 			InitPool(Pools[i]);
 		}

@@ -101,7 +101,7 @@ public class PuckGeneric : GenerateBase, IStopable
         // Handlers are removed before SetNormalState adds them again, so a pooled disc that is
         // spawned again does not subscribe twice.
         InputController.Instance.OnTouchStay -= DoNothing;
-        InputController.Instance.OnTouchUp -= SetVelocityState;
+        InputController.Instance.OnTouchDown -= SetVelocityState;
         InputController.Instance.OnTouchUp -= SetMoveState;
 
         if (!GamePlayObjectsGenerator.Instance.IsFirstGenerating)
@@ -252,6 +252,9 @@ public class PuckGeneric : GenerateBase, IStopable
 
         HideLine();
 
+        // A disc that settles after a launch, or is aimed for longer than a velocity check, is
+        // still subscribed, so the handler is removed first to be added once.
+        InputController.Instance.OnTouchDown -= SetVelocityState;
         InputController.Instance.OnTouchStay += DoNothing;
         InputController.Instance.OnTouchDown += SetVelocityState;
     }
@@ -422,7 +425,7 @@ public class PuckGeneric : GenerateBase, IStopable
         SaveController.Instance.IsUndoSaveEmpty = true;
 
         InputController.Instance.OnTouchStay -= DoNothing;
-        InputController.Instance.OnTouchUp -= SetVelocityState;
+        InputController.Instance.OnTouchDown -= SetVelocityState;
         InputController.Instance.OnTouchUp -= SetMoveState;
 
         PuckBehaviour = null;
@@ -1186,7 +1189,7 @@ public class PuckGeneric : GenerateBase, IStopable
         }
 
         InputController.Instance.OnTouchStay -= DoNothing;
-        InputController.Instance.OnTouchUp -= SetVelocityState;
+        InputController.Instance.OnTouchDown -= SetVelocityState;
         InputController.Instance.OnTouchUp -= SetMoveState;
         LevelGenerator.Instance.OnLoose -= HideLine;
         LevelGenerator.Instance.OnLoose -= ResetBehaviour;
@@ -1219,7 +1222,7 @@ public class PuckGeneric : GenerateBase, IStopable
     private void OnDestroy()
     {
         InputController.Instance.OnTouchStay -= DoNothing;
-        InputController.Instance.OnTouchUp -= SetVelocityState;
+        InputController.Instance.OnTouchDown -= SetVelocityState;
         InputController.Instance.OnTouchUp -= SetMoveState;
         LevelGenerator.Instance.OnLoose -= HideLine;
         LevelGenerator.Instance.OnLoose -= ResetBehaviour;

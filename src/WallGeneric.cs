@@ -134,6 +134,7 @@ public class WallGeneric : GenerateBase
 
         if (mPux != null)
         {
+            ContactPuxes.Remove(mPux);
             mPux.IsStoped = false;
             mPux.SelfRigidbody2D.drag = mPux.DragOfPux;
         }

@@ -252,6 +252,28 @@ public class GameplayTests : IClassFixture<PlayerScene>
     }
 
     [Fact]
+    public void NodeIndex_OfAPointAgreesWithItsColumnAndRow()
+    {
+        var field = FieldGenerator.Instance;
+        foreach (var node in new[] { field.NodePosition[3, 4], field.NodePosition[10, 7] })
+        {
+            var at = node.Position + new Vector2(0.003f, 0.003f); // just past the centre of a node ~0.99 wide
+            Assert.Equal(new Vector2(field.GetXIndexByPos(at), field.GetYIndexByPosition(at)), field.GetNodeIndexByPosition(at).Position);
+        }
+    }
+
+    [Fact]
+    public void PoolInit_TopsUpEveryPoolToItsCount()
+    {
+        var level = LevelGenerator.Instance.LevelsGenerationData;
+        var sizes = level.Objects;
+        level.Objects = sizes.Append(new LevelObjectsData { Hash = "X2", CountPool = 3 }).ToArray();
+        Capture(() => PoolManagerPuck.Instance.Init()); // the pucks' pool, first, already holds its count
+        level.Objects = sizes;
+        Assert.Equal(3, PoolManagerPuck.Instance.Pools.Single(p => p.Hash == "X2").Objects.Count);
+    }
+
+    [Fact]
     public void Wave_KeepsNewPucksOffTheCellsAroundOthers()
     {
         for (int seed = 1; seed <= 5; seed++)
@@ -306,6 +328,66 @@ public class GameplayTests : IClassFixture<PlayerScene>
         Assert.Equal(0.6f, velocity.x / speed, 2);
         Assert.Equal(0.8f, velocity.y / speed, 2);
         Assert.Equal(0, PuckController.Instance.CountOfAbsorption); // a launch starts a new combo
+    }
+
+    private static int TouchDownHandlers(PuckGeneric puck)
+    {
+        var handlers = (Delegate)typeof(InputController).GetField("OnTouchDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(InputController.Instance);
+        return handlers == null ? 0 : handlers.GetInvocationList().Count(h => h.Target == puck);
+    }
+
+    [Fact]
+    public void Flick_APuckListensForTouchDownOnce_AndNotOncePutAway()
+    {
+        var puck = Spawn(2, 0f, 1f);
+        foreach (var pull in new[] { 1f, 0.3f, 1f }) // launches, a short pull that puts it back, launches
+        {
+            Capture(() =>
+            {
+                Input.SetPointer((Vector3)ScreenReport.WorldToScreen(new Vector3(0f, 1f)), true);
+                Frames(2);
+                Input.SetPointer((Vector3)ScreenReport.WorldToScreen(new Vector3(0f, 1f - pull)), true);
+                Frames(25); // aimed for half a second
+                Input.SetPointer((Vector3)ScreenReport.WorldToScreen(new Vector3(0f, 1f - pull)), false);
+                Frames(100);
+                puck.SelfTransform.position = new Vector3(0f, 1f, -3f);
+                puck.Rigidbody.velocity = Vector2.zero;
+                Frames(10);
+            });
+            Assert.Equal(PuckState.Normal, puck.State);
+            Assert.Equal(1, TouchDownHandlers(puck));
+        }
+        Capture(() => puck.SetActive(false));
+        Assert.Equal(0, TouchDownHandlers(puck));
+    }
+
+    [Fact]
+    public void Wall_APuckThatPassedThroughOneStaysStoppedInTheNext_WhenTheFirstBreaks()
+    {
+        WallGeneric Wall(float y)
+        {
+            var wall = (WallGeneric)PoolManagerPuck.Instance.GetObjectByHash("Wall");
+            wall.SetPosition(new Vector3(0f, y, -3f));
+            wall.SelfTransform.rotation = Quaternion.identity; // across the puck's way down
+            wall.SetInitState();
+            return wall;
+        }
+        PuckGeneric puck = null;
+        WallGeneric first = null, second = null;
+        Capture(() =>
+        {
+            first = Wall(2.5f);
+            second = Wall(-2f);
+            Frames(55); // walls stop pucks from a second after they appear
+            puck = Spawn(2, 0f, 6f);
+            puck.Rigidbody.velocity = new Vector2(0f, -60f);
+            for (int i = 0; i < 100 && first.gameObject.activeSelf; i++)
+                Frames(1); // the first breaks a second after it stopped the puck
+        });
+        Assert.False(first.gameObject.activeSelf);
+        Assert.True(second.gameObject.activeSelf);
+        Assert.True(puck.IsStoped);
+        Assert.Equal(puck.DragOfPux * 4, puck.Rigidbody.drag, 3);
     }
 
     /// <summary>Two pucks 2.6 apart on a line (radius 1.15), A left, B right, moving along it;

@@ -220,9 +220,9 @@ public class GamePlayObjectsGenerator : MimelixMonoBehaviour
             }
             ChooseRandomFreeNode();
 
-            // The random index runs over CountOfFreeNodeFirstPriority even when
-            // ChooseRandomFreeNode filled mFreeNode with second-priority cells.
-            int position = Lib.GetRandomCount(this, 0, CountOfFreeNodeFirstPriority - 1);
+            // The random index runs over the cells that ChooseRandomFreeNode gathered, first- or
+            // second-priority.
+            int position = Lib.GetRandomCount(this, 0, mFreeNode.Length - 1);
 
             PuckGeneric puck = PoolManagerPuck.Instance.GetObjectByHash(CONST_NAME_PUCK) as PuckGeneric;
 
@@ -398,9 +398,9 @@ public class GamePlayObjectsGenerator : MimelixMonoBehaviour
 
         GeneratorPauseController.Instance.InvokeTimer(gameObject, SetSecondGenerqating, 0.6f); // Статистика
 
-        // The node is chosen among first-priority cells when any exist; see the note in
-        // GeneratePuck(int).
-        NodeInfo freePosition = mFreeNode[Lib.GetRandomCount(this, 0, CountOfFreeNodeFirstPriority - 1)];
+        // The node is chosen among first-priority cells when any exist, else among second-priority
+        // ones.
+        NodeInfo freePosition = mFreeNode[Lib.GetRandomCount(this, 0, mFreeNode.Length - 1)];
 
         IGenerate puck = PoolManagerPuck.Instance.GetObjectByHash(hash) as IGenerate;
         puck.SetPosition(new Vector3(freePosition.Position.x, freePosition.Position.y, -3f));

@@ -75,8 +75,8 @@ public class InputController : MimelixMonoBehaviour
     }
 
     /// <summary>
-    /// Press cycle: UnPressed to Down to Stay to Up to UnPressed. Down and Up each last one frame,
-    /// so the matching event fires once per press or release.
+    /// Press cycle: UnPressed to Down to Stay to Up to UnPressed, or Up to Down on a new press.
+    /// Down and Up each last one frame, so the matching event fires once per press or release.
     /// </summary>
     void GetPressedState()
     {
@@ -84,7 +84,7 @@ public class InputController : MimelixMonoBehaviour
 
         // The field starts at Up, so the first frame with no press moves to UnPressed and fires no
         // Down.
-        if (IsPressedThisFrame && mPressState == PressStates.UnPressed)
+        if (IsPressedThisFrame && (mPressState == PressStates.UnPressed || mPressState == PressStates.Up))
         {
             mPressState = PressStates.Down;
         }

@@ -1095,6 +1095,7 @@ public class PuckGeneric : GenerateBase, IStopable
     public void ChangeSprite(bool isEnable)
     {
         MySprite.sortingOrder = 0;
+        bool crownText = isCrownMergingAvailable;
 
         // Reaching MaxScore starts the crown sequence and draws the disc above the others.
         if (Score >= MaxScore)
@@ -1104,10 +1105,10 @@ public class PuckGeneric : GenerateBase, IStopable
         }
         else
         {
-            isCrownMergingAvailable = false;
+            crownText = false;
         }
 
-        if (isCrownMergingAvailable)
+        if (crownText)
         {
             // The crown shows how many MaxScore units it holds. For example, 8192 / 4096 shows
             // "2".

@@ -89,6 +89,7 @@ public class WallObstacleGeneric : WallGeneric
         if (mPux != null)
         {
             mPux.IsCanMoving = true;
+            mPux = null;
         }
     }
 }

@@ -230,7 +230,7 @@ public class GameplayTests : IClassFixture<PlayerScene>
 
     [Theory]
     [InlineData(true, true, 5, 5)]   // a first-priority node wins over second-priority ones
-    [InlineData(false, true, 6, 6)]  // none: the first second-priority node in scan order
+    [InlineData(false, true, 6, 6)]  // none: one of the second-priority nodes
     [InlineData(false, false, -1, -1)] // no free node: nothing spawns
     public void FreeNode_FirstPriorityFirst_ThenSecond_ElseNone(bool first, bool second, int i, int j)
     {
@@ -248,7 +248,7 @@ public class GameplayTests : IClassFixture<PlayerScene>
         if (i < 0)
             Assert.Empty(OnBoard());
         else
-            Assert.Equal(nodes[i, j].Position, (Vector2)Assert.Single(OnBoard()).transform.position);
+            Assert.Contains((Vector2)Assert.Single(OnBoard()).transform.position, first ? new[] { nodes[i, j].Position } : new[] { nodes[6, 6].Position, nodes[7, 7].Position });
     }
 
     [Fact]

@@ -101,7 +101,7 @@ public class PuckGeneric : GenerateBase, IStopable
         // Handlers are removed before SetNormalState adds them again, so a pooled disc that is
         // spawned again does not subscribe twice.
         InputController.Instance.OnTouchStay -= DoNothing;
-        InputController.Instance.OnTouchUp -= SetVelocityState;
+        InputController.Instance.OnTouchDown -= SetVelocityState;
         InputController.Instance.OnTouchUp -= SetMoveState;
 
         if (!GamePlayObjectsGenerator.Instance.IsFirstGenerating)
@@ -252,6 +252,9 @@ public class PuckGeneric : GenerateBase, IStopable
 
         HideLine();
 
+        // A disc that settles after a launch, or is aimed for longer than a velocity check, is
+        // still subscribed, so the handler is removed first to be added once.
+        InputController.Instance.OnTouchDown -= SetVelocityState;
         InputController.Instance.OnTouchStay += DoNothing;
         InputController.Instance.OnTouchDown += SetVelocityState;
     }
@@ -422,7 +425,7 @@ public class PuckGeneric : GenerateBase, IStopable
         SaveController.Instance.IsUndoSaveEmpty = true;
 
         InputController.Instance.OnTouchStay -= DoNothing;
-        InputController.Instance.OnTouchUp -= SetVelocityState;
+        InputController.Instance.OnTouchDown -= SetVelocityState;
         InputController.Instance.OnTouchUp -= SetMoveState;
 
         PuckBehaviour = null;
@@ -1092,6 +1095,7 @@ public class PuckGeneric : GenerateBase, IStopable
     public void ChangeSprite(bool isEnable)
     {
         MySprite.sortingOrder = 0;
+        bool crownText = isCrownMergingAvailable;
 
         // Reaching MaxScore starts the crown sequence and draws the disc above the others.
         if (Score >= MaxScore)
@@ -1101,10 +1105,10 @@ public class PuckGeneric : GenerateBase, IStopable
         }
         else
         {
-            isCrownMergingAvailable = false;
+            crownText = false;
         }
 
-        if (isCrownMergingAvailable)
+        if (crownText)
         {
             // The crown shows how many MaxScore units it holds. For example, 8192 / 4096 shows
             // "2".
@@ -1186,7 +1190,7 @@ public class PuckGeneric : GenerateBase, IStopable
         }
 
         InputController.Instance.OnTouchStay -= DoNothing;
-        InputController.Instance.OnTouchUp -= SetVelocityState;
+        InputController.Instance.OnTouchDown -= SetVelocityState;
         InputController.Instance.OnTouchUp -= SetMoveState;
         LevelGenerator.Instance.OnLoose -= HideLine;
         LevelGenerator.Instance.OnLoose -= ResetBehaviour;
@@ -1219,7 +1223,7 @@ public class PuckGeneric : GenerateBase, IStopable
     private void OnDestroy()
     {
         InputController.Instance.OnTouchStay -= DoNothing;
-        InputController.Instance.OnTouchUp -= SetVelocityState;
+        InputController.Instance.OnTouchDown -= SetVelocityState;
         InputController.Instance.OnTouchUp -= SetMoveState;
         LevelGenerator.Instance.OnLoose -= HideLine;
         LevelGenerator.Instance.OnLoose -= ResetBehaviour;

@@ -129,8 +129,7 @@ public class TemplateUtTimer : TemplateBase
         if ( mReset.HasValue == true && current > mTime + mReset.Value )
         {
             mCurrentAction = mActions.FirstOrDefault();
-            // After a reset the due time is "now", so the very next Run call will also fire.
-            SetTime(current);
+            SetTime(current + mPeriod);
             RunNextAction();
         }
         else 
@@ -202,7 +201,7 @@ public class TemplateUtTimer : TemplateBase
     {
         if ( mStorage.HasKey( StorageNameTime ) == true )
         {
-            if ( DateTime.TryParse((string)mStorage.GetValue( StorageNameTime ), out mTime ) == false )
+            if ( DateTime.TryParse((string)mStorage.GetValue( StorageNameTime ), CultureInfo.InvariantCulture, DateTimeStyles.None, out mTime ) == false )
             {
                 Debug.LogError("TemplateUtTimer.SetTime - not possible to restore Time");
             }
@@ -223,9 +222,7 @@ public class TemplateUtTimer : TemplateBase
     {
         mTime = time;
 
-        // Unlike the first SetTime, this writes using the current culture, so a saved value may
-        // read differently under another locale.
-        mStorage.SetValue( StorageNameTime, mTime.ToString() );
+        mStorage.SetValue( StorageNameTime, mTime.ToString(CultureInfo.InvariantCulture) );
 
         Debug.LogFormat("TemplateUtTimer.SetTime() - current time is: {0}", mTime.ToString(CultureInfo.InvariantCulture));
     }

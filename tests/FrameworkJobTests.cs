@@ -149,6 +149,11 @@ public class FrameworkJobTests
         prefs["Storage.Timer.Timer.Bonus.Time"] = Stamp(TimeSpan.FromMinutes(-2));
         WritePrefs(dir, prefs.Select(p => (p.Key, p.Value)));
         Assert.Contains("text Services.Bonus: 11", Screens(Run(Services + "click Services.Timer.Run\nscreen", dir))[0]);
+        // Past the reset window (a day): Small again, and the next one waits a period.
+        prefs = Prefs(dir);
+        prefs["Storage.Timer.Timer.Bonus.Time"] = Stamp(TimeSpan.FromDays(-2));
+        WritePrefs(dir, prefs.Select(p => (p.Key, p.Value)));
+        Assert.Contains("text Services.Bonus: 12", Screens(Run(Services + "click Services.Timer.Run\nclick Services.Timer.Run\nscreen", dir))[0]);
     }
 
     [Fact]

@@ -152,4 +152,22 @@ public class FrameworkRuleTests
         Build(markup, dir);
         AssertTyped(4, ValueOf("StoreKept"));
     }
+
+    [Fact]
+    public void UtTimer_ReadsItsStoredTimeInvariantly()
+    {
+        // Due on 13 January 2100, which read day-first is no date.
+        var dir = PlayerProcess.DataWithPrefs(("Storage.Timer.TimeBox.Time", new System.DateTime(2100, 1, 13).ToString(CultureInfo.InvariantCulture)));
+        var saved = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+        try
+        {
+            Build("<Ut.Storage name='TimeStore' type='Prefs'/><Ut.Parameter name='TimeRuns' value='0'/>" +
+                  "<Ut.Timer name='TimeBox' storage='TimeStore' start='00:00:00' period='00:01:00' reset='1.00:00:00'>" +
+                  "<Ut.Timer.Action name='TimeRun' action='Ut.Math(TimeRuns++)'/></Ut.Timer>", dir);
+            Execute("Ut.Timer.Run(TimeBox)");
+            AssertTyped(0, ValueOf("TimeRuns"));
+        }
+        finally { CultureInfo.CurrentCulture = saved; }
+    }
 }

@@ -27,7 +27,7 @@ public class TemplateMarketLeaderboard : TemplateBase
 			identity.PlayMarket	= playmarket.Value;
 
 		// Stores the tag's own ids under the empty key. OnStart replaces the whole dictionary with
-		// the field children, so this entry is lost at that point.
+		// the field children when there are any, so this entry is kept only without them.
 		mIdentities[string.Empty]	= identity;
 		mMarket			= TemplateRoot.Instance.FindTemplate<TemplateMarket>();
 	}
@@ -35,9 +35,11 @@ public class TemplateMarketLeaderboard : TemplateBase
 	// beg: Template implementation
 	public override void OnStart()
 	{
-		// After this, "first" means the first collected field template, and the parameterless Show
-		// and Post rely on it.
-		mIdentities			= TemplateMarket.CollectIdentities(this);
+		// After this, "first" means the first collected field template, or the tag's own ids when
+		// there is none, and the parameterless Show and Post rely on it.
+		var identities		= TemplateMarket.CollectIdentities(this);
+		if(identities.Any())
+			mIdentities		= identities;
 		foreach(var pair in mIdentities)
 		{
 			Debug.LogFormat("TemplateMarketLeaderboard.OnStart: {0},{1},{2}", pair.Key, pair.Value.PlayMarket, pair.Value.GameCenter);

@@ -253,6 +253,16 @@ public class ServiceTests
         Assert.False(item.CanBuy());
     }
 
+    [Fact]
+    public void Leaderboard_WithOnlyItsTagIds_PostsAndShowsThem()
+    {
+        Build("<Market name='Market'/><Market.Leaderboard name='Board' playmarket='board.tag' gamecenter='board.tag'/>" +
+              "<Market.Achievements name='Achievements'/>");
+        var output = Execute("Market.Score(7);Market.Save()") + Capture(() => Find<TemplateMarketLeaderboard>("Board").Show());
+        Assert.Contains("TemplateMarketLeaderboard.Save: ,board.tag,board.tag,7", output);
+        Assert.Contains("TemplateMarketLeaderboard.Show: board.tag,board.tag", output);
+    }
+
     private static string RateDate(DateTime day, string product = "comtestrate")
     {
         return "\"Storage." + product + ".rate.update.year\":\"s:" + day.Year + "\",\"Storage." + product + ".rate.update.month\":\"s:" + day.Month +

@@ -83,11 +83,11 @@ public class TemplateUiMenu : TemplateBase
 			}
 			if (this.scale1610x > 0f)
 			{
-				base.gameObject.transform.localScale = new Vector3(this.scale1610x, 1f, 1f);
+				base.gameObject.transform.localScale = new Vector3(this.scale1610x, base.gameObject.transform.localScale.y, base.gameObject.transform.localScale.z);
 			}
 			if (this.scale1610y > 0f)
 			{
-				base.gameObject.transform.localScale = new Vector3(1f, this.scale1610y, 1f);
+				base.gameObject.transform.localScale = new Vector3(base.gameObject.transform.localScale.x, this.scale1610y, base.gameObject.transform.localScale.z);
 			}
 			break;
 		case UTCoroutine.ScreenSize.Res16to9:
@@ -99,11 +99,11 @@ public class TemplateUiMenu : TemplateBase
 			}
 			if (this.scale32x > 0f)
 			{
-				base.gameObject.transform.localScale = new Vector3(this.scale32x, 1f, 1f);
+				base.gameObject.transform.localScale = new Vector3(this.scale32x, base.gameObject.transform.localScale.y, base.gameObject.transform.localScale.z);
 			}
 			if (this.scale32y > 0f)
 			{
-				base.gameObject.transform.localScale = new Vector3(1f, this.scale32y, 1f);
+				base.gameObject.transform.localScale = new Vector3(base.gameObject.transform.localScale.x, this.scale32y, base.gameObject.transform.localScale.z);
 			}
 			break;
 		default:
@@ -115,11 +115,11 @@ public class TemplateUiMenu : TemplateBase
 				}
 				if (this.scale43x > 0f)
 				{
-					base.gameObject.transform.localScale = new Vector3(this.scale43x, 1f, 1f);
+					base.gameObject.transform.localScale = new Vector3(this.scale43x, base.gameObject.transform.localScale.y, base.gameObject.transform.localScale.z);
 				}
 				if (this.scale43y > 0f)
 				{
-					base.gameObject.transform.localScale = new Vector3(1f, this.scale43y, 1f);
+					base.gameObject.transform.localScale = new Vector3(base.gameObject.transform.localScale.x, this.scale43y, base.gameObject.transform.localScale.z);
 				}
 			}
 			break;

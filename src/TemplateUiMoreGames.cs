@@ -79,7 +79,7 @@ public class TemplateUiMoreGames : TemplateUiMenu
 		UTXmlParser.Attribute attribute5 = tag.FindAttribute("moreGames");
 		if (attribute5 != null)
 		{
-			this.mMoreGamesData = TemplateRoot.Instance.FindTemplate<TemplateUtMoreGames>();
+			this.mMoreGamesData = TemplateRoot.Instance.FindTemplate<TemplateUtMoreGames>(attribute5.Value);
 		}
 		else
 		{
@@ -129,7 +129,7 @@ public class TemplateUiMoreGames : TemplateUiMenu
 	{
 		if (id.CompareTo(this.mMoreGamesData.GamesVersion.Collection[this.currentIdx].GameId) == 0)
 		{
-			this.mRawImage.SetTexture2D(tex2D);
+			this.SetTexture(tex2D);
 		}
 	}
 
@@ -143,6 +143,9 @@ public class TemplateUiMoreGames : TemplateUiMenu
 
 	private void OnClickImage()
 	{
-		Application.OpenURL(this.mMoreGamesData.GamesVersion.Collection[this.currentIdx].GameUrl);
+		if (this.length > 0)
+		{
+			Application.OpenURL(this.mMoreGamesData.GamesVersion.Collection[this.currentIdx].GameUrl);
+		}
 	}
 }

@@ -92,14 +92,13 @@ public class TemplateUiScores : TemplateUiMenu
 	}
 
 	/// <summary>
-	/// Integer targets start at 0. The float branch tests the display side, so a float target shown
-	/// on a non-integer display is not reset.
+	/// Integer targets start at 0, float targets at 0.0.
 	/// </summary>
 	private KeyValuePair<TemplateUtParameter, TemplateUtParameter> Reset(KeyValuePair<TemplateUtParameter, TemplateUtParameter> parameters)
 	{
 		if (parameters.Key.IsInteger)
 			parameters.Value.Value = (object) 0;
-		else if (parameters.Value.IsInteger)
+		else if (parameters.Key.IsFloat)
 			parameters.Value.Value = (object) 0.0f;
 		return parameters;
 	}

@@ -86,6 +86,7 @@ public class TemplateUtMusic : TemplateBase
         if (mAudioSource == null)
         {
             Debug.LogError(string.Format("TemplateUtMusic: couldn't initialize audiosource '{0}'", name));
+            return;
         }
         if (mAudioSource.GetComponent<AudioSource>() == null)
         {

@@ -27,25 +27,32 @@ public class TemplateUtRestApi : TemplateBase
 
     private static IEnumerator RequestEnumerator( string request, System.Action<string> onResponse )
     {
-        WWW www = new WWW( request );
-        yield return www;
-        // The callback gets the response text even when the request fails, and VersionGames parses
-        // it as JSON.
-        onResponse.Invoke( www.text );
+        using( WWW www = new WWW( request ) )
+        {
+            yield return www;
+            // The callback gets the response text even when the request fails, and VersionGames
+            // parses it as JSON.
+            onResponse.Invoke( www.text );
+        }
     }
 
     public static void DownloadImage(string url, System.Action<Texture2D> onTextureDownload)
     {
-        instance.StartCoroutine(DownloadingImage(url, onTextureDownload));
+        if( TemplateUtRestApi.instance != null )
+            instance.StartCoroutine(DownloadingImage(url, onTextureDownload));
+        else
+            Debug.LogError( "Set in config  ut.restApi before u call ut.more.games or ut.storage = Storage.Balance" );
     }
 
     private static IEnumerator DownloadingImage(string url, System.Action<Texture2D> onTextureDownload)
     {
-        WWW www = new WWW(url);
-        yield return www;
-        Debug.Log(www.text);
-        // An HTML page returned in place of an image is skipped, so the callback is not called.
-        if(!www.text.StartsWith("<!DOCTYPE html>") && !www.text.StartsWith("<!DOCTYPE HTML"))
-        onTextureDownload(www.texture);
+        using(WWW www = new WWW(url))
+        {
+            yield return www;
+            Debug.Log(www.text);
+            // An HTML page returned in place of an image is skipped, so the callback is not called.
+            if(!www.text.StartsWith("<!DOCTYPE html>") && !www.text.StartsWith("<!DOCTYPE HTML"))
+            onTextureDownload(www.texture);
+        }
     }
 }

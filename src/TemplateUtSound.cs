@@ -57,7 +57,8 @@ public class TemplateUtSound : TemplateBase
     {
         if ( mAudioClip == null )
         {
-            Debug.LogError( string.Format( "TemplateUtSound: couldn't found audioclip '{0}'", Tag.FindAttribute( "audioclip" ).Value ) );
+            Debug.LogError( string.Format( "TemplateUtSound: couldn't found audioclip '{0}'", Tag.FindAttribute( "audioclip" ) != null ? Tag.FindAttribute( "audioclip" ).Value : name ) );
+            return;
         }
 
         // The integer branch is checked first; an integer volume is passed on as a float, so 1

@@ -10,7 +10,7 @@ using UnityEngine;
 public class TemplateUtStorage : TemplateBase, IStorage
 {
     private IStorage                mStorage;
-    private List<IStorage>          storages;
+    private List<IStorage>          storages = new List<IStorage>();
 
     public TemplateUtStorage()
     {
@@ -71,8 +71,7 @@ public class TemplateUtStorage : TemplateBase, IStorage
             }
         }
         
-        // Runs even when no "type" was given, so storages is then still null and Load, like every
-        // other member, would throw.
+        // Runs even when no "type" was given; there are then no layers to load.
         Load();
     }
     

@@ -32,6 +32,7 @@ public class TemplateUtTimerAction : TemplateBase
             if ( mStorage == null )
             {
                 Debug.LogError("TemplateUtTimerAction - please specify correct parameter: storage");
+                mStorage = mTimer.Storage;
             }
         }
         else

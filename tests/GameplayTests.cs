@@ -333,7 +333,7 @@ public class GameplayTests : IClassFixture<PlayerScene>
     private static int TouchDownHandlers(PuckGeneric puck)
     {
         var handlers = (Delegate)typeof(InputController).GetField("OnTouchDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(InputController.Instance);
-        return handlers == null ? 0 : handlers.GetInvocationList().Count(h => h.Target == puck);
+        return handlers == null ? 0 : handlers.GetInvocationList().Count(h => ReferenceEquals(h.Target, puck));
     }
 
     [Fact]

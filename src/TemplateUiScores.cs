@@ -60,10 +60,10 @@ public class TemplateUiScores : TemplateUiMenu
 	/// </summary>
 	private void Update()
 	{
-		if (!this.mAnimator.IsPlaing)
+		if (!this.mAnimator.IsPlaying)
 			return;
 		this.mAnimator.Update(Time.deltaTime);
-		if (this.mAnimator.IsPlaing)
+		if (this.mAnimator.IsPlaying)
 		{
 			using (List<KeyValuePair<TemplateUtParameter, TemplateUtParameter>>.Enumerator enumerator = this.mParameters.GetEnumerator())
 			{

@@ -51,7 +51,7 @@ public class UTAnimator
 		if ( IsEnabled == false )
 			return;
 
-		if ( IsPlaing == false )
+		if ( IsPlaying == false )
 			return;
 
 		LocalTime += deltaTime;
@@ -72,23 +72,23 @@ public class UTAnimator
 
 	public void Play()
 	{
-		IsPlaing = true;
+		IsPlaying = true;
 	}
 
 	public void Pause()
 	{
-		IsPlaing = false;
+		IsPlaying = false;
 	}
 
 	public void Stop()
 	{
-		IsPlaing = false;
+		IsPlaying = false;
 		LocalTime = 0.0f;
 	}
 
 	public void Restart()
 	{
-		IsPlaing = true;
+		IsPlaying = true;
 		LocalTime = 0.0f;
 	}
 
@@ -97,7 +97,7 @@ public class UTAnimator
 		return Interpolator.Interpolatate( LocalTime );
 	}
 
-	public bool IsPlaing
+	public bool IsPlaying
 	{
 		get;
 		private set;

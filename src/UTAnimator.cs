@@ -94,7 +94,7 @@ public class UTAnimator
 
 	public float Animate()
 	{
-		return Interpolator.Interpolatate( LocalTime );
+		return Interpolator.Interpolate( LocalTime );
 	}
 
 	public bool IsPlaying

@@ -5,5 +5,5 @@ public interface UTIInterpolator
 {
     float Length { get; }
     void Add(float x, float y);
-    float Interpolatate(float x);
+    float Interpolate(float x);
 }

@@ -19,7 +19,7 @@ public class UTSplineInterpolator : UTIInterpolator
         mCurvature = null;
     }
 
-    public float Interpolatate(float x)
+    public float Interpolate(float x)
     {
         int last = mX.Count - 1;
         if (last < 0) { return 0.0f; }

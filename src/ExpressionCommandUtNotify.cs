@@ -46,14 +46,14 @@ public class ExpressionCommandUtNotify : ExpressionCommand
 			Debug.LogError(string.Format("ExpressionCommandUtNotify '{0}' can't find notifier: {1}", name, notifierName));
 	}
 
-	public void Notify(string notifierName, IParameter paramter)
+	public void Notify(string notifierName, IParameter parameter)
 	{
 		if(mCurrentNotifier == null || mCurrentNotifier.name != notifierName)
 		{
 			mCurrentNotifier = TemplateRoot.Instance.FindTemplate<TemplateUtNotifier>(notifierName);
 		}
 		if(mCurrentNotifier != null)
-			mCurrentNotifier.Notify(paramter);
+			mCurrentNotifier.Notify(parameter);
 		else
 			Debug.LogError(string.Format("ExpressionCommandUtNotify '{0}' can't find notifier: {1}", name, notifierName));
 	}

@@ -66,7 +66,7 @@ public static class UTCoroutine
     /// Sorts the width-to-height ratio into buckets; for example 1920x1080 gives about 1.78, which
     /// is Res16to9. Portrait screens fall into Res4to3.
     /// </summary>
-    public static ScreenSize GetScreenSize( this TemplateBase tBbase )
+    public static ScreenSize GetScreenSize( this TemplateBase template )
     {
         float ratio = (float)Screen.width / (float)Screen.height;
 

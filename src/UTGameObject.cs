@@ -215,9 +215,9 @@ public static class UTGameObject
 
     private class CoroutineManager : MonoBehaviour
     {
-        public void StartStaticCoroutine( IEnumerator<YieldInstruction> enu )
+        public void StartStaticCoroutine( IEnumerator<YieldInstruction> coroutine )
         {
-            StartCoroutine( enu );
+            StartCoroutine( coroutine );
         }
     }
 

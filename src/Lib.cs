@@ -54,8 +54,7 @@ public static class Lib
 
     public static float RandomizePlusMinusValue(this float floatValue, float value)
     {
-        float res = UnityEngine.Random.Range(floatValue - value, floatValue + value);
-        return res;
+        return UnityEngine.Random.Range(floatValue - value, floatValue + value);
     }
 
     /// <summary>
@@ -63,8 +62,7 @@ public static class Lib
     /// </summary>
     public static int RandomizePlusMinusValue(this int intValue, int value)
     {
-        int res = UnityEngine.Random.Range(intValue - value, intValue + value);
-        return res;
+        return UnityEngine.Random.Range(intValue - value, intValue + value);
     }
 
 
@@ -92,14 +90,12 @@ public static class Lib
     /// </summary>
     public static int GetRandomCount(this MimelixMonoBehaviour mono, int min, int max)
     {
-        int count = UnityEngine.Random.Range(min, max + 1);
-        return count;
+        return UnityEngine.Random.Range(min, max + 1);
     }
 
     public static float GetRandomCount(this MimelixMonoBehaviour mono, float min, float max)
     {
-        float count = UnityEngine.Random.Range(min, max);
-        return count;
+        return UnityEngine.Random.Range(min, max);
     }
 
     /// <summary>

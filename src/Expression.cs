@@ -16,8 +16,7 @@ public static class Expression
 
   public static IExpression Create(TemplateBase template)
   {
-    var result = template.gameObject.AddComponent<ExpressionBase>();
-    return result;
+    return template.gameObject.AddComponent<ExpressionBase>();
   }
 
   public static void Log(this IExpression expression)
@@ -87,19 +86,18 @@ public static class Expression
       return null;
     }
 
-    public ExpressionBase CreateBoolean() { var result = mOwner.gameObject.AddComponent<ExpressionBaseConstant>(); return result; }
-    public ExpressionBase CreateInteger() { var result = mOwner.gameObject.AddComponent<ExpressionBaseConstant>(); return result; }
-    public ExpressionBase CreateFloat() { var result = mOwner.gameObject.AddComponent<ExpressionBaseConstant>(); return result; }
-    public ExpressionBase CreateString() { var result = mOwner.gameObject.AddComponent<ExpressionBaseString>(); return result; }
-    public ExpressionBase CreateParameter() { var result = mOwner.gameObject.AddComponent<ExpressionBaseParameter>(); return result; }
+    public ExpressionBase CreateBoolean() { return mOwner.gameObject.AddComponent<ExpressionBaseConstant>(); }
+    public ExpressionBase CreateInteger() { return mOwner.gameObject.AddComponent<ExpressionBaseConstant>(); }
+    public ExpressionBase CreateFloat() { return mOwner.gameObject.AddComponent<ExpressionBaseConstant>(); }
+    public ExpressionBase CreateString() { return mOwner.gameObject.AddComponent<ExpressionBaseString>(); }
+    public ExpressionBase CreateParameter() { return mOwner.gameObject.AddComponent<ExpressionBaseParameter>(); }
     public ExpressionBase CreateCommand()
     {
       // Like IsCommand, the type is looked up in this assembly ignoring case.
       var type = Assembly.GetAssembly(this.GetType()).GetType("ExpressionCommand" + Current.Replace(".", string.Empty).Trim(), false, true);
-      var result = mOwner.gameObject.AddComponent(type) as ExpressionBase;
-      return result;
+      return mOwner.gameObject.AddComponent(type) as ExpressionBase;
     }
-    public ExpressionBase CreateArray() { var result = mOwner.gameObject.AddComponent<ExpressionBaseArray>(); return result; }
+    public ExpressionBase CreateArray() { return mOwner.gameObject.AddComponent<ExpressionBaseArray>(); }
 
     private void PrepareParameters()
     {

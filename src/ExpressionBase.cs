@@ -44,8 +44,7 @@ public class ExpressionBase : MonoBehaviour, IExpression
 
   public override string ToString()
   {
-    var result = string.Format("{0}({1})", GetType().Name, Children.Select(c => c.Result == null ? string.Empty : c.Result.Value == null ? string.Empty : c.Result.Value.ToString()).Join(","));
-    return result;
+    return string.Format("{0}({1})", GetType().Name, Children.Select(c => c.Result == null ? string.Empty : c.Result.Value == null ? string.Empty : c.Result.Value.ToString()).Join(","));
   }
 
   public void Log()
@@ -92,7 +91,7 @@ public class ExpressionBase : MonoBehaviour, IExpression
   /// <summary>
   /// The child parses from the shared interpreter, advancing it for the parent.
   /// </summary>
-  protected void AddExpression(Expression.Interpreter interpreter, ExpressionBase expression) { var result = expression; Children.Add(result); result.Initialize(Owner, this, interpreter); }
+  protected void AddExpression(Expression.Interpreter interpreter, ExpressionBase expression) { Children.Add(expression); expression.Initialize(Owner, this, interpreter); }
 
   protected TemplateBase Owner { get; set; }
   protected ExpressionBase Parent { get; set; }

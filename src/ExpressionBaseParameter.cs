@@ -29,7 +29,6 @@ public class ExpressionBaseParameter : ExpressionBase
 
 	public override string ToString()
 	{
-		var s = string.Format("{0}({1})", GetType().Name, mParameter.Value == null ? string.Empty : mParameter.Value.ToString());
-		return s;
+		return string.Format("{0}({1})", GetType().Name, mParameter.Value == null ? string.Empty : mParameter.Value.ToString());
 	}
 }

@@ -103,7 +103,6 @@ public class ExpressionBaseString : ExpressionBase
 
 	public override string ToString()
 	{
-		var s = string.Format("{0}({1})", GetType().Name, string.Format(mString, Children.Select(c => c.Result == null ? string.Empty : c.Result.Value == null ? string.Empty : c.Result.Value.ToString()).ToArray()));
-		return s;
+		return string.Format("{0}({1})", GetType().Name, string.Format(mString, Children.Select(c => c.Result == null ? string.Empty : c.Result.Value == null ? string.Empty : c.Result.Value.ToString()).ToArray()));
 	}
 }

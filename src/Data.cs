@@ -245,7 +245,7 @@ public class Data
   {
     public CellDefault() : base(string.Empty, string.Empty, string.Empty) { }
     public override void Update() { }
-    public override void OnSet(GameObject cell) { }
+    public override void OnSet(GameObject current) { }
   }
 
   private class CellString : Cell
@@ -305,7 +305,7 @@ public class Data
       while (!www.isDone) { }
       if (string.IsNullOrEmpty(www.error))
       {
-        var texture = www.texture as Texture2D;
+        var texture = www.texture;
         // Uses the whole texture with a centred pivot.
         mSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
       }

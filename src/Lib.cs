@@ -35,10 +35,10 @@ public static class Lib
     /// </summary>
     public static string SerializeToString<TKey, TValue>(this Dictionary<TKey, TValue> obj)
     {
-        DictionarySerialize<TKey, TValue> mDictionarySerialize = new DictionarySerialize<TKey,TValue>(obj.Count,obj);
-        XmlSerializer xmlSerializer = new XmlSerializer(mDictionarySerialize.GetType());
+        DictionarySerialize<TKey, TValue> dictionarySerialize = new DictionarySerialize<TKey,TValue>(obj.Count,obj);
+        XmlSerializer xmlSerializer = new XmlSerializer(dictionarySerialize.GetType());
         StringWriter textWriter = new StringWriter();
-        xmlSerializer.Serialize(textWriter, mDictionarySerialize);
+        xmlSerializer.Serialize(textWriter, dictionarySerialize);
         return textWriter.ToString();
     }
     public static Dictionary<TKey, TValue> DeserializeString<TKey, TValue>(this string sourceString)
@@ -47,8 +47,8 @@ public static class Lib
         XmlSerializer serializer = new XmlSerializer(typeof(DictionarySerialize<TKey, TValue>));
         StringReader textReader = new StringReader(sourceString);
         XmlReader xmlReader = XmlReader.Create(textReader, new XmlReaderSettings { XmlResolver = null });
-        DictionarySerialize<TKey, TValue> mDictionarySerialize = (DictionarySerialize<TKey, TValue>)serializer.Deserialize(xmlReader);
-        return mDictionarySerialize.GetDictionary();
+        DictionarySerialize<TKey, TValue> dictionarySerialize = (DictionarySerialize<TKey, TValue>)serializer.Deserialize(xmlReader);
+        return dictionarySerialize.GetDictionary();
     }
 
 
@@ -66,9 +66,9 @@ public static class Lib
     }
 
 
-    public static void ArrayPassingThrough<T>(this T[] mass, Action<int> action)
+    public static void ArrayPassingThrough<T>(this T[] array, Action<int> action)
     {
-        for (int i = 0; i < mass.Length; i++)
+        for (int i = 0; i < array.Length; i++)
         {
             action(i);
         }

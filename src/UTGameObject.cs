@@ -60,7 +60,7 @@ public static class UTGameObject
 
         var state = gameObject.GetComponent<Animation>()[clip.name];
 
-        if ( gameObject.IsPlayed() == true )
+        if ( gameObject.IsPlaying() == true )
         {
             if ( direction == PlayDirection.Forward )
             {
@@ -95,7 +95,7 @@ public static class UTGameObject
         }
     }
 
-    public static bool IsPlayed( this GameObject gameObject )
+    public static bool IsPlaying( this GameObject gameObject )
     {
         if ( gameObject == null )
         {

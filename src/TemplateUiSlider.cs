@@ -47,7 +47,7 @@ public class TemplateUiSlider : TemplateBase, IParameter
 		{
 			this.mParameter.Value = value;
 			this.mSlider.value = this.mParameter.ValueAsFloat;
-			this.SentOnChange();
+			this.SendOnChange();
 		}
 	}
 
@@ -115,7 +115,7 @@ public class TemplateUiSlider : TemplateBase, IParameter
 		}
 	}
 
-	private void SentOnChange()
+	private void SendOnChange()
 	{
 		if (this.OnChange == null)
 			return;

@@ -73,7 +73,7 @@ public class TemplateUiText : TemplateBase, IParameter
 		{
 			this.mParameter.Value = value;
 			this.mText.text = this.mParameter.Value.ToString();
-			this.SentOnChange();
+			this.SendOnChange();
 		}
 	}
 
@@ -151,7 +151,7 @@ public class TemplateUiText : TemplateBase, IParameter
 		return this.mParameter.GetHashCode();
 	}
 
-	private void SentOnChange()
+	private void SendOnChange()
 	{
 		if (this.OnChange == null)
 			return;

@@ -149,7 +149,7 @@ public class TemplateUiToggle : TemplateBase, IParameter
 		return this.mParameter.GetHashCode();
 	}
 
-	private void SentOnChange()
+	private void SendOnChange()
 	{
 		if (this.OnChange == null)
 			return;
@@ -176,7 +176,7 @@ public class TemplateUiToggle : TemplateBase, IParameter
 			this.mOnEnabled.Execute();
 		else
 			this.mOnDisabled.Execute();
-		this.SentOnChange();
+		this.SendOnChange();
 	}
 
 	/// <summary>
@@ -239,6 +239,6 @@ public class TemplateUiToggle : TemplateBase, IParameter
 		this.mParameterTrue.Value = this.CreateTrueValue((IParameter) this.mParameter);
 		this.mParameterFalse.Value = this.CreateFalseValue((IParameter) this.mParameter);
 		this.mToggle.isOn = this.mInverted ? !this.IsParameterTrue((IParameter) this.mParameter) : this.IsParameterTrue((IParameter) this.mParameter);
-		this.SentOnChange();
+		this.SendOnChange();
 	}
 }

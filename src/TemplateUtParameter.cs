@@ -199,11 +199,11 @@ public class TemplateUtParameter : TemplateBase, IParameter
         }
         // Listeners are called before saving, so a handler that reads storage sees the previous
         // value.
-        SentOnChange();
+        SendOnChange();
         SaveValueToStorage();
     }
 
-    private void SentOnChange()
+    private void SendOnChange()
     {
         if (OnChange != null )
         {

@@ -1147,12 +1147,12 @@ public class TemplateInShare : TemplateBase
         CallShare(title, string.Empty, text);
     }
 
-    public static void CallShare(string handline, string subject, string text)
+    public static void CallShare(string headline, string subject, string text)
     {
         Debug.Log("share call start");
         // CallShare requires OnSetup to have run on some instance first; before that the static
         // plugin class is null.
-        sharePluginClass.CallStatic("share", handline, subject, text);
+        sharePluginClass.CallStatic("share", headline, subject, text);
         Debug.Log("share call end");
     }
 

@@ -13,7 +13,7 @@ public class TemplateOptions : TemplateUiMenu
 	private List<IParameter> mLocalParameters = new List<IParameter>();
 	private List<IParameter> mCacheParameters = new List<IParameter>();
 	private List<IBinding> mGeneralBindings = new List<IBinding>();
-	private List<IBinding> mChacheBindings = new List<IBinding>();
+	private List<IBinding> mCacheBindings = new List<IBinding>();
 
 	public override void OnStart()
 	{
@@ -38,7 +38,7 @@ public class TemplateOptions : TemplateUiMenu
 			parameterBase.Name = otherParameter.Name;
 			this.mCacheParameters.Add((IParameter) parameterBase);
 			BindingManual bindingManual = new BindingManual(otherParameter, (IParameter) parameterBase);
-			this.mChacheBindings.Add((IBinding) bindingManual);
+			this.mCacheBindings.Add((IBinding) bindingManual);
 			bindingManual.ApplyPrimary();
 		}
 	}
@@ -60,7 +60,7 @@ public class TemplateOptions : TemplateUiMenu
 	private void OnEnable()
 	{
 		this.mCurrentState = TemplateOptions.State.UNKNOWN;
-		this.mChacheBindings.ForEach((Action<IBinding>) (b => b.ApplyPrimary()));
+		this.mCacheBindings.ForEach((Action<IBinding>) (b => b.ApplyPrimary()));
 	}
 
 	/// <summary>
@@ -73,14 +73,14 @@ public class TemplateOptions : TemplateUiMenu
 			// Local values are pushed to the shared parameters first, and then the snapshot is
 			// refreshed to match them.
 			this.mGeneralBindings.ForEach((Action<IBinding>) (b => b.ApplySecondary()));
-			this.mChacheBindings.ForEach((Action<IBinding>) (b => b.ApplyPrimary()));
+			this.mCacheBindings.ForEach((Action<IBinding>) (b => b.ApplyPrimary()));
 		}
 		else
 		{
 			if (this.mCurrentState != TemplateOptions.State.CANCEL)
 				return;
 			// Cancel writes the snapshot back over the local values.
-			this.mChacheBindings.ForEach((Action<IBinding>) (b => b.ApplySecondary()));
+			this.mCacheBindings.ForEach((Action<IBinding>) (b => b.ApplySecondary()));
 		}
 	}
 

@@ -8,7 +8,7 @@ public class TemplateRoot : TemplateBase
 {
     public TextAsset Configuration;
 
-    private static TemplateBase mIntance;
+    private static TemplateBase mInstance;
 
 	private void Start()
 	{
@@ -21,7 +21,7 @@ public class TemplateRoot : TemplateBase
         Debug.Log("IT IS START OF TEMPLATE__________");
 		// The instance is published before the children are built, because their setup calls
 		// TemplateRoot.Instance.
-		mIntance	= this;
+		mInstance	= this;
 		var parser	= new UTXmlParser();
 		parser.Load(Configuration.text);
 		// Builds all children, then sets up all of them, then starts all of them. OnStart can
@@ -33,6 +33,6 @@ public class TemplateRoot : TemplateBase
 
     public static TemplateBase Instance
     {
-        get { return mIntance; }
+        get { return mInstance; }
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class TemplateUiMarketTab : TemplateBase
 {
-	private Coroutine corotine;
+	private Coroutine coroutine;
 
 	public void ShowBar()
 	{
@@ -13,11 +13,11 @@ public class TemplateUiMarketTab : TemplateBase
 	{
 		base.gameObject.SetActive(true);
 		UTGameObject.Play(base.gameObject, clip);
-		if (this.corotine != null)
+		if (this.coroutine != null)
 		{
-			UTCoroutine.StopInvoke(this, this.corotine);
+			UTCoroutine.StopInvoke(this, this.coroutine);
 		}
-		this.corotine = UTCoroutine.DelayInvoke(this, delegate
+		this.coroutine = UTCoroutine.DelayInvoke(this, delegate
 		{
 			base.gameObject.SetActive(true);
 		}, clip.length * 1.1f);
@@ -32,11 +32,11 @@ public class TemplateUiMarketTab : TemplateBase
 	{
 		UTGameObject.Play(base.gameObject, clip);
 		base.gameObject.SetActive(true);
-		if (this.corotine != null)
+		if (this.coroutine != null)
 		{
-			UTCoroutine.StopInvoke(this, this.corotine);
+			UTCoroutine.StopInvoke(this, this.coroutine);
 		}
-		this.corotine = UTCoroutine.DelayInvoke(this, delegate
+		this.coroutine = UTCoroutine.DelayInvoke(this, delegate
 		{
 			base.gameObject.SetActive(false);
 		}, clip.length * 1.1f);

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class TemplateUiMarketTabItemParameterView : TemplateBase
 {
-	protected TemplateUtParameter paramter;
+	protected TemplateUtParameter parameter;
 
 	protected string parameterId;
 
@@ -16,7 +16,7 @@ public class TemplateUiMarketTabItemParameterView : TemplateBase
 	{
 		get
 		{
-			return this.paramter;
+			return this.parameter;
 		}
 	}
 
@@ -49,7 +49,7 @@ public class TemplateUiMarketTabItemParameterView : TemplateBase
 		UTXmlParser.Attribute attribute = tag.FindAttribute("parameter");
 		if (attribute != null)
 		{
-			this.paramter = TemplateRoot.Instance.FindTemplate<TemplateUtParameter>(attribute.Value);
+			this.parameter = TemplateRoot.Instance.FindTemplate<TemplateUtParameter>(attribute.Value);
 		}
 		else
 		{

@@ -37,23 +37,23 @@ public class TemplateUtResource : TemplateBase
 
     public AnimationClip AsAnimation
     {
-        get { UpdateChache(); return mAnimation; }
+        get { UpdateCache(); return mAnimation; }
     }
     public Texture2D AsTexture
     {
-        get { UpdateChache(); return mTexture; }
+        get { UpdateCache(); return mTexture; }
     }
     public AudioClip AsAudio
     {
-        get { UpdateChache(); return mAudio; }
+        get { UpdateCache(); return mAudio; }
     }
     public TextAsset AsText
     {
-        get { UpdateChache(); return mText; }
+        get { UpdateCache(); return mText; }
     }
     public Sprite[] AsSprite
     {
-        get { UpdateChache(); return mSprite; }
+        get { UpdateCache(); return mSprite; }
     }
 
     public override void OnSetup(UTXmlParser.Tag tag)
@@ -158,7 +158,7 @@ public class TemplateUtResource : TemplateBase
     /// Loads at most once, on first access; Unknown types are never marked loaded and retried on
     /// every access.
     /// </summary>
-    private void UpdateChache()
+    private void UpdateCache()
     {
         if (mIsUpdated)
         {

@@ -290,9 +290,9 @@ public class TemplateUtTimer : TemplateBase
     /// Searches circularly from the given start, wrapping to 0, and returns null when no action is
     /// active; an empty list throws.
     /// </summary>
-    private static int? FindFirstActiveIndex( List<TemplateUtTimerAction> actions, int statingIndex )
+    private static int? FindFirstActiveIndex( List<TemplateUtTimerAction> actions, int startingIndex )
     {
-        int index = statingIndex;
+        int index = startingIndex;
         if ( index >= actions.Count )
         {
             index = 0;

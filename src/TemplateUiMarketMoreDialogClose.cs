@@ -2,9 +2,9 @@ public class TemplateUiMarketMoreDialogClose : TemplateUiButton
 {
 	private TemplateUiMarketMoreDialog mDialog;
 
-	public void SetDialog(TemplateUiMarketMoreDialog templateMarketStoreMoreDialog)
+	public void SetDialog(TemplateUiMarketMoreDialog dialog)
 	{
-		this.mDialog = templateMarketStoreMoreDialog;
+		this.mDialog = dialog;
 	}
 
 	protected override void ActionOnPress()

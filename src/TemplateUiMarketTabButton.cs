@@ -28,8 +28,8 @@ public class TemplateUiMarketTabButton : TemplateUiButton
 			int num = base.name.ToLower().IndexOf(".button");
 			if (num > 0)
 			{
-				string project_Name = base.name.Remove(num);
-				TemplateUiMarketTab templateUiMarketTab = TemplateRoot.Instance.FindTemplate<TemplateUiMarketTab>(project_Name);
+				string tabName = base.name.Remove(num);
+				TemplateUiMarketTab templateUiMarketTab = TemplateRoot.Instance.FindTemplate<TemplateUiMarketTab>(tabName);
 				if (templateUiMarketTab != null)
 				{
 					this.controlTab = templateUiMarketTab;

@@ -22,8 +22,8 @@ public class TemplateUiMarketTabItemMore : TemplateUiButton
 			int num = base.name.ToLower().IndexOf(".more");
 			if (num > 0)
 			{
-				string project_Name = base.name.Remove(num);
-				TemplateUiMarketTabItem templateUiMarketTabItem = TemplateRoot.Instance.FindTemplate<TemplateUiMarketTabItem>(project_Name);
+				string itemName = base.name.Remove(num);
+				TemplateUiMarketTabItem templateUiMarketTabItem = TemplateRoot.Instance.FindTemplate<TemplateUiMarketTabItem>(itemName);
 				if (templateUiMarketTabItem != null)
 				{
 					this.item = templateUiMarketTabItem;

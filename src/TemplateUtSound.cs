@@ -46,10 +46,10 @@ public class TemplateUtSound : TemplateBase
 
         // "parameter" is read last, so when both attributes are present it replaces whatever
         // "volume" set.
-        UTXmlParser.Attribute mplate = tag.FindAttribute( "parameter" );
-        if ( mplate != null )
+        UTXmlParser.Attribute parameter = tag.FindAttribute( "parameter" );
+        if ( parameter != null )
         {
-            mVolume = TemplateRoot.Instance.FindTemplate<TemplateUtParameter>( mplate.Value );
+            mVolume = TemplateRoot.Instance.FindTemplate<TemplateUtParameter>( parameter.Value );
         }
     }
 

@@ -17,7 +17,7 @@ public class TemplateOptions : TemplateUiMenu
 
 	public override void OnStart()
 	{
-		UnityEngine.Debug.Log((object) "IT IS START OF TemplateOptions __________");
+		UnityEngine.Debug.Log("IT IS START OF TemplateOptions __________");
 		// Each child parameter is paired by name with the parent's parameter, so every local name
 		// must resolve in the parent.
 		this.mLocalParameters.AddRange(this.GetChildrenTemplate<TemplateUtParameter>().Cast<IParameter>());
@@ -25,9 +25,9 @@ public class TemplateOptions : TemplateUiMenu
 		{
 			string name = utParameter.Name;
 			TemplateUtParameter templateUtParameter = this.Parent.ResolveTemplate<TemplateUtParameter>(name);
-			this.mGeneralParameters.Add((IParameter) templateUtParameter);
-			BindingAuto bindingAuto = new BindingAuto((IParameter) templateUtParameter, utParameter);
-			this.mGeneralBindings.Add((IBinding) bindingAuto);
+			this.mGeneralParameters.Add(templateUtParameter);
+			BindingAuto bindingAuto = new BindingAuto(templateUtParameter, utParameter);
+			this.mGeneralBindings.Add(bindingAuto);
 			bindingAuto.ApplyPrimary();
 		}
 		// A snapshot of each local value is taken so Cancel can restore what was shown when the
@@ -36,9 +36,9 @@ public class TemplateOptions : TemplateUiMenu
 		{
 			ParameterBase parameterBase = new ParameterBase();
 			parameterBase.Name = otherParameter.Name;
-			this.mCacheParameters.Add((IParameter) parameterBase);
-			BindingManual bindingManual = new BindingManual(otherParameter, (IParameter) parameterBase);
-			this.mCacheBindings.Add((IBinding) bindingManual);
+			this.mCacheParameters.Add(parameterBase);
+			BindingManual bindingManual = new BindingManual(otherParameter, parameterBase);
+			this.mCacheBindings.Add(bindingManual);
 			bindingManual.ApplyPrimary();
 		}
 	}
@@ -60,7 +60,7 @@ public class TemplateOptions : TemplateUiMenu
 	private void OnEnable()
 	{
 		this.mCurrentState = TemplateOptions.State.UNKNOWN;
-		this.mCacheBindings.ForEach((Action<IBinding>) (b => b.ApplyPrimary()));
+		this.mCacheBindings.ForEach(b => b.ApplyPrimary());
 	}
 
 	/// <summary>
@@ -72,15 +72,15 @@ public class TemplateOptions : TemplateUiMenu
 		{
 			// Local values are pushed to the shared parameters first, and then the snapshot is
 			// refreshed to match them.
-			this.mGeneralBindings.ForEach((Action<IBinding>) (b => b.ApplySecondary()));
-			this.mCacheBindings.ForEach((Action<IBinding>) (b => b.ApplyPrimary()));
+			this.mGeneralBindings.ForEach(b => b.ApplySecondary());
+			this.mCacheBindings.ForEach(b => b.ApplyPrimary());
 		}
 		else
 		{
 			if (this.mCurrentState != TemplateOptions.State.CANCEL)
 				return;
 			// Cancel writes the snapshot back over the local values.
-			this.mCacheBindings.ForEach((Action<IBinding>) (b => b.ApplySecondary()));
+			this.mCacheBindings.ForEach(b => b.ApplySecondary());
 		}
 	}
 

@@ -12,7 +12,7 @@ public class TemplateUiScores : TemplateUiMenu
 
 	public override void OnSetup(UTXmlParser.Tag tag)
 	{
-		UnityEngine.Debug.Log((object) "IT IS START OF TemplateUiScores __________");
+		UnityEngine.Debug.Log("IT IS START OF TemplateUiScores __________");
 		// The attribute sets the time at which the curve reaches 1; without it the count-up takes
 		// one time unit.
 		UTXmlParser.Attribute attribute = tag.FindAttribute("interpolation");
@@ -21,11 +21,11 @@ public class TemplateUiScores : TemplateUiMenu
 			UTSplineInterpolator utSplineInterpolator = new UTSplineInterpolator();
 			utSplineInterpolator.Add(0.0f, 0.0f);
 			utSplineInterpolator.Add(attribute.Value.AsFloat().Value, 1f);
-			this.mAnimator.Interpolator = (UTIInterpolator) utSplineInterpolator;
+			this.mAnimator.Interpolator = utSplineInterpolator;
 		}
 		else
 		{
-			UTIInterpolator utiInterpolator = (UTIInterpolator) new UTSplineInterpolator();
+			UTIInterpolator utiInterpolator = new UTSplineInterpolator();
 			utiInterpolator.Add(0.0f, 0.0f);
 			utiInterpolator.Add(1f, 1f);
 			this.mAnimator.Interpolator = utiInterpolator;
@@ -49,7 +49,7 @@ public class TemplateUiScores : TemplateUiMenu
 
 	public override void OnShown()
 	{
-		this.mParameters.ForEach((System.Action<KeyValuePair<TemplateUtParameter, TemplateUtParameter>>) (p => this.Reset(p)));
+		this.mParameters.ForEach(p => this.Reset(p));
 		this.mAnimator.IsEnabled = true;
 		this.mAnimator.Restart();
 	}
@@ -84,9 +84,9 @@ public class TemplateUiScores : TemplateUiMenu
 			{
 				KeyValuePair<TemplateUtParameter, TemplateUtParameter> current = enumerator.Current;
 				if (current.Key.IsFloat)
-					current.Value.Value = (object) current.Key.ValueAsFloat;
+					current.Value.Value = current.Key.ValueAsFloat;
 				else if (current.Key.IsInteger)
-					current.Value.Value = (object) current.Key.ValueAsInteger;
+					current.Value.Value = current.Key.ValueAsInteger;
 			}
 		}
 	}
@@ -97,9 +97,9 @@ public class TemplateUiScores : TemplateUiMenu
 	private KeyValuePair<TemplateUtParameter, TemplateUtParameter> Reset(KeyValuePair<TemplateUtParameter, TemplateUtParameter> parameters)
 	{
 		if (parameters.Key.IsInteger)
-			parameters.Value.Value = (object) 0;
+			parameters.Value.Value = 0;
 		else if (parameters.Key.IsFloat)
-			parameters.Value.Value = (object) 0.0f;
+			parameters.Value.Value = 0.0f;
 		return parameters;
 	}
 }

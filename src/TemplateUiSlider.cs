@@ -13,7 +13,7 @@ public class TemplateUiSlider : TemplateBase, IParameter
 
 	public override void OnSetup(UTXmlParser.Tag tag)
 	{
-		UnityEngine.Debug.Log((object) "IT IS START OF TemplateUiSlider __________");
+		UnityEngine.Debug.Log("IT IS START OF TemplateUiSlider __________");
 		this.mSlider = this.gameObject.GetComponent<Slider>();
 		this.mSlider.onValueChanged.AddListener(new UnityEngine.Events.UnityAction<float>(this.UISliderValueChanged));
 		this.mParameter.Name = this.name;
@@ -22,7 +22,7 @@ public class TemplateUiSlider : TemplateBase, IParameter
 			return;
 		TemplateUtParameter utParameter = this.ResolveTemplate<TemplateUtParameter>(attribute.Value);
 		// The bound parameter is applied to this slider once, during setup.
-		this.mBinding = (IBinding) new BindingAuto((IParameter) utParameter, (IParameter) this);
+		this.mBinding = new BindingAuto(utParameter, this);
 		this.mBinding.ApplyPrimary();
 	}
 
@@ -119,7 +119,7 @@ public class TemplateUiSlider : TemplateBase, IParameter
 	{
 		if (this.OnChange == null)
 			return;
-		this.OnChange((IParameter) this);
+		this.OnChange(this);
 	}
 
 	/// <summary>
@@ -137,6 +137,6 @@ public class TemplateUiSlider : TemplateBase, IParameter
 
 	private void UISliderValueChanged(float value)
 	{
-		this.Value = (object) this.mSlider.value;
+		this.Value = this.mSlider.value;
 	}
 }

@@ -39,11 +39,11 @@ public class TemplateUiText : TemplateBase, IParameter
 			attribute1 = tag.FindAttribute("text");
 		UTXmlParser.Attribute attribute2 = tag.FindAttribute("parameter");
 		if (attribute1 != null)
-			this.Value = (object) attribute1.Value;
+			this.Value = attribute1.Value;
 		if (attribute2 != null)
 		{
 			TemplateUtParameter utParameter = this.ResolveTemplate<TemplateUtParameter>(attribute2.Value);
-			this.mBinding = (IBinding) new BindingAuto((IParameter) utParameter, (IParameter) this);
+			this.mBinding = new BindingAuto(utParameter, this);
 			this.mBinding.ApplyPrimary();
 		}
 		// When the text contains the parameter name, that name is replaced by the lower-cased
@@ -155,6 +155,6 @@ public class TemplateUiText : TemplateBase, IParameter
 	{
 		if (this.OnChange == null)
 			return;
-		this.OnChange((IParameter) this);
+		this.OnChange(this);
 	}
 }

@@ -11,8 +11,8 @@ public class TemplateUiToggle : TemplateBase, IParameter
 	/// <summary>
 	/// The defaults are booleans until a bound parameter supplies typed values.
 	/// </summary>
-	private ParameterBase mParameterTrue = new ParameterBase() { Value = (object) true };
-	private ParameterBase mParameterFalse = new ParameterBase() { Value = (object) false };
+	private ParameterBase mParameterTrue = new ParameterBase() { Value = true };
+	private ParameterBase mParameterFalse = new ParameterBase() { Value = false };
 	private Toggle mToggle;
 	private IBinding mBinding;
 	private bool mInverted;
@@ -23,7 +23,7 @@ public class TemplateUiToggle : TemplateBase, IParameter
 
 	public override void OnSetup(UTXmlParser.Tag tag)
 	{
-		UnityEngine.Debug.Log((object) "IT IS START OF TemplateUiToggle __________");
+		UnityEngine.Debug.Log("IT IS START OF TemplateUiToggle __________");
 		this.mToggle = this.gameObject.GetComponent<Toggle>();
 		this.mToggle.onValueChanged.AddListener(new UnityEngine.Events.UnityAction<bool>(this.UIToggleValueChanged));
 		this.mParameter.Name = this.name;
@@ -32,23 +32,23 @@ public class TemplateUiToggle : TemplateBase, IParameter
 			this.mInverted = attribute1.Value.Equals("true", StringComparison.InvariantCultureIgnoreCase);
 		UTXmlParser.Attribute attribute2 = tag.FindAttribute("onenabled");
 		if (attribute2 != null)
-			this.mOnEnabled = Expression.Create((TemplateBase) this, attribute2.Value);
+			this.mOnEnabled = Expression.Create(this, attribute2.Value);
 		else
-			this.mOnEnabled = Expression.Create((TemplateBase) this);
+			this.mOnEnabled = Expression.Create(this);
 		UTXmlParser.Attribute attribute3 = tag.FindAttribute("ondisabled");
 		if (attribute3 != null)
-			this.mOnDisabled = Expression.Create((TemplateBase) this, attribute3.Value);
+			this.mOnDisabled = Expression.Create(this, attribute3.Value);
 		else
-			this.mOnDisabled = Expression.Create((TemplateBase) this);
+			this.mOnDisabled = Expression.Create(this);
 		UTXmlParser.Attribute attribute4 = tag.FindAttribute("parameter");
 		if (attribute4 != null)
 		{
 			TemplateUtParameter utParameter = this.ResolveTemplate<TemplateUtParameter>(attribute4.Value);
 			// The true and false values copy the bound type, for example an integer 5 gives true 5
 			// and false 0.
-			this.mParameterTrue.Value = this.CreateTrueValue((IParameter) utParameter);
-			this.mParameterFalse.Value = this.CreateFalseValue((IParameter) utParameter);
-			this.mBinding = (IBinding) new BindingAuto((IParameter) utParameter, (IParameter) this);
+			this.mParameterTrue.Value = this.CreateTrueValue(utParameter);
+			this.mParameterFalse.Value = this.CreateFalseValue(utParameter);
+			this.mBinding = new BindingAuto(utParameter, this);
 			this.mBinding.ApplyPrimary();
 		}
 		// Syncs the parameter and runs the matching expression for the initial toggle state.
@@ -153,7 +153,7 @@ public class TemplateUiToggle : TemplateBase, IParameter
 	{
 		if (this.OnChange == null)
 			return;
-		this.OnChange((IParameter) this);
+		this.OnChange(this);
 	}
 
 	/// <summary>
@@ -204,27 +204,27 @@ public class TemplateUiToggle : TemplateBase, IParameter
 		if (this.IsParameterTrue(parameter))
 			return parameter.Value;
 		if (parameter.IsFloat)
-			return (object) 1f;
+			return 1f;
 		if (parameter.IsInteger)
-			return (object) 1;
+			return 1;
 		if (parameter.IsBoolean)
-			return (object) true;
+			return true;
 		if (parameter.IsString)
-			return (object) " ";
-		return (object) true;
+			return " ";
+		return true;
 	}
 
 	private object CreateFalseValue(IParameter parameter)
 	{
 		if (parameter.IsFloat)
-			return (object) 0.0f;
+			return 0.0f;
 		if (parameter.IsInteger)
-			return (object) 0;
+			return 0;
 		if (parameter.IsBoolean)
-			return (object) false;
+			return false;
 		if (parameter.IsString)
-			return (object) string.Empty;
-		return (object) false;
+			return string.Empty;
+		return false;
 	}
 
 	/// <summary>
@@ -236,9 +236,9 @@ public class TemplateUiToggle : TemplateBase, IParameter
 		if (this.mParameter.Equals(value))
 			return;
 		this.mParameter.Value = value;
-		this.mParameterTrue.Value = this.CreateTrueValue((IParameter) this.mParameter);
-		this.mParameterFalse.Value = this.CreateFalseValue((IParameter) this.mParameter);
-		this.mToggle.isOn = this.mInverted ? !this.IsParameterTrue((IParameter) this.mParameter) : this.IsParameterTrue((IParameter) this.mParameter);
+		this.mParameterTrue.Value = this.CreateTrueValue(this.mParameter);
+		this.mParameterFalse.Value = this.CreateFalseValue(this.mParameter);
+		this.mToggle.isOn = this.mInverted ? !this.IsParameterTrue(this.mParameter) : this.IsParameterTrue(this.mParameter);
 		this.SendOnChange();
 	}
 }

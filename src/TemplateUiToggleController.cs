@@ -22,10 +22,10 @@ public class TemplateUiToggleController : TemplateBase
 		this.button.onClick.AddListener(new UnityEngine.Events.UnityAction(this.Switch));
 		UTXmlParser.Attribute attribute1 = tag.FindAttribute("onpresson");
 		if (attribute1 != null)
-			this.expressionOn = Expression.Create((TemplateBase) this, attribute1.Value);
+			this.expressionOn = Expression.Create(this, attribute1.Value);
 		UTXmlParser.Attribute attribute2 = tag.FindAttribute("onpressoff");
 		if (attribute2 != null)
-			this.expressionOff = Expression.Create((TemplateBase) this, attribute2.Value);
+			this.expressionOff = Expression.Create(this, attribute2.Value);
 		UTXmlParser.Attribute attribute3 = tag.FindAttribute("imageon");
 		if (attribute3 != null)
 			this.enabledImage = TemplateRoot.Instance.FindTemplate<TemplateUiImage>(attribute3.Value);
@@ -51,17 +51,17 @@ public class TemplateUiToggleController : TemplateBase
 		if (this.disableParam.IsBoolean)
 		{
 			if (this.disableParam.ValueAsBoolean)
-				this.disableParam.Value = (object) 1;
+				this.disableParam.Value = 1;
 			else
-				this.disableParam.Value = (object) 0;
+				this.disableParam.Value = 0;
 		}
 		if (this.disableParam.IsFloat)
 		{
 			// Only exactly 1.0 becomes 1; any other float becomes 0.
 			if ((double) this.disableParam.ValueAsFloat == 1.0)
-				this.disableParam.Value = (object) 1;
+				this.disableParam.Value = 1;
 			else
-				this.disableParam.Value = (object) 0;
+				this.disableParam.Value = 0;
 		}
 		if (!this.disableParam.IsInteger)
 			return;
@@ -86,23 +86,23 @@ public class TemplateUiToggleController : TemplateBase
 		if (this.disableParam.IsBoolean)
 		{
 			if (this.disableParam.ValueAsBoolean)
-				this.disableParam.Value = (object) 1;
+				this.disableParam.Value = 1;
 			else
-				this.disableParam.Value = (object) 0;
+				this.disableParam.Value = 0;
 		}
 		if (this.disableParam.IsFloat)
 		{
 			if ((double) this.disableParam.ValueAsFloat == 1.0)
-				this.disableParam.Value = (object) 1;
+				this.disableParam.Value = 1;
 			else
-				this.disableParam.Value = (object) 0;
+				this.disableParam.Value = 0;
 		}
 		if (!this.disableParam.IsInteger)
 			return;
-		UnityEngine.Debug.Log((object) ("Switch = " + this.disableParam.Value));
+		UnityEngine.Debug.Log("Switch = " + this.disableParam.Value);
 		if (this.disableParam.ValueAsInteger == 1)
 		{
-			this.disableParam.Value = (object) 0;
+			this.disableParam.Value = 0;
 			this.disabledImage.Visible(true);
 			this.enabledImage.Visible(false);
 			if (this.expressionOff != null)
@@ -110,7 +110,7 @@ public class TemplateUiToggleController : TemplateBase
 		}
 		else
 		{
-			this.disableParam.Value = (object) 1;
+			this.disableParam.Value = 1;
 			this.disabledImage.Visible(false);
 			this.enabledImage.Visible(true);
 			if (this.expressionOn != null)

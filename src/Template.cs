@@ -60,8 +60,7 @@ public abstract class TemplateBase : MonoBehaviour
                 duplicateResource.SetActive(false);
                 GameObject instance = GameObject.Instantiate(duplicateResource,
                                                              duplicateResource.transform.position,
-                                                             duplicateResource.transform.rotation)
-                    as GameObject;
+                                                             duplicateResource.transform.rotation);
                 // The clone is reparented next to the source and its local scale restored, because
                 // Instantiate with a world position and rotation does not keep the source's parent
                 // or local scale.

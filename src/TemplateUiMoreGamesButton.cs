@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class TemplateUiMoreGamesButton : TemplateUiButton
 {
-	public Action<bool> onButtonClick = (Action<bool>) (x => { });
+	public Action<bool> onButtonClick = x => { };
 	private bool next;
 	private TemplateUiMoreGames mMoreGames;
 
@@ -29,7 +29,7 @@ public class TemplateUiMoreGamesButton : TemplateUiButton
 			if (attribute1 != null)
 				this.mMoreGames = TemplateRoot.Instance.FindTemplate<TemplateUiMoreGames>(attribute1.Value);
 			else
-				Debug.LogError((object) ("Can't find  moreGames controller" + this.name));
+				Debug.LogError("Can't find  moreGames controller" + this.name);
 		}
 	}
 

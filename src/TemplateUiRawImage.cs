@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class TemplateUiRawImage : TemplateBase
 {
-	public Action OnClick = (Action) (() => { });
+	public Action OnClick = () => { };
 	private RawImage mRawImage;
 	private Button mButton;
 	private bool isButton;
@@ -16,10 +16,10 @@ public class TemplateUiRawImage : TemplateBase
 	{
 		base.OnSetup(tag);
 		this.mRawImage = this.GetComponent<RawImage>();
-		if ((UnityEngine.Object) this.mRawImage == (UnityEngine.Object) null)
-			Debug.LogError((object) ("TemplateUiRawImage doesn't have component raw image " + this.name));
+		if (this.mRawImage == null)
+			Debug.LogError("TemplateUiRawImage doesn't have component raw image " + this.name);
 		this.mButton = this.GetComponent<Button>();
-		if ((UnityEngine.Object) this.mButton == (UnityEngine.Object) null)
+		if (this.mButton == null)
 			return;
 		this.isButton = true;
 		this.mButton.onClick.AddListener(new UnityEngine.Events.UnityAction(this.OnPress));
@@ -28,9 +28,9 @@ public class TemplateUiRawImage : TemplateBase
 	public void SetTexture2D(Texture2D tex2D)
 	{
 		// Without a RawImage component the texture request is ignored.
-		if (!((UnityEngine.Object) this.mRawImage != (UnityEngine.Object) null))
+		if (!(this.mRawImage != null))
 			return;
-		this.mRawImage.texture = (Texture) tex2D;
+		this.mRawImage.texture = tex2D;
 	}
 
 	private void OnPress()

@@ -12,6 +12,6 @@ public class TemplateUiSize : TemplateBase
 
 	public override void OnSetup(UTXmlParser.Tag tag)
 	{
-		Debug.Log((object) "IT IS START OF TemplateSize __________");
+		Debug.Log("IT IS START OF TemplateSize __________");
 	}
 }

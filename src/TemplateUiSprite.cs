@@ -7,7 +7,7 @@ public class TemplateUiSprite : TemplateBase
 {
 	private void Start()
 	{
-		UnityEngine.Debug.Log((object) "IT IS START OF TemplateUiSprite __________");
+		UnityEngine.Debug.Log("IT IS START OF TemplateUiSprite __________");
 	}
 
 	private void Update()

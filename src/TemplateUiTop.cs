@@ -15,7 +15,7 @@ public class TemplateUiTop : TemplateUiMenu
 
 	public override void OnSetup(UTXmlParser.Tag tag)
 	{
-		UnityEngine.Debug.Log((object) "IT IS START OF TemplateUiTop __________");
+		UnityEngine.Debug.Log("IT IS START OF TemplateUiTop __________");
 		// If several sources are given, the last present one wins, in the order url, file,
 		// resource.
 		UTXmlParser.Attribute attribute1 = this.Tag.FindAttribute("url");
@@ -28,11 +28,11 @@ public class TemplateUiTop : TemplateUiMenu
 		if (attribute3 != null)
 			this.mData = Data.GetFromResource(attribute3.Value);
 		if (this.mData == null)
-			Debug.LogError((object) "TemplateUiTop - one of the following parameters reqired: url, file, resource!");
+			Debug.LogError("TemplateUiTop - one of the following parameters reqired: url, file, resource!");
 		this.mPrototypeItem = this.FindTemplate<TemplateUiTopItem>();
-		if (!((UnityEngine.Object) this.mPrototypeItem == (UnityEngine.Object) null))
+		if (!(this.mPrototypeItem == null))
 			return;
-		Debug.LogError((object) "TemplateUiTop - 'Item' is not defined. Please, create it as a child template of 'Top'!");
+		Debug.LogError("TemplateUiTop - 'Item' is not defined. Please, create it as a child template of 'Top'!");
 	}
 
 	/// <summary>
@@ -50,18 +50,17 @@ public class TemplateUiTop : TemplateUiMenu
 
 	private GameObject GenerateItem()
 	{
-		if (!(bool) ((UnityEngine.Object) this.mPrototypeItem))
+		if (!this.mPrototypeItem)
 		{
-			Debug.LogError((object) "TemplateUiTop - not possible to generate top, because 'Item' is not defined. Please, create it as a child template of 'Top'.");
-			return (GameObject) null;
+			Debug.LogError("TemplateUiTop - not possible to generate top, because 'Item' is not defined. Please, create it as a child template of 'Top'.");
+			return null;
 		}
 
 		// Clones share the prototype's parent and scale, and are named with their index.
 		GameObject Copy = UnityEngine.Object.Instantiate<GameObject>(this.mPrototypeItem.gameObject);
 		Copy.transform.parent = this.mPrototypeItem.transform.parent;
 		Copy.transform.localScale = this.mPrototypeItem.transform.localScale;
-		GameObject gameObject = Copy;
-		gameObject.name = gameObject.name + (object) Enumerable.Count<GameObject>((IEnumerable<GameObject>) this.mItems);
+		Copy.name = Copy.name + Enumerable.Count<GameObject>(this.mItems);
 		Copy.SetActive(true);
 		this.mItems.Add(Copy);
 		return Copy;
@@ -74,7 +73,7 @@ public class TemplateUiTop : TemplateUiMenu
 		using (List<GameObject>.Enumerator enumerator = this.mItems.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
-				UnityEngine.Object.Destroy((UnityEngine.Object) enumerator.Current);
+				UnityEngine.Object.Destroy(enumerator.Current);
 		}
 		this.mItems.Clear();
 	}

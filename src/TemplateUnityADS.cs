@@ -54,18 +54,18 @@ public class TemplateUnityADS : TemplateBase
 			this.mCountReward = attribute4.Value.AsInteger().Value;
 		UTXmlParser.Attribute attribute5 = tag.FindAttribute("onreward");
 		if (attribute5 != null)
-			this.mOnReward = Expression.Create((TemplateBase) this, attribute5.Value);
+			this.mOnReward = Expression.Create(this, attribute5.Value);
 		UTXmlParser.Attribute attribute6 = tag.FindAttribute("shuffle");
 		if (attribute6 != null)
-			this.mOnRewardShuffle = Expression.Create((TemplateBase) this, attribute6.Value);
+			this.mOnRewardShuffle = Expression.Create(this, attribute6.Value);
 		else
-			UnityEngine.Debug.LogError((object) "balaaanfbodfnbdoflk");
+			UnityEngine.Debug.LogError("balaaanfbodfnbdoflk");
 		UTXmlParser.Attribute attribute7 = tag.FindAttribute("shake");
 		if (attribute7 != null)
-			this.mOnRewardShake = Expression.Create((TemplateBase) this, attribute7.Value);
+			this.mOnRewardShake = Expression.Create(this, attribute7.Value);
 		UTXmlParser.Attribute attribute8 = tag.FindAttribute("onnonavaliable");
 		if (attribute8 != null)
-			this.mOnNonAvaliable = Expression.Create((TemplateBase) this, attribute8.Value);
+			this.mOnNonAvaliable = Expression.Create(this, attribute8.Value);
 		UTXmlParser.Attribute attribute9 = tag.FindAttribute("testmode");
 		// The presence of the attribute enables test mode, whatever its value.
 		if (attribute9 != null)
@@ -84,11 +84,11 @@ public class TemplateUnityADS : TemplateBase
 		this.adsShowController = new AdsShowController(rewardedBlock, canShowAfterTimeSpan);
 		UTXmlParser.Attribute attribute12 = tag.FindAttribute("rewardedAdAction");
 		if (attribute12 != null)
-			this.onRewardedAdsPlayAction = Expression.Create((TemplateBase) this, attribute12.Value);
+			this.onRewardedAdsPlayAction = Expression.Create(this, attribute12.Value);
 		UTXmlParser.Attribute attribute13 = tag.FindAttribute("adAction");
 		if (attribute13 == null)
 			return;
-		this.onAdsPlayAction = Expression.Create((TemplateBase) this, attribute13.Value);
+		this.onAdsPlayAction = Expression.Create(this, attribute13.Value);
 	}
 
 	/// <summary>

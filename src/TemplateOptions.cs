@@ -23,8 +23,7 @@ public class TemplateOptions : TemplateUiMenu
 		this.mLocalParameters.AddRange(this.GetChildrenTemplate<TemplateUtParameter>().Cast<IParameter>());
 		foreach (IParameter utParameter in this.mLocalParameters)
 		{
-			string name = utParameter.Name;
-			TemplateUtParameter templateUtParameter = this.Parent.ResolveTemplate<TemplateUtParameter>(name);
+			TemplateUtParameter templateUtParameter = this.Parent.ResolveTemplate<TemplateUtParameter>(utParameter.Name);
 			this.mGeneralParameters.Add(templateUtParameter);
 			BindingAuto bindingAuto = new BindingAuto(templateUtParameter, utParameter);
 			this.mGeneralBindings.Add(bindingAuto);

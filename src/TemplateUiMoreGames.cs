@@ -119,10 +119,10 @@ public class TemplateUiMoreGames : TemplateUiMenu
 		this.currentIdx = idx;
 		this.SetGameName(this.mMoreGamesData.GamesVersion.Collection[this.currentIdx].GameName);
 		this.SetTexture(this.mMoreGamesData.GamesVersion.Collection[this.currentIdx].GetImage(new Action<Texture2D, string>(this.ImageDownloaded)));
-		int idx2 = (this.currentIdx + 1) % this.length;
-		int idx3 = (this.currentIdx - 1 >= 0) ? (this.currentIdx - 1) : (this.length - 1);
-		this.mMoreGamesData.GamesVersion.Collection[idx2].DownloadTexture2D();
-		this.mMoreGamesData.GamesVersion.Collection[idx3].DownloadTexture2D();
+		int nextIdx = (this.currentIdx + 1) % this.length;
+		int previousIdx = (this.currentIdx - 1 >= 0) ? (this.currentIdx - 1) : (this.length - 1);
+		this.mMoreGamesData.GamesVersion.Collection[nextIdx].DownloadTexture2D();
+		this.mMoreGamesData.GamesVersion.Collection[previousIdx].DownloadTexture2D();
 	}
 
 	private void ImageDownloaded(Texture2D tex2D, string id)

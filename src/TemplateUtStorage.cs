@@ -33,21 +33,21 @@ public class TemplateUtStorage : TemplateBase, IStorage
                 int index = serialized.IndexOf('(');
                 if (index >= 0)
                 {
-                    string typeType = serialized.Remove(index);
+                    string typeName = serialized.Remove(index);
                     string setString = serialized.Substring(serialized.IndexOf('(')).Trim(new char[] { '(', ')', ' ' });
 
-                    var StorageType = Reflection.GetType("Storage" + typeType);
+                    var storageType = Reflection.GetType("Storage" + typeName);
 
-                    if (StorageType != null)
+                    if (storageType != null)
                     {
-                        IStorage storage = (gameObject.AddComponent(StorageType)) as IStorage;
+                        IStorage storage = (gameObject.AddComponent(storageType)) as IStorage;
                         storage.Setup(new ParameterBase(setString));
                         storages.Add(storage);
 
                     }
                     else
                     {
-                        UnityEngine.Debug.LogError("No available storage =" + typeType);
+                        UnityEngine.Debug.LogError("No available storage =" + typeName);
                     }
                 }
                 else
@@ -55,11 +55,11 @@ public class TemplateUtStorage : TemplateBase, IStorage
 
 
                     // An entry without parentheses adds its component but never calls Setup on it.
-                    var StorageType = Reflection.GetType("Storage" + serialized);
+                    var storageType = Reflection.GetType("Storage" + serialized);
 
-                    if (StorageType != null)
+                    if (storageType != null)
                     {
-                        IStorage storage = (gameObject.AddComponent(StorageType)) as IStorage;
+                        IStorage storage = (gameObject.AddComponent(storageType)) as IStorage;
                         storages.Add(storage);
 
                     }

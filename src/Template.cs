@@ -60,8 +60,7 @@ public abstract class TemplateBase : MonoBehaviour
                 duplicateResource.SetActive(false);
                 GameObject instance = GameObject.Instantiate(duplicateResource,
                                                              duplicateResource.transform.position,
-                                                             duplicateResource.transform.rotation)
-                    as GameObject;
+                                                             duplicateResource.transform.rotation);
                 // The clone is reparented next to the source and its local scale restored, because
                 // Instantiate with a world position and rotation does not keep the source's parent
                 // or local scale.
@@ -1147,12 +1146,12 @@ public class TemplateInShare : TemplateBase
         CallShare(title, string.Empty, text);
     }
 
-    public static void CallShare(string handline, string subject, string text)
+    public static void CallShare(string headline, string subject, string text)
     {
         Debug.Log("share call start");
         // CallShare requires OnSetup to have run on some instance first; before that the static
         // plugin class is null.
-        sharePluginClass.CallStatic("share", handline, subject, text);
+        sharePluginClass.CallStatic("share", headline, subject, text);
         Debug.Log("share call end");
     }
 

@@ -7,7 +7,7 @@ using System;
 /// </summary>
 public class InvokeObject
 {
-    public Action InvokeBeviour;
+    public Action InvokeBehaviour;
     /// <summary>
     /// Absolute due time, not a delay. For example, scheduled at clock 5 with a 2 s wait, this is
     /// 7.
@@ -21,14 +21,14 @@ public class InvokeObject
 
     public InvokeObject(MimelixMonoBehaviour mono, Action action, float time)
     {
-        InvokeBeviour = action;
+        InvokeBehaviour = action;
         timer = time;
         Mono = mono;
     }
 	
 	public InvokeObject(GameObject gameObj, Action action, float time)
     {
-        InvokeBeviour = action;
+        InvokeBehaviour = action;
         timer = time;
         GameObj = gameObj;
     }

@@ -32,13 +32,13 @@ public class PauseControll : MimelixMonoBehaviour
             if (cur.Value.timer > Timer.Instance.time)
                 break;
             else
-                if (cur.Value.InvokeBeviour == null)
+                if (cur.Value.InvokeBehaviour == null)
                     invokeObj.Remove(cur.Value);
                 else
                 {
                     // The callback runs before its own removal. Callbacks that schedule new timers
                     // insert into the list during this walk.
-                    cur.Value.InvokeBeviour();
+                    cur.Value.InvokeBehaviour();
                     invokeObj.Remove(cur.Value);
                 }
 
@@ -141,7 +141,7 @@ public class PauseControll : MimelixMonoBehaviour
         {
             next = cur.Next;
 
-            if (cur.Value.GameObj == gameObj && action == cur.Value.InvokeBeviour)
+            if (cur.Value.GameObj == gameObj && action == cur.Value.InvokeBehaviour)
             {
                 invokeObj.Remove(cur);
             }

@@ -13,7 +13,7 @@ public abstract class MimelixObject
 		MimelixMain.Instance.AddGameElement(this);
 	}
 		
-	public void SetEnableElemmentUpdate()
+	public void SetEnableElementUpdate()
 	{
 		enableElementUpdate = true;
 	}
@@ -23,7 +23,7 @@ public abstract class MimelixObject
 	}
 	
 	/// <summary>
-	/// Called externally each frame. Update runs only after SetEnableElemmentUpdate, because
+	/// Called externally each frame. Update runs only after SetEnableElementUpdate, because
 	/// updates start disabled.
 	/// </summary>
 	public void UpdateEvent()

@@ -77,7 +77,7 @@ public class PoolManager : MimelixMonoBehaviour {
 		}
 	}
 	
-	public void DisablleAll(){
+	public void DisableAll(){
 		this.DisableAllObjects ();
 	}
 	

@@ -359,8 +359,8 @@ public class SaveController : RokittMonoBehaviour
         // Score is zeroed one second later through ResetScore, guarded by mIsGameReset so only a
         // reset triggers it.
         Invoke("ResetScore", 1.0f);
-        PoolManagerCombo.Instance.DisablleAll();
-        PoolManagerPuck.Instance.DisablleAll();
+        PoolManagerCombo.Instance.DisableAll();
+        PoolManagerPuck.Instance.DisableAll();
         ScoreController.Instance.PlayerBeatBestScore = false;
         SavePauseController.Instance.CancelInvokeTimer();
         GUIWrapper.Instance.ParameterCountOfChance.Value = 0;

@@ -177,14 +177,14 @@ public class GameplayTests : IClassFixture<PlayerScene>
             foreach (var queue in UnityEngine.Object.FindObjectsOfType<PauseControll>())
                 queue.CancelInvokeTimer();
             GamePlayObjectsGenerator.Instance.Spawns.Clear();
-            PoolManagerPuck.Instance.DisablleAll();
+            PoolManagerPuck.Instance.DisableAll();
             // A pooled puck keeps the velocity it was put away with; the waves and GeneratePuck(score)
             // do not set it, so every puck here starts at rest.
             foreach (var pool in PoolManagerPuck.Instance.Pools)
                 foreach (var item in pool.Objects.OfType<PuckGeneric>())
                     item.Rigidbody.velocity = Vector2.zero;
-            PoolManagerCombo.Instance.DisablleAll();
-            PoolManagerCrown.Instance.DisablleAll();
+            PoolManagerCombo.Instance.DisableAll();
+            PoolManagerCrown.Instance.DisableAll();
             PuckController.Instance.GameMode = GameMode.NormalMode;
             PuckController.Instance.Init();
             PuckController.Instance.CountOfAbsorption = 0;

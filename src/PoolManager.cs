@@ -38,7 +38,7 @@ public class PoolManager : MimelixMonoBehaviour {
 					
 			}
   		}
-		return (T)(object)null;
+		return null;
 	}
 	
 	/// <summary>
@@ -147,7 +147,7 @@ public class PoolManager : MimelixMonoBehaviour {
 		}
 		int r = Random.Range(0, pool.Prefabs.Length);
 		
-		GameObject obj =  Instantiate(pool.Prefabs[r]) as GameObject;
+		GameObject obj =  Instantiate(pool.Prefabs[r]);
 		Component component = obj.GetComponent<MimelixMonoBehaviour>();
 		
 		pool.Objects.Add(component as MimelixMonoBehaviour);

@@ -123,7 +123,7 @@ public class EdgeGenerator : MimelixMonoBehaviour
 
         // The top edge spans the width between the side margins, 100 - 2·X percent; with X = 5,
         // that is 90 percent. Its height is reduced by 2.3 points.
-        Edges[ 0 ].SelfTransform.localScale = new Vector2( FindTricknessOfEdgeX( 100f - mThicknessInPercentX * 2 ) * size.x, FindTricknessOfEdgeY( mThicknessInPercentTopBorder - 2.3f ) * size.y );
+        Edges[ 0 ].SelfTransform.localScale = new Vector2( FindThicknessOfEdgeX( 100f - mThicknessInPercentX * 2 ) * size.x, FindThicknessOfEdgeY( mThicknessInPercentTopBorder - 2.3f ) * size.y );
         // Placed at the top centre and shifted down by half its height, so its outer side touches
         // the screen edge.
         Edges[ 0 ].SelfTransform.position = MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint( new Vector3( Screen.width / 2, Screen.height, 1 ) ) + 
@@ -134,7 +134,7 @@ public class EdgeGenerator : MimelixMonoBehaviour
         size = Edges[ 1 ].GetComponent< BoxCollider2D >().size;
 
         // The bottom edge's height is not multiplied by the collider size, unlike the other edges.
-        Edges[ 1 ].SelfTransform.localScale = new Vector2( FindTricknessOfEdgeX( 100f - mThicknessInPercentX * 2 ) * size.x, FindTricknessOfEdgeY( mThicknessInPercentBottomBorder - 1 ) );
+        Edges[ 1 ].SelfTransform.localScale = new Vector2( FindThicknessOfEdgeX( 100f - mThicknessInPercentX * 2 ) * size.x, FindThicknessOfEdgeY( mThicknessInPercentBottomBorder - 1 ) );
         Edges[ 1 ].SelfTransform.position = MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint( new Vector3( Screen.width / 2, 0, 1 ) ) +
                                             new Vector3( 0, Edges[ 1 ].SelfTransform.localScale.y / 2 );
 
@@ -143,7 +143,7 @@ public class EdgeGenerator : MimelixMonoBehaviour
         size = Edges[ 2 ].GetComponent< BoxCollider2D >().size;
 
         // The side edges span the height between the top and bottom margins, 100 - 2·Y percent.
-        Edges[ 2 ].SelfTransform.localScale = new Vector2( FindTricknessOfEdgeX( mThicknessInPercentLeftBorder ) * size.x, FindTricknessOfEdgeY( 100f - mThicknessInPercentY * 2 ) * size.y );
+        Edges[ 2 ].SelfTransform.localScale = new Vector2( FindThicknessOfEdgeX( mThicknessInPercentLeftBorder ) * size.x, FindThicknessOfEdgeY( 100f - mThicknessInPercentY * 2 ) * size.y );
         Edges[ 2 ].SelfTransform.position = MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint( new Vector3( 0, Screen.height / 2, 1 ) ) + 
                                             new Vector3( Edges[ 2 ].SelfTransform.localScale.x / 2, 0 );
 
@@ -151,7 +151,7 @@ public class EdgeGenerator : MimelixMonoBehaviour
 
         size = Edges[ 3 ].GetComponent< BoxCollider2D >().size;
 
-        Edges[ 3 ].SelfTransform.localScale = new Vector2( FindTricknessOfEdgeX( mThicknessInPercentRightBorder ) * size.x, FindTricknessOfEdgeY( 100f - mThicknessInPercentY * 2 ) * size.y );
+        Edges[ 3 ].SelfTransform.localScale = new Vector2( FindThicknessOfEdgeX( mThicknessInPercentRightBorder ) * size.x, FindThicknessOfEdgeY( 100f - mThicknessInPercentY * 2 ) * size.y );
         Edges[ 3 ].SelfTransform.position = MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint( new Vector3( Screen.width, Screen.height / 2, 1 ) ) +
                                              new Vector3( -( Edges[ 3 ].SelfTransform.localScale.x / 2 ), 0 );
     }
@@ -160,14 +160,14 @@ public class EdgeGenerator : MimelixMonoBehaviour
     /// Converts a percentage of the screen width into world units, measured from the screen's
     /// bottom-left corner.
     /// </summary>
-    private float FindTricknessOfEdgeX( float x )
+    private float FindThicknessOfEdgeX( float x )
     {
         LeftBottomCornerOfScreen = MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint( new Vector3( 0, 0, 0 ) );
         float magnitude = ( LeftBottomCornerOfScreen - ( Vector2 )MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint( new Vector3( Screen.width / 100f * x, 0, 0 ) ) ).magnitude;
         return magnitude;
     }
 
-    private float FindTricknessOfEdgeY( float y )
+    private float FindThicknessOfEdgeY( float y )
     {
         LeftBottomCornerOfScreen = MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint( new Vector3( 0, 0, 0 ) );
         float magnitude = ( LeftBottomCornerOfScreen - ( Vector2 )MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint( new Vector3( 0, Screen.height / 100f * y, 0 ) ) ).magnitude;

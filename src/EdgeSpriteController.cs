@@ -17,10 +17,10 @@ public class EdgeSpriteController : MimelixMonoBehaviour
 
         // The sprites stay hidden for 0.2 s after sizing, so the shadow is not seen before it is
         // resized.
-        EdgePauseController.Instance.InvokeTimer( gameObject, EnadleSprite, 0.2f );
+        EdgePauseController.Instance.InvokeTimer( gameObject, EnableSprite, 0.2f );
     }
 
-    void EnadleSprite()
+    void EnableSprite()
     {
         Shadow.enabled = true;
         SelfSpriteRenderer.enabled = true;

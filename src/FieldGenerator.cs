@@ -72,7 +72,7 @@ public class FieldGenerator : MimelixMonoBehaviour
             Destroy( gameObject );
     }
 
-    private Vector2 mNodeSizeInUnite;
+    private Vector2 mNodeSizeInUnits;
 
     private void FindStartPosition()
     {
@@ -83,7 +83,7 @@ public class FieldGenerator : MimelixMonoBehaviour
         // centres.
         NodesStartPosition = MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint( new Vector2( mNodeSize / 2, mNodeSize / 2 ) );
 
-        mNodeSizeInUnite = NodesStartPosition - NodeStartOfScreen;
+        mNodeSizeInUnits = NodesStartPosition - NodeStartOfScreen;
 
     }
 
@@ -105,14 +105,14 @@ public class FieldGenerator : MimelixMonoBehaviour
 
     public int GetXIndexByPos( Vector2 pos ) 
     {
-        int x = FindNearInt( ( pos.x - NodeStartOfScreen.x ) / ( mNodeSizeInUnite.x * 2  ) );
+        int x = FindNearInt( ( pos.x - NodeStartOfScreen.x ) / ( mNodeSizeInUnits.x * 2  ) );
 
         return x - 1;
     }
 
     public int GetYIndexByPosition( Vector2 pos ) 
     {
-        int y = FindNearInt( ( pos.y - NodeStartOfScreen.y ) / ( mNodeSizeInUnite.y * 2 ) );
+        int y = FindNearInt( ( pos.y - NodeStartOfScreen.y ) / ( mNodeSizeInUnits.y * 2 ) );
 
         return y - 1; 
     }
@@ -135,8 +135,8 @@ public class FieldGenerator : MimelixMonoBehaviour
             {
                 NodePosition[ i - 1, j - 1 ] = new NodeInfo();
 
-                float widthPart  = mNodeSizeInUnite.x * 2; 
-                float heightPart = mNodeSizeInUnite.y * 2;
+                float widthPart  = mNodeSizeInUnits.x * 2; 
+                float heightPart = mNodeSizeInUnits.y * 2;
 
                 NodePosition[ i - 1, j - 1 ].Position = new Vector2( NodeStartOfScreen.x + i * widthPart, 
                                                                      NodeStartOfScreen.y + j * heightPart );

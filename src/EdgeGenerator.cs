@@ -163,15 +163,13 @@ public class EdgeGenerator : MimelixMonoBehaviour
     private float FindThicknessOfEdgeX( float x )
     {
         LeftBottomCornerOfScreen = MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint( new Vector3( 0, 0, 0 ) );
-        float magnitude = ( LeftBottomCornerOfScreen - ( Vector2 )MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint( new Vector3( Screen.width / 100f * x, 0, 0 ) ) ).magnitude;
-        return magnitude;
+        return ( LeftBottomCornerOfScreen - ( Vector2 )MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint( new Vector3( Screen.width / 100f * x, 0, 0 ) ) ).magnitude;
     }
 
     private float FindThicknessOfEdgeY( float y )
     {
         LeftBottomCornerOfScreen = MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint( new Vector3( 0, 0, 0 ) );
-        float magnitude = ( LeftBottomCornerOfScreen - ( Vector2 )MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint( new Vector3( 0, Screen.height / 100f * y, 0 ) ) ).magnitude;
-        return magnitude;
+        return ( LeftBottomCornerOfScreen - ( Vector2 )MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint( new Vector3( 0, Screen.height / 100f * y, 0 ) ) ).magnitude;
     }
 
     void Awake()

@@ -65,16 +65,12 @@ public class LevelGenerator : MimelixMonoBehaviour
     public int GetPrefabsPoolCount(string hash)
     {
         LevelGenerationData levelData = GetLevelObjectData();
-        int count = GetPrefabsPoolCountByHash(hash, levelData);
-
-        return count;
+        return GetPrefabsPoolCountByHash(hash, levelData);
     }
     public int GetPrefabsRandomCount(string hash)
     {
         LevelGenerationData levelData = GetLevelObjectData();
-        int count = GetPrefabsRandomCountByHash(hash, levelData);
-
-        return count;
+        return GetPrefabsRandomCountByHash(hash, levelData);
     }
 
     /// <summary>
@@ -190,8 +186,7 @@ public class LevelGenerator : MimelixMonoBehaviour
                 int countMax = levelData.Objects[i].CountMax;
                 // The int Random.Range excludes the upper bound, so +1 makes CountMax reachable: 2
                 // and 4 give 2, 3 or 4.
-                int count = Random.Range(countMin, countMax + 1);
-                return count;
+                return Random.Range(countMin, countMax + 1);
             }
         }
         return 0;

@@ -35,7 +35,7 @@ public class LevelGenerator : MimelixMonoBehaviour
         InputController.Instance.Init ();
 
 		CheckStatusLoose();
-		CheckStatusWinProccess ();
+		CheckStatusWinProcess ();
     }
 
     /// <summary>
@@ -95,12 +95,12 @@ public class LevelGenerator : MimelixMonoBehaviour
     void Loose()
     {
         // Session time is sent before listeners react, while TimeInGame still holds the start.
-        SentTimeInGame();
+        SendTimeInGame();
         // Throws if nothing subscribed to OnLoose.
         OnLoose();
         PlaySoundLoose();
     }
-    void SentTimeInGame()
+    void SendTimeInGame()
     {
         // Zero means the session was already reported or never started, so nothing is sent twice.
         if (TimeInGame == 0)
@@ -123,7 +123,7 @@ public class LevelGenerator : MimelixMonoBehaviour
     {
 		if (StatusGame == GameStatus.Loose)
 		{
-			CheckStatusWinProccess ();
+			CheckStatusWinProcess ();
 		}
 		else if (StatusGame == GameStatus.Win)
         {
@@ -132,11 +132,11 @@ public class LevelGenerator : MimelixMonoBehaviour
 		}
         else
         {
-			CheckStatusWinProccess ();
+			CheckStatusWinProcess ();
         }
     }
 
-	void CheckStatusWinProccess ()
+	void CheckStatusWinProcess ()
 	{
 		Invoke ("CheckStatusWin", Lib.RandomizeTimer(0.2f));
 	}

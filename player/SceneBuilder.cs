@@ -494,7 +494,7 @@ Dialog.Reward -
         generator.PucksData = new List<PuckData>();
         if (BonusesAndObstacles)
         {
-            // The first three entries are the x-bonuses (GamePlayObjectsGenerator.ResetProbabalityOfXBonus);
+            // The first three entries are the x-bonuses (GamePlayObjectsGenerator.ResetProbabilityOfXBonus);
             // only hashes with a "P" count toward a wave, so none of these may contain one.
             generator.PucksData.Add(new PuckData { Hash = "X2", Probability = 2f });
             generator.PucksData.Add(new PuckData { Hash = "X3", Probability = 1f });

@@ -129,7 +129,7 @@ public class ComboTextGuiController : MimelixMonoBehaviour
         // PucksData entry to 100.
         if ( x >= 3 )
         {
-            ResetProbabalityOfXBonus();
+            ResetProbabilityOfXBonus();
 
             if ( x == 3 )
             {
@@ -146,8 +146,8 @@ public class ComboTextGuiController : MimelixMonoBehaviour
         }
     }
 
-    private void ResetProbabalityOfXBonus()
+    private void ResetProbabilityOfXBonus()
     {
-        GamePlayObjectsGenerator.Instance.ResetProbabalityOfXBonus();
+        GamePlayObjectsGenerator.Instance.ResetProbabilityOfXBonus();
     }
 }

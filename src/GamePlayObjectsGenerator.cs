@@ -18,7 +18,7 @@ public class GenerationData
 }
 public class GamePlayObjectsGenerator : MimelixMonoBehaviour
 {
-    #region Fildes
+    #region Fields
     public GameObject Dot;
     public int STEP_COUNT = 12;
     
@@ -44,7 +44,7 @@ public class GamePlayObjectsGenerator : MimelixMonoBehaviour
     public List<SpawnInvoke> Spawns = new List<SpawnInvoke>();
     #endregion
 
-    #region Proporties
+    #region Properties
     private int MaxCountOfPucks;
     #endregion
 
@@ -91,8 +91,8 @@ public class GamePlayObjectsGenerator : MimelixMonoBehaviour
     {
         // Radius in cells is 10 - 7 = 3, so OccupiedSlot marks a 7x7 block around a puck's cell.
         int occupiedRadiusInMeters = 7;
-        int pushSize = 10;
-        mOccupiedRadiusInIndex = pushSize - occupiedRadiusInMeters;
+        int puckSize = 10;
+        mOccupiedRadiusInIndex = puckSize - occupiedRadiusInMeters;
     }
 
     /// <summary>
@@ -241,7 +241,7 @@ public class GamePlayObjectsGenerator : MimelixMonoBehaviour
 		FreePositionOnStart(); 
 		InitializationOfPuck();
         mCountToGenerateOnMove = Lib.GetRandomCount(this, min, max);
-        FindProbabality();
+        FindProbability();
     }
 
     /// <summary>
@@ -262,10 +262,10 @@ public class GamePlayObjectsGenerator : MimelixMonoBehaviour
             mCountOfGenerationStep = 1;
         
         mCountOfGenerationStep++;
-        FindProbabality();
+        FindProbability();
     }
 
-    public void SetSecondGenerqating()
+    public void SetSecondGenerating()
     {
         IsFirstGenerating = false;
     }
@@ -293,7 +293,7 @@ public class GamePlayObjectsGenerator : MimelixMonoBehaviour
     /// <summary>
     /// Метод приводит в исходное состояние вероятность генерации бонуса.
     /// </summary>
-    public void ResetProbabalityOfXBonus()
+    public void ResetProbabilityOfXBonus()
     {
         // Only the first three entries of PucksData are reset, so the list must hold at least
         // three items; -0.1 keeps their chance below any Random.Range(0, 100) roll.
@@ -325,7 +325,7 @@ public class GamePlayObjectsGenerator : MimelixMonoBehaviour
     /// <summary>
     /// Метод нахожднния вероятности для каждого пушка.
     /// </summary>
-    private void FindProbabality()
+    private void FindProbability()
     {
         float probability = 0f;
         float rand = 0f;
@@ -350,7 +350,7 @@ public class GamePlayObjectsGenerator : MimelixMonoBehaviour
         // Unmet quota reschedules the rolls every 0.2 s. After the quota is met, the
         // duplicate-score check runs twice, at 1.5 s and 4 s.
         if (mCountToGenerateOnMove > 0)
-            GeneratorPauseController.Instance.InvokeTimer(gameObject, FindProbabality, 0.2f);
+            GeneratorPauseController.Instance.InvokeTimer(gameObject, FindProbability, 0.2f);
         else
         {
             GeneratorPauseController.Instance.InvokeTimer(gameObject, CheckOtherPucks, 1.5f); //Генериирует точку спавна при проигрыше когда остается два пушка
@@ -396,7 +396,7 @@ public class GamePlayObjectsGenerator : MimelixMonoBehaviour
 
         ChooseRandomFreeNode();
 
-        GeneratorPauseController.Instance.InvokeTimer(gameObject, SetSecondGenerqating, 0.6f); // Статистика
+        GeneratorPauseController.Instance.InvokeTimer(gameObject, SetSecondGenerating, 0.6f); // Статистика
 
         // The node is chosen among first-priority cells when any exist, else among second-priority
         // ones.

@@ -508,7 +508,7 @@ public class SaveController : RokittMonoBehaviour
         }
 
         GameObject obj = GamePlayObjectsGenerator.Instance.gameObject;
-        GeneratorPauseController.Instance.InvokeTimer(obj, GamePlayObjectsGenerator.Instance.SetSecondGenerqating, 0.5f);
+        GeneratorPauseController.Instance.InvokeTimer(obj, GamePlayObjectsGenerator.Instance.SetSecondGenerating, 0.5f);
         // A full board with a ready undo is treated as a lost game; pucks are frozen and Loosing
         // is called.
         if (PuckController.Instance.PucksCount >= 12)

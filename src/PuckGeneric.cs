@@ -341,8 +341,8 @@ public class PuckGeneric : GenerateBase, IStopable
         InputPosition = MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint(Input.mousePosition);
         InputPosition = new Vector3(InputPosition.x, InputPosition.y, SelfTransform.position.z);
 
-        float distantion = Vector3.Distance(SelfTransform.position, InputPosition);
-        if (distantion > DistantionNeedToHold && !SelfCollider2D.isTrigger)
+        float distance = Vector3.Distance(SelfTransform.position, InputPosition);
+        if (distance > DistantionNeedToHold && !SelfCollider2D.isTrigger)
         {
             // When the board is full, this launch is the last move until a disc leaves.
             if (PuckController.Instance.PucksCount >= PuckController.Instance.MaxCountOfPucks)
@@ -357,16 +357,16 @@ public class PuckGeneric : GenerateBase, IStopable
             ReleaseSound();
 
             var returnVelocity = SelfTransform.position - InputPosition;
-            var toolDistamtionOfCircle = (MaxArrowDistantion - DistantionNeedToHold);
-            var toolDistamtionOfPower = PuckController.Instance.MaxForse - PuckController.Instance.MinForse;
+            var pullRange = (MaxArrowDistantion - DistantionNeedToHold);
+            var forceRange = PuckController.Instance.MaxForse - PuckController.Instance.MinForse;
             // Maps the pull length to force. For example, with MaxArrowDistantion 3.5, hold 0.5,
             // and force range 1..7, dis = 6 / 3 = 2. A pull of 2.0 then gives (2.0 - 0.5) * 2 = 3,
             // and the velocity is 3 * Forse (5) = 15 away from the touch.
-            var dis = toolDistamtionOfPower / toolDistamtionOfCircle;
+            var dis = forceRange / pullRange;
 
             Trail.SetTail(this);
-            var forse = Mathf.Clamp((returnVelocity.magnitude - DistantionNeedToHold) * dis, PuckController.Instance.MinForse, PuckController.Instance.MaxForse);
-            Rigidbody.velocity = returnVelocity.normalized * forse * Forse;
+            var force = Mathf.Clamp((returnVelocity.magnitude - DistantionNeedToHold) * dis, PuckController.Instance.MinForse, PuckController.Instance.MaxForse);
+            Rigidbody.velocity = returnVelocity.normalized * force * Forse;
 
             // A super-bounce launch keeps its zero drag and bouncy material only for
             // DurationOfBouncePerk seconds.
@@ -639,7 +639,7 @@ public class PuckGeneric : GenerateBase, IStopable
     /// Overload that draws the arrow at a given input point. The arrow length is capped at
     /// MaxArrowDistantion.
     /// </summary>
-    public void DrawArrow(Vector3 position, float distantion)
+    public void DrawArrow(Vector3 position, float distance)
     {
         InputPosition = position;
 
@@ -654,7 +654,7 @@ public class PuckGeneric : GenerateBase, IStopable
         // Only z and w of the look rotation are kept, so the arrow spins only in the 2D plane.
         ArrowLine.SelfTransform.rotation = new Quaternion(0f, 0f, rotation.z, rotation.w);
 
-        var dis = distantion;
+        var dis = distance;
 
         if (dis > MaxArrowDistantion)
         {
@@ -809,7 +809,7 @@ public class PuckGeneric : GenerateBase, IStopable
 
         InputPosition = MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint(Input.mousePosition);
 
-        float distantion = Vector2.Distance(SelfTransform.position, InputPosition);
+        float distance = Vector2.Distance(SelfTransform.position, InputPosition);
 
         if (CircleIsAnimated)
         {
@@ -831,7 +831,7 @@ public class PuckGeneric : GenerateBase, IStopable
             CircleSprite.enabled = true;
         }
 
-        if (distantion > DistantionNeedToHold)
+        if (distance > DistantionNeedToHold)
         {
             ArrowLineSprite.enabled = true;
 
@@ -852,10 +852,10 @@ public class PuckGeneric : GenerateBase, IStopable
         var rotation = Quaternion.LookRotation(-returnVelocity, Vector3.forward);
         ArrowLine.SelfTransform.rotation = new Quaternion(0f, 0f, rotation.z, rotation.w);
 
-        float dis = distantion;
+        float dis = distance;
 
         // The arrow scale is kept within [DistantionNeedToHold, MaxArrowDistantion].
-        if (distantion < DistantionNeedToHold)
+        if (distance < DistantionNeedToHold)
         {
             dis = DistantionNeedToHold;
         }

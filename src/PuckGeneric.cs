@@ -447,7 +447,7 @@ public class PuckGeneric : GenerateBase, IStopable
         // on the next launch.
         PuckController.Instance.CountOfAbsorption++;
         PuckController.Instance.PlusTimeInTimerMode(1.25f);
-        ComboProccess();
+        ComboProcess();
 
         // A merge cancels a pending loss check on the controller.
         PucksPauseController.Instance.CancelInvokeTimer(PuckController.Instance.gameObject, PuckController.Instance.Loosing);
@@ -475,7 +475,7 @@ public class PuckGeneric : GenerateBase, IStopable
         }
         FinalMergeSound();
         // This timer keeps running while the game is paused.
-        WithoutIgnoringPauseController.Instance.InvokeTimer(gameObject, FinalMergeProccess, 2f);
+        WithoutIgnoringPauseController.Instance.InvokeTimer(gameObject, FinalMergeProcess, 2f);
         AnaliticsController.Instance.CrownsInGamePlaySession++;
     }
 
@@ -550,7 +550,7 @@ public class PuckGeneric : GenerateBase, IStopable
     /// From the second absorption in one launch, combo points are 2^(n + 1). For example, n = 2
     /// gives 8 and n = 3 gives 16.
     /// </summary>
-    private void ComboProccess()
+    private void ComboProcess()
     {
         if (PuckController.Instance.CountOfAbsorption > 1 && Perks != PerkState.Destroying)
         {
@@ -790,7 +790,7 @@ public class PuckGeneric : GenerateBase, IStopable
     /// <summary>
     /// Swaps the disc for a crown sprite from the pool and deactivates the disc.
     /// </summary>
-    private void FinalMergeProccess()
+    private void FinalMergeProcess()
     {
         var crown = PoolManagerCrown.Instance.GetObjectByHash("Crown") as SpriteCrown;
         crown.SelfTransform.position = SelfTransform.position;

@@ -451,7 +451,7 @@ public class GameplayTests : IClassFixture<PlayerScene>
         Assert.Equal(crown ? PuckState.FinalMerge : PuckState.Move, a.State);
         // The absorbed one is still counted until its Destroy clip ends.
         Assert.Equal(crown ? 1f : 2f, PuckController.Instance.PucksCount);
-        Capture(() => Frames(110)); // FinalMergeProccess 2 s later
+        Capture(() => Frames(110)); // FinalMergeProcess 2 s later
         Assert.Equal(!crown, a.gameObject.activeSelf);
         Assert.Equal(crown, UnityEngine.Object.FindObjectsOfType<SpriteCrown>().Length == 1);
     }

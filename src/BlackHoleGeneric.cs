@@ -48,7 +48,7 @@ public class BlackHoleGeneric : GenerateBase
         PuckGeneric pg = other.gameObject.GetComponent<PuckGeneric>();
         if (pg != null)
         {
-            pg.SetDestroingState();
+            pg.SetDestroyingState();
             SetDestroyingState();
         }
     }

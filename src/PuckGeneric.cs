@@ -414,7 +414,7 @@ public class PuckGeneric : GenerateBase, IStopable
     /// Removes a disc that was absorbed or destroyed by a perk. The undo save is cleared, input is
     /// detached, physics is frozen, and the Destroy animation plays.
     /// </summary>
-    public void SetDestroingState()
+    public void SetDestroyingState()
     {
         if (State == PuckState.FinalMerge)
         {
@@ -513,10 +513,10 @@ public class PuckGeneric : GenerateBase, IStopable
         // The destroy perk works only while more than MinCountOfPuxForDestroying discs remain.
         if (PuckController.Instance.PucksCount > PucksPerkController.Instance.MinCountOfPuxForDestroying)
         {
-            // This offsets the increment in SetDestroingState, so self-destruction does not count
+            // This offsets the increment in SetDestroyingState, so self-destruction does not count
             // as a combo step.
             PuckController.Instance.CountOfAbsorption--;
-            SetDestroingState();
+            SetDestroyingState();
         }
 
         ResetPerk();
@@ -933,7 +933,7 @@ public class PuckGeneric : GenerateBase, IStopable
 
             // The absorbed disc is marked Destroing before Absorption, so its own trigger
             // callbacks return early.
-            otherStats.SetDestroingState();
+            otherStats.SetDestroyingState();
 
             otherStats.GetSameCollisionPuck(this);
             otherStats.SelfCollider2D.enabled = false;
@@ -1000,7 +1000,7 @@ public class PuckGeneric : GenerateBase, IStopable
             Animator.enabled = true;
             Animator.SetTrigger("Merging");
 
-            otherStats.SetDestroingState();
+            otherStats.SetDestroyingState();
 
             otherStats.GetSameCollisionPuck(this);
             otherStats.SelfCollider2D.enabled = false;

@@ -28,10 +28,10 @@ public class PuckGeneric : GenerateBase, IStopable
     public GameObject Shining;
     public GameObject Crown;
 
-    [HideInInspector] public bool IsStoped
+    [HideInInspector] public bool IsStopped
     {
-        get { return isStoped; }
-        set { isStoped = value; }
+        get { return isStopped; }
+        set { isStopped = value; }
     }
 
     private Action PuckBehaviour;
@@ -66,7 +66,7 @@ public class PuckGeneric : GenerateBase, IStopable
     [Header("Phanton State Prototype")]
     [Space(7f)]
     public bool IsPhantomState;
-    private bool isStoped;
+    private bool isStopped;
     private bool CircleIsAnimated;
     private float Drag;
 
@@ -109,7 +109,7 @@ public class PuckGeneric : GenerateBase, IStopable
             SetPhantomState();
         }
 
-        IsStoped = false;
+        IsStopped = false;
         IsCanMoving = true;
         SetNormalState();
     }

@@ -112,9 +112,9 @@ public class WallGeneric : GenerateBase
 
         ContactPuxes.Add(mPux);
 
-        if (mPux != null && !mPux.IsStoped)
+        if (mPux != null && !mPux.IsStopped)
         {
-            mPux.IsStoped = true;
+            mPux.IsStopped = true;
 
             currentPuxDrag = mPux.DragOfPux;
 
@@ -135,7 +135,7 @@ public class WallGeneric : GenerateBase
         if (mPux != null)
         {
             ContactPuxes.Remove(mPux);
-            mPux.IsStoped = false;
+            mPux.IsStopped = false;
             mPux.SelfRigidbody2D.drag = mPux.DragOfPux;
         }
     }
@@ -158,7 +158,7 @@ public class WallGeneric : GenerateBase
                 if (ContactPuxes[i] == null)
                     continue;
 
-                ContactPuxes[i].IsStoped = false;
+                ContactPuxes[i].IsStopped = false;
                 ContactPuxes[i].SelfRigidbody2D.drag = currentPuxDrag;
             }
             ContactPuxes.Clear();

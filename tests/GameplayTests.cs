@@ -386,7 +386,7 @@ public class GameplayTests : IClassFixture<PlayerScene>
         });
         Assert.False(first.gameObject.activeSelf);
         Assert.True(second.gameObject.activeSelf);
-        Assert.True(puck.IsStoped);
+        Assert.True(puck.IsStopped);
         Assert.Equal(puck.DragOfPux * 4, puck.Rigidbody.drag, 3);
     }
 

@@ -20,7 +20,7 @@ public class Collide : MonoBehaviour
         {
             // Pushes the other body along the reversed contact normal as a single impulse; a
             // larger Force gives a harder bounce on every hit.
-            rigidBody.AddForce( ( ( Vector3 )coll.contacts[ 0 ].normal ).ToVector2() * -1 * Force, ForceMode2D.Impulse );
+            rigidBody.AddForce( coll.contacts[ 0 ].normal * -1 * Force, ForceMode2D.Impulse );
         }
     }
 

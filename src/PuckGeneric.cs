@@ -1028,7 +1028,7 @@ public class PuckGeneric : GenerateBase, IStopable
             var contactPoint = other.contacts[0];
 
             var rot = Quaternion.FromToRotation(Vector3.right, contactPoint.normal);
-            var pos = (Vector3)(contactPoint.point);
+            var pos = contactPoint.point;
 
             var part = PoolManagerPart.Instance.GetObjectByHash("CollisionEdge") as Part;
             part.SelfParticleSystem.Play();

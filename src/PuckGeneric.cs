@@ -77,7 +77,7 @@ public class PuckGeneric : GenerateBase, IStopable
     private float SpeedX;
     private float SpeedY;
     private float mDrag;
-    #region UnityCalbacks
+    #region UnityCallbacks
     private bool DestroyXpux;
     private bool IsStringing;
     private float timer;

@@ -180,11 +180,11 @@ public class PucksPerkController : RokittMonoBehaviour
     /// <summary>
     /// Unlike the single-argument overload, this never clears PerkWasUsed.
     /// </summary>
-    void SetPerkState(PerkState state, PuckGeneric exeption)
+    void SetPerkState(PerkState state, PuckGeneric exception)
     {
         for (int i = 0; i < pucks.Length; i++)
         {
-            if (pucks[i] == exeption)
+            if (pucks[i] == exception)
             {
                 continue;
             }

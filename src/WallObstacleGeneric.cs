@@ -43,23 +43,23 @@ public class WallObstacleGeneric : WallGeneric
 
         pucks = PoolManagerPuck.Instance.GetComponentsInChildren<PuckGeneric>();
 
-        int withDrawempty = 0;
+        int stillPucksCount = 0;
 
         for (int i = 0; i < pucks.Length; i++)
         {
             if (pucks[i].PuckVelocity < 0.1f && pucks[i].IsCanMoving)
             {
-                withDrawempty++;
+                stillPucksCount++;
             }
         }
 
-        if (withDrawempty == 0)
+        if (stillPucksCount == 0)
         {
             SetActive(false);
             return;
         }
 
-        PuckGeneric[] tempArray = new PuckGeneric[withDrawempty];
+        PuckGeneric[] tempArray = new PuckGeneric[stillPucksCount];
 
         int z = 0;
 

@@ -58,7 +58,7 @@ public class SpriteCrown : MimelixMonoBehaviour {
         crownCurvesPosition = new AnimationCurve[2];
         crownCurvesPosition[0] = new AnimationCurve();
         crownCurvesPosition[0].AddKey(0, crown.transform.position.x);
-        crownCurvesPosition[0].AddKey(CROWN_TIME * 0.1f, crown.transform.position.x);
+        crownCurvesPosition[0].AddKey(CROWN_TIME * UP_CROWN_PERCENT_TIME, crown.transform.position.x);
         // The key at 75% of the time is 65% of the way to center. For example, crown x=0 and
         // center x=10 gives x=6.5 at 1.65 s.
         crownCurvesPosition[0].AddKey(CROWN_TIME * CENTER_TIME_PERCENT, crown.transform.position.x + (back.center.position.x - crown.transform.position.x) * CENTER_X_PERCENT);
@@ -85,7 +85,7 @@ public class SpriteCrown : MimelixMonoBehaviour {
         shadeCurvesPosition = new AnimationCurve[2];
         shadeCurvesPosition[0] = new AnimationCurve();
         shadeCurvesPosition[0].AddKey(0, shade.transform.position.x);
-        shadeCurvesPosition[0].AddKey(CROWN_TIME * 0.1f, shade.transform.position.x + 0.36f);
+        shadeCurvesPosition[0].AddKey(CROWN_TIME * UP_CROWN_PERCENT_TIME, shade.transform.position.x + 0.36f);
         shadeCurvesPosition[0].AddKey(CROWN_TIME * CENTER_TIME_PERCENT, (shade.transform.position.x + (back.center.position.x - shade.transform.position.x) * CENTER_X_PERCENT + 0.45f * 6));
         shadeCurvesPosition[0].AddKey(CROWN_TIME, back.bot.position.x + SHADOW_OFFSET_X);
 
@@ -102,13 +102,13 @@ public class SpriteCrown : MimelixMonoBehaviour {
         shadeCurvesScale = new AnimationCurve[2];
         shadeCurvesScale[0] = new AnimationCurve();
         shadeCurvesScale[0].AddKey(0, shade.transform.localScale.x);
-        shadeCurvesScale[0].AddKey(CROWN_TIME * 0.1f, shade.transform.localScale.x * CROWN_UP_SCALE_SHADOW);
+        shadeCurvesScale[0].AddKey(CROWN_TIME * UP_CROWN_PERCENT_TIME, shade.transform.localScale.x * CROWN_UP_SCALE_SHADOW);
         // Final shadow x scale = start × 1.05 × 1.3 × 1.95 ≈ start × 2.66.
         shadeCurvesScale[0].AddKey(CROWN_TIME, shade.transform.localScale.x * CROWN_UP_SCALE_SHADOW * CROWN_SCALE_SHADOW_SCALE * CROWN_SCALE);
 
         shadeCurvesScale[1] = new AnimationCurve();
         shadeCurvesScale[1].AddKey(0, shade.transform.localScale.y);
-        shadeCurvesScale[1].AddKey(CROWN_TIME * 0.1f, shade.transform.localScale.y * CROWN_UP_SCALE_SHADOW);
+        shadeCurvesScale[1].AddKey(CROWN_TIME * UP_CROWN_PERCENT_TIME, shade.transform.localScale.y * CROWN_UP_SCALE_SHADOW);
         shadeCurvesScale[1].AddKey(CROWN_TIME, shade.transform.localScale.y * CROWN_SCALE_SHADOW_SCALE * CROWN_SCALE);
 
         alphaShade = new AnimationCurve();

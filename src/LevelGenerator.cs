@@ -35,7 +35,7 @@ public class LevelGenerator : MimelixMonoBehaviour
         InputController.Instance.Init ();
 
 		CheckStatusLoose();
-		CheckStatusWinProccess ();
+		CheckStatusWinProcess ();
     }
 
     /// <summary>
@@ -65,16 +65,12 @@ public class LevelGenerator : MimelixMonoBehaviour
     public int GetPrefabsPoolCount(string hash)
     {
         LevelGenerationData levelData = GetLevelObjectData();
-        int count = GetPrefabsPoolCountByHash(hash, levelData);
-
-        return count;
+        return GetPrefabsPoolCountByHash(hash, levelData);
     }
     public int GetPrefabsRandomCount(string hash)
     {
         LevelGenerationData levelData = GetLevelObjectData();
-        int count = GetPrefabsRandomCountByHash(hash, levelData);
-
-        return count;
+        return GetPrefabsRandomCountByHash(hash, levelData);
     }
 
     /// <summary>
@@ -99,12 +95,12 @@ public class LevelGenerator : MimelixMonoBehaviour
     void Loose()
     {
         // Session time is sent before listeners react, while TimeInGame still holds the start.
-        SentTimeInGame();
+        SendTimeInGame();
         // Throws if nothing subscribed to OnLoose.
         OnLoose();
         PlaySoundLoose();
     }
-    void SentTimeInGame()
+    void SendTimeInGame()
     {
         // Zero means the session was already reported or never started, so nothing is sent twice.
         if (TimeInGame == 0)
@@ -127,7 +123,7 @@ public class LevelGenerator : MimelixMonoBehaviour
     {
 		if (StatusGame == GameStatus.Loose)
 		{
-			CheckStatusWinProccess ();
+			CheckStatusWinProcess ();
 		}
 		else if (StatusGame == GameStatus.Win)
         {
@@ -136,11 +132,11 @@ public class LevelGenerator : MimelixMonoBehaviour
 		}
         else
         {
-			CheckStatusWinProccess ();
+			CheckStatusWinProcess ();
         }
     }
 
-	void CheckStatusWinProccess ()
+	void CheckStatusWinProcess ()
 	{
 		Invoke ("CheckStatusWin", Lib.RandomizeTimer(0.2f));
 	}
@@ -190,8 +186,7 @@ public class LevelGenerator : MimelixMonoBehaviour
                 int countMax = levelData.Objects[i].CountMax;
                 // The int Random.Range excludes the upper bound, so +1 makes CountMax reachable: 2
                 // and 4 give 2, 3 or 4.
-                int count = Random.Range(countMin, countMax + 1);
-                return count;
+                return Random.Range(countMin, countMax + 1);
             }
         }
         return 0;

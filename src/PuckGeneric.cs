@@ -28,10 +28,10 @@ public class PuckGeneric : GenerateBase, IStopable
     public GameObject Shining;
     public GameObject Crown;
 
-    [HideInInspector] public bool IsStoped
+    [HideInInspector] public bool IsStopped
     {
-        get { return isStoped; }
-        set { isStoped = value; }
+        get { return isStopped; }
+        set { isStopped = value; }
     }
 
     private Action PuckBehaviour;
@@ -66,7 +66,7 @@ public class PuckGeneric : GenerateBase, IStopable
     [Header("Phanton State Prototype")]
     [Space(7f)]
     public bool IsPhantomState;
-    private bool isStoped;
+    private bool isStopped;
     private bool CircleIsAnimated;
     private float Drag;
 
@@ -77,7 +77,7 @@ public class PuckGeneric : GenerateBase, IStopable
     private float SpeedX;
     private float SpeedY;
     private float mDrag;
-    #region UnityCalbacks
+    #region UnityCallbacks
     private bool DestroyXpux;
     private bool IsStringing;
     private float timer;
@@ -109,7 +109,7 @@ public class PuckGeneric : GenerateBase, IStopable
             SetPhantomState();
         }
 
-        IsStoped = false;
+        IsStopped = false;
         IsCanMoving = true;
         SetNormalState();
     }
@@ -341,8 +341,8 @@ public class PuckGeneric : GenerateBase, IStopable
         InputPosition = MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint(Input.mousePosition);
         InputPosition = new Vector3(InputPosition.x, InputPosition.y, SelfTransform.position.z);
 
-        float distantion = Vector3.Distance(SelfTransform.position, InputPosition);
-        if (distantion > DistantionNeedToHold && !SelfCollider2D.isTrigger)
+        float distance = Vector3.Distance(SelfTransform.position, InputPosition);
+        if (distance > DistantionNeedToHold && !SelfCollider2D.isTrigger)
         {
             // When the board is full, this launch is the last move until a disc leaves.
             if (PuckController.Instance.PucksCount >= PuckController.Instance.MaxCountOfPucks)
@@ -357,16 +357,16 @@ public class PuckGeneric : GenerateBase, IStopable
             ReleaseSound();
 
             var returnVelocity = SelfTransform.position - InputPosition;
-            var toolDistamtionOfCircle = (MaxArrowDistantion - DistantionNeedToHold);
-            var toolDistamtionOfPower = PuckController.Instance.MaxForse - PuckController.Instance.MinForse;
+            var pullRange = (MaxArrowDistantion - DistantionNeedToHold);
+            var forceRange = PuckController.Instance.MaxForse - PuckController.Instance.MinForse;
             // Maps the pull length to force. For example, with MaxArrowDistantion 3.5, hold 0.5,
             // and force range 1..7, dis = 6 / 3 = 2. A pull of 2.0 then gives (2.0 - 0.5) * 2 = 3,
             // and the velocity is 3 * Forse (5) = 15 away from the touch.
-            var dis = toolDistamtionOfPower / toolDistamtionOfCircle;
+            var dis = forceRange / pullRange;
 
             Trail.SetTail(this);
-            var forse = Mathf.Clamp((returnVelocity.magnitude - DistantionNeedToHold) * dis, PuckController.Instance.MinForse, PuckController.Instance.MaxForse);
-            Rigidbody.velocity = returnVelocity.normalized * forse * Forse;
+            var force = Mathf.Clamp((returnVelocity.magnitude - DistantionNeedToHold) * dis, PuckController.Instance.MinForse, PuckController.Instance.MaxForse);
+            Rigidbody.velocity = returnVelocity.normalized * force * Forse;
 
             // A super-bounce launch keeps its zero drag and bouncy material only for
             // DurationOfBouncePerk seconds.
@@ -414,7 +414,7 @@ public class PuckGeneric : GenerateBase, IStopable
     /// Removes a disc that was absorbed or destroyed by a perk. The undo save is cleared, input is
     /// detached, physics is frozen, and the Destroy animation plays.
     /// </summary>
-    public void SetDestroingState()
+    public void SetDestroyingState()
     {
         if (State == PuckState.FinalMerge)
         {
@@ -447,7 +447,7 @@ public class PuckGeneric : GenerateBase, IStopable
         // on the next launch.
         PuckController.Instance.CountOfAbsorption++;
         PuckController.Instance.PlusTimeInTimerMode(1.25f);
-        ComboProccess();
+        ComboProcess();
 
         // A merge cancels a pending loss check on the controller.
         PucksPauseController.Instance.CancelInvokeTimer(PuckController.Instance.gameObject, PuckController.Instance.Loosing);
@@ -475,7 +475,7 @@ public class PuckGeneric : GenerateBase, IStopable
         }
         FinalMergeSound();
         // This timer keeps running while the game is paused.
-        WithoutIgnoringPauseController.Instance.InvokeTimer(gameObject, FinalMergeProccess, 2f);
+        WithoutIgnoringPauseController.Instance.InvokeTimer(gameObject, FinalMergeProcess, 2f);
         AnaliticsController.Instance.CrownsInGamePlaySession++;
     }
 
@@ -513,10 +513,10 @@ public class PuckGeneric : GenerateBase, IStopable
         // The destroy perk works only while more than MinCountOfPuxForDestroying discs remain.
         if (PuckController.Instance.PucksCount > PucksPerkController.Instance.MinCountOfPuxForDestroying)
         {
-            // This offsets the increment in SetDestroingState, so self-destruction does not count
+            // This offsets the increment in SetDestroyingState, so self-destruction does not count
             // as a combo step.
             PuckController.Instance.CountOfAbsorption--;
-            SetDestroingState();
+            SetDestroyingState();
         }
 
         ResetPerk();
@@ -550,7 +550,7 @@ public class PuckGeneric : GenerateBase, IStopable
     /// From the second absorption in one launch, combo points are 2^(n + 1). For example, n = 2
     /// gives 8 and n = 3 gives 16.
     /// </summary>
-    private void ComboProccess()
+    private void ComboProcess()
     {
         if (PuckController.Instance.CountOfAbsorption > 1 && Perks != PerkState.Destroying)
         {
@@ -639,7 +639,7 @@ public class PuckGeneric : GenerateBase, IStopable
     /// Overload that draws the arrow at a given input point. The arrow length is capped at
     /// MaxArrowDistantion.
     /// </summary>
-    public void DrawArrow(Vector3 position, float distantion)
+    public void DrawArrow(Vector3 position, float distance)
     {
         InputPosition = position;
 
@@ -654,7 +654,7 @@ public class PuckGeneric : GenerateBase, IStopable
         // Only z and w of the look rotation are kept, so the arrow spins only in the 2D plane.
         ArrowLine.SelfTransform.rotation = new Quaternion(0f, 0f, rotation.z, rotation.w);
 
-        var dis = distantion;
+        var dis = distance;
 
         if (dis > MaxArrowDistantion)
         {
@@ -790,7 +790,7 @@ public class PuckGeneric : GenerateBase, IStopable
     /// <summary>
     /// Swaps the disc for a crown sprite from the pool and deactivates the disc.
     /// </summary>
-    private void FinalMergeProccess()
+    private void FinalMergeProcess()
     {
         var crown = PoolManagerCrown.Instance.GetObjectByHash("Crown") as SpriteCrown;
         crown.SelfTransform.position = SelfTransform.position;
@@ -809,7 +809,7 @@ public class PuckGeneric : GenerateBase, IStopable
 
         InputPosition = MainCameraController.Instance.GameplayCamera.ScreenToWorldPoint(Input.mousePosition);
 
-        float distantion = Vector2.Distance(SelfTransform.position, InputPosition);
+        float distance = Vector2.Distance(SelfTransform.position, InputPosition);
 
         if (CircleIsAnimated)
         {
@@ -831,7 +831,7 @@ public class PuckGeneric : GenerateBase, IStopable
             CircleSprite.enabled = true;
         }
 
-        if (distantion > DistantionNeedToHold)
+        if (distance > DistantionNeedToHold)
         {
             ArrowLineSprite.enabled = true;
 
@@ -852,10 +852,10 @@ public class PuckGeneric : GenerateBase, IStopable
         var rotation = Quaternion.LookRotation(-returnVelocity, Vector3.forward);
         ArrowLine.SelfTransform.rotation = new Quaternion(0f, 0f, rotation.z, rotation.w);
 
-        float dis = distantion;
+        float dis = distance;
 
         // The arrow scale is kept within [DistantionNeedToHold, MaxArrowDistantion].
-        if (distantion < DistantionNeedToHold)
+        if (distance < DistantionNeedToHold)
         {
             dis = DistantionNeedToHold;
         }
@@ -933,7 +933,7 @@ public class PuckGeneric : GenerateBase, IStopable
 
             // The absorbed disc is marked Destroing before Absorption, so its own trigger
             // callbacks return early.
-            otherStats.SetDestroingState();
+            otherStats.SetDestroyingState();
 
             otherStats.GetSameCollisionPuck(this);
             otherStats.SelfCollider2D.enabled = false;
@@ -1000,7 +1000,7 @@ public class PuckGeneric : GenerateBase, IStopable
             Animator.enabled = true;
             Animator.SetTrigger("Merging");
 
-            otherStats.SetDestroingState();
+            otherStats.SetDestroyingState();
 
             otherStats.GetSameCollisionPuck(this);
             otherStats.SelfCollider2D.enabled = false;
@@ -1028,7 +1028,7 @@ public class PuckGeneric : GenerateBase, IStopable
             var contactPoint = other.contacts[0];
 
             var rot = Quaternion.FromToRotation(Vector3.right, contactPoint.normal);
-            var pos = (Vector3)(contactPoint.point);
+            var pos = contactPoint.point;
 
             var part = PoolManagerPart.Instance.GetObjectByHash("CollisionEdge") as Part;
             part.SelfParticleSystem.Play();

@@ -359,8 +359,8 @@ public class SaveController : RokittMonoBehaviour
         // Score is zeroed one second later through ResetScore, guarded by mIsGameReset so only a
         // reset triggers it.
         Invoke("ResetScore", 1.0f);
-        PoolManagerCombo.Instance.DisablleAll();
-        PoolManagerPuck.Instance.DisablleAll();
+        PoolManagerCombo.Instance.DisableAll();
+        PoolManagerPuck.Instance.DisableAll();
         ScoreController.Instance.PlayerBeatBestScore = false;
         SavePauseController.Instance.CancelInvokeTimer();
         GUIWrapper.Instance.ParameterCountOfChance.Value = 0;
@@ -508,7 +508,7 @@ public class SaveController : RokittMonoBehaviour
         }
 
         GameObject obj = GamePlayObjectsGenerator.Instance.gameObject;
-        GeneratorPauseController.Instance.InvokeTimer(obj, GamePlayObjectsGenerator.Instance.SetSecondGenerqating, 0.5f);
+        GeneratorPauseController.Instance.InvokeTimer(obj, GamePlayObjectsGenerator.Instance.SetSecondGenerating, 0.5f);
         // A full board with a ready undo is treated as a lost game; pucks are frozen and Loosing
         // is called.
         if (PuckController.Instance.PucksCount >= 12)

@@ -177,14 +177,14 @@ public class GameplayTests : IClassFixture<PlayerScene>
             foreach (var queue in UnityEngine.Object.FindObjectsOfType<PauseControll>())
                 queue.CancelInvokeTimer();
             GamePlayObjectsGenerator.Instance.Spawns.Clear();
-            PoolManagerPuck.Instance.DisablleAll();
+            PoolManagerPuck.Instance.DisableAll();
             // A pooled puck keeps the velocity it was put away with; the waves and GeneratePuck(score)
             // do not set it, so every puck here starts at rest.
             foreach (var pool in PoolManagerPuck.Instance.Pools)
                 foreach (var item in pool.Objects.OfType<PuckGeneric>())
                     item.Rigidbody.velocity = Vector2.zero;
-            PoolManagerCombo.Instance.DisablleAll();
-            PoolManagerCrown.Instance.DisablleAll();
+            PoolManagerCombo.Instance.DisableAll();
+            PoolManagerCrown.Instance.DisableAll();
             PuckController.Instance.GameMode = GameMode.NormalMode;
             PuckController.Instance.Init();
             PuckController.Instance.CountOfAbsorption = 0;
@@ -386,7 +386,7 @@ public class GameplayTests : IClassFixture<PlayerScene>
         });
         Assert.False(first.gameObject.activeSelf);
         Assert.True(second.gameObject.activeSelf);
-        Assert.True(puck.IsStoped);
+        Assert.True(puck.IsStopped);
         Assert.Equal(puck.DragOfPux * 4, puck.Rigidbody.drag, 3);
     }
 
@@ -451,7 +451,7 @@ public class GameplayTests : IClassFixture<PlayerScene>
         Assert.Equal(crown ? PuckState.FinalMerge : PuckState.Move, a.State);
         // The absorbed one is still counted until its Destroy clip ends.
         Assert.Equal(crown ? 1f : 2f, PuckController.Instance.PucksCount);
-        Capture(() => Frames(110)); // FinalMergeProccess 2 s later
+        Capture(() => Frames(110)); // FinalMergeProcess 2 s later
         Assert.Equal(!crown, a.gameObject.activeSelf);
         Assert.Equal(crown, UnityEngine.Object.FindObjectsOfType<SpriteCrown>().Length == 1);
     }

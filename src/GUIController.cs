@@ -31,7 +31,7 @@ public class GUIController : MimelixMonoBehaviour
 
     public string PhraseNewRecord = "NEW                                                                          RECORD";
 
-    private TemplateMarket mTemplateMerket;
+    private TemplateMarket mTemplateMarket;
 
     private bool IsSubscribeOnError;
 
@@ -140,10 +140,10 @@ public class GUIController : MimelixMonoBehaviour
 
         // The feedback flag is reloaded from PlayerPrefs on each play. An absent or empty key
         // keeps the in-memory value.
-        var saveDoesFeedbackSucceess = PlayerPrefs.GetString(KEY_DOES_FEEDBACK_SUCCESS);
-        if (saveDoesFeedbackSucceess != null && saveDoesFeedbackSucceess != String.Empty)
+        var saveDoesFeedbackSuccess = PlayerPrefs.GetString(KEY_DOES_FEEDBACK_SUCCESS);
+        if (saveDoesFeedbackSuccess != null && saveDoesFeedbackSuccess != String.Empty)
         {
-            DoesFeedbackSuccess = Lib.DeserializeString<bool>(saveDoesFeedbackSucceess);
+            DoesFeedbackSuccess = Lib.DeserializeString<bool>(saveDoesFeedbackSuccess);
         }
 
         // The feedback dialog is offered from the fifth session on, on every play, until

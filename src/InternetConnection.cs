@@ -49,7 +49,7 @@ public class InternetConnection : MonoBehaviour
 
     }
 
-    public bool IsHaveConnecttion { get { return isConnect; } private set { } }
+    public bool IsHaveConnection { get { return isConnect; } private set { } }
 
     /// <summary>
     /// Two requests race and the first success reports true. The 5-second StopCore reports the

@@ -20,7 +20,7 @@ public class LocalyUserSaver
         return score == string.Empty ? 0 : int.Parse(score);
     }
 
-    public void SaveDataLocaly(string user, string score)
+    public void SaveDataLocally(string user, string score)
     {
         PlayerPrefs.SetString(KEY_SCORE + user, score);
     }

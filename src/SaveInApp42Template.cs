@@ -23,7 +23,7 @@ public class SaveInApp42Template : MimelixMonoBehaviour
 
     public static StorageService storageService;
     public static ServiceAPI serviceAPI;
-    public static UserService userServise;
+    public static UserService userService;
 
     public static string dbName = "test";
     public static string collectionName = "Nomal mode";
@@ -69,7 +69,7 @@ public class SaveInApp42Template : MimelixMonoBehaviour
 
         if (score > UserSaver.GetScore(userName))
         {
-            UserSaver.SaveDataLocaly(userName, score.ToString());
+            UserSaver.SaveDataLocally(userName, score.ToString());
 
             ScoreToSet = score;
         }
@@ -95,7 +95,7 @@ public class SaveInApp42Template : MimelixMonoBehaviour
 
     public static void SetUserData()
     {
-        userServise = App42API.BuildUserService();
+        userService = App42API.BuildUserService();
         storageService = App42API.BuildStorageService();
 
         storageService.UpdateDocumentByKeyValue(dbName, collectionName, "name", GetUserName, employeeJSON, new UpdateDocumentCallBack());
@@ -103,10 +103,10 @@ public class SaveInApp42Template : MimelixMonoBehaviour
 
     public static void GetUser()
     {
-        userServise = App42API.BuildUserService();
+        userService = App42API.BuildUserService();
         storageService = App42API.BuildStorageService();
 
-        userServise.GetUser(GetUserName, new GetUserCallBack());
+        userService.GetUser(GetUserName, new GetUserCallBack());
     }
 
     private static void CreateUserChecking(bool isConnected)
@@ -197,7 +197,7 @@ public class GetUserCallBack : App42CallBack
 
     public void OnException(Exception e)
     {
-        SaveInApp42Template.userServise.CreateUser(
+        SaveInApp42Template.userService.CreateUser(
             SaveInApp42Template.GetUserName,
             SaveInApp42Template.pwd,
             SaveInApp42Template.emailId,
@@ -319,7 +319,7 @@ public class DataCeaper
             if (score > SaveInApp42Template.UserSaver.GetScore(Initializator.Instance.IdAndroidUser) &&
                 Initializator.Instance.IdAndroidUser != "0")
             {
-                SaveInApp42Template.UserSaver.SaveDataLocaly(Initializator.Instance.IdAndroidUser, score.ToString());
+                SaveInApp42Template.UserSaver.SaveDataLocally(Initializator.Instance.IdAndroidUser, score.ToString());
                 testScore = score;
             }
             else

@@ -32,30 +32,30 @@ public class UndoButtonsController : MonoBehaviour
 	{
 		HandleOnChange ( GUIWrapper.Instance.ParameterGameplayWatchAdsForUndo );
 		// Active button - 
-		int countOfActBTtn = 0;
+		int countOfActiveButtons = 0;
 		for (int i = 0; i < Buttons.Length; i++) 
 		{
-			if ( Buttons[i].interactable ) countOfActBTtn ++;
+			if ( Buttons[i].interactable ) countOfActiveButtons ++;
 		}
 
-		buttons = new RectTransform[countOfActBTtn];
-		float everButLength = 0;
-		int currTn = 0;
+		buttons = new RectTransform[countOfActiveButtons];
+		float totalLength = 0;
+		int currentIndex = 0;
 		for( int i = 0 ; i < Buttons.Length ; i ++ )
 		{
 			if (Buttons[i].interactable) 
 			{
-				buttons[currTn] =  Buttons[i].GetComponent<RectTransform>();
-				everButLength += buttons[currTn].rect.width;
-				currTn ++;
+				buttons[currentIndex] =  Buttons[i].GetComponent<RectTransform>();
+				totalLength += buttons[currentIndex].rect.width;
+				currentIndex ++;
 			}
 		}
 		// Total width, e.g. widths 100 and 80 with Distance 10 give 190, so the row spans -95 to
 		// 95.
-		everButLength += ( buttons.Length - 1 ) * Distance;
+		totalLength += ( buttons.Length - 1 ) * Distance;
 
 		// With no interactable buttons the length is -Distance and the loop below does nothing.
-		float currPos = - everButLength * 0.5f;
+		float currPos = - totalLength * 0.5f;
 
 
 		for( int i = 0 ; i < buttons.Length; i ++ )

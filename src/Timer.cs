@@ -11,8 +11,8 @@ public class Timer : MimelixMonoBehaviour
     public float time = 0;
 	public GameObject Gameplay;
 	
-	private Rigidbody2D[] mRigidbodys;
-	private Vector3[] mVector3;
+	private Rigidbody2D[] mRigidbodies;
+	private Vector3[] mVelocities;
 	private bool[] mKinematic;
 	private Animator[] AnimComponents;
 	private Animator[] ActiveAnimComponents;
@@ -35,9 +35,9 @@ public class Timer : MimelixMonoBehaviour
 			// The lists are captured only on pause. Unpausing restores exactly those objects, in
 			// the same order.
 			AnimComponents = Gameplay.GetComponentsInChildren<Animator>();
-			mRigidbodys = Gameplay.GetComponentsInChildren<Rigidbody2D>();
-			mVector3 = new Vector3[mRigidbodys.Length];
-			mKinematic = new bool[mRigidbodys.Length];
+			mRigidbodies = Gameplay.GetComponentsInChildren<Rigidbody2D>();
+			mVelocities = new Vector3[mRigidbodies.Length];
+			mKinematic = new bool[mRigidbodies.Length];
 			
 			int activeComponents = 0;
 			// Two passes: one counts the enabled animators to size the array, the next fills it.
@@ -70,16 +70,16 @@ public class Timer : MimelixMonoBehaviour
 			
 		// Velocity is stored before isKinematic is set, then written back on resume. This way the
 		// bodies continue with their old motion. Bodies already kinematic before the pause stay so.
-		for(int i =0;i<mRigidbodys.Length;i++){
+		for(int i =0;i<mRigidbodies.Length;i++){
 			if(state){
-				mVector3[i] = mRigidbodys[i].velocity;
-				mKinematic[i] = mRigidbodys[i].isKinematic;
+				mVelocities[i] = mRigidbodies[i].velocity;
+				mKinematic[i] = mRigidbodies[i].isKinematic;
 			}
 			else{
-				mRigidbodys[i].velocity = mVector3[i];
+				mRigidbodies[i].velocity = mVelocities[i];
 			}
-			if(!mKinematic[i] && mRigidbodys[i].isKinematic ==!state)
-				mRigidbodys[i].isKinematic = state;
+			if(!mKinematic[i] && mRigidbodies[i].isKinematic ==!state)
+				mRigidbodies[i].isKinematic = state;
 		}
 			
         

@@ -76,11 +76,11 @@ public class ScoreOutputController : MimelixMonoBehaviour
 
         foreach (char c in cS)
         {
-            int str = CharToInt(c);
+            int digit = CharToInt(c);
 
-            if (str >= 0)
+            if (digit >= 0)
             {
-                totalWidthS += digitsInfo[str].glyphWidth * lengthScale;
+                totalWidthS += digitsInfo[digit].glyphWidth * lengthScale;
             }
         }
         
@@ -96,11 +96,11 @@ public class ScoreOutputController : MimelixMonoBehaviour
 
         foreach (char c in cB)
         {
-            int str = CharToInt(c);
+            int digit = CharToInt(c);
 
-            if (str >= 0)
+            if (digit >= 0)
             {
-                totalWidthB += digitsInfo[str].glyphWidth * lengthScale;
+                totalWidthB += digitsInfo[digit].glyphWidth * lengthScale;
             }
         }
 
@@ -154,8 +154,8 @@ public class ScoreOutputController : MimelixMonoBehaviour
 
     void OnEnable()
     {
-        string scoreTxt = GUIWrapper.Instance.ParameterBestScoreForDisplaying.ValueAsInteger.ToString();
-        string bestTxt = GUIWrapper.Instance.ParameterScore.ValueAsInteger.ToString();
-        SetScoreBest(bestTxt, scoreTxt);
+        string bestTxt = GUIWrapper.Instance.ParameterBestScoreForDisplaying.ValueAsInteger.ToString();
+        string scoreTxt = GUIWrapper.Instance.ParameterScore.ValueAsInteger.ToString();
+        SetScoreBest(scoreTxt, bestTxt);
     }
 }

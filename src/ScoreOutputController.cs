@@ -70,7 +70,7 @@ public class ScoreOutputController : MimelixMonoBehaviour
 
     public void SetScoreBest(string score,string best)
     {
-        char[] cS = score.ToString().ToCharArray();
+        char[] cS = score.ToCharArray();
 
         float totalWidthS = 0;
 
@@ -88,9 +88,9 @@ public class ScoreOutputController : MimelixMonoBehaviour
 
         scoreOutputText.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, lenScore);
 
-        scoreOutputText.text = score.ToString();
+        scoreOutputText.text = score;
 
-        char[] cB = best.ToString().ToCharArray();
+        char[] cB = best.ToCharArray();
 
         float totalWidthB = 0;
 
@@ -108,7 +108,7 @@ public class ScoreOutputController : MimelixMonoBehaviour
 
         bestOutputText.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, lenBest);
 
-        bestOutputText.text = best.ToString();
+        bestOutputText.text = best;
 
         // посчитать количество фиксированных символов счета и лучшего
 

@@ -46,10 +46,10 @@ public class TutorialScaleController : MimelixMonoBehaviour
             // to the next entry; with no match mCoef keeps its earlier value.
             if (MainCameraController.Instance.GameplayCamera.aspect - Aspects[i].CameraAspect < 0)
             {
-                mCoef = Aspects[i].ScaleX / ((RectTransform)Tutorials[0]).localScale.x;
+                mCoef = Aspects[i].ScaleX / Tutorials[0].localScale.x;
                 for (int d = 0; d < Tutorials.Length; d++)
                 {
-                    ((RectTransform)Tutorials[d]).localScale = new Vector3(Aspects[i].ScaleX, Aspects[i].ScaleY, ((RectTransform)Tutorials[d]).localScale.z);
+                    Tutorials[d].localScale = new Vector3(Aspects[i].ScaleX, Aspects[i].ScaleY, Tutorials[d].localScale.z);
                 }
                 return;
             }

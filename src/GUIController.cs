@@ -194,8 +194,7 @@ public class GUIController : MimelixMonoBehaviour
     public void SetSuccessFeedback()
     {
         DoesFeedbackSuccess = true;
-        var saveDoesFeedbackSuccess = Lib.SerializeToString(DoesFeedbackSuccess);
-        PlayerPrefs.SetString(KEY_DOES_FEEDBACK_SUCCESS, saveDoesFeedbackSuccess);
+        PlayerPrefs.SetString(KEY_DOES_FEEDBACK_SUCCESS, Lib.SerializeToString(DoesFeedbackSuccess));
     }
 
     public void SetPauseOff()
@@ -387,8 +386,7 @@ public class GUIController : MimelixMonoBehaviour
         }
         set
         {
-            var valueKeyLoad = Lib.SerializeToString(value);
-            PlayerPrefs.SetString("undoBeforeLoseGame", valueKeyLoad);
+            PlayerPrefs.SetString("undoBeforeLoseGame", Lib.SerializeToString(value));
             _undoBeforeLoseGame = value;
         }
     }

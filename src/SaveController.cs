@@ -106,8 +106,7 @@ public class SaveController : RokittMonoBehaviour
                 timeSpawn[i] = GamePlayObjectsGenerator.Instance.Spawns[i].CurrentTime;
             }
 
-            string saveMassTime = Lib.SerializeToString(timeSpawn);
-            PlayerPrefs.SetString(MASS_TIME, saveMassTime);
+            PlayerPrefs.SetString(MASS_TIME, Lib.SerializeToString(timeSpawn));
             GUIWrapper.Instance.ParameterSaveScore.Value = SaveScore;
         }
 
@@ -451,7 +450,6 @@ public class SaveController : RokittMonoBehaviour
     string FindPucks()
     {
         Pux = new List<PuckInfoForSave>();
-        string dat;
         PuckGeneric[] pucks = PoolManagerPuck.Instance.SelfTransform.GetComponentsInChildren<PuckGeneric>();
         for (int i = 0; i < pucks.Length; i++)
         {
@@ -462,8 +460,7 @@ public class SaveController : RokittMonoBehaviour
                 Pux.Add(new PuckInfoForSave(pucks[i].Score, pucks[i].SelfTransform.position, pucks[i].CurrentVelocity));
             }
         }
-        dat = Lib.SerializeToString(Pux);
-        return dat;
+        return Lib.SerializeToString(Pux);
     }
 
     void LoadPucks()
@@ -545,9 +542,7 @@ public class SaveController : RokittMonoBehaviour
     {
         if(PuckController.Instance.PucksCount < 12 && PuckController.Instance.PucksCount > 1 && GUIWrapper.Instance.ParameterScore.ValueAsInteger > 0)
         {
-            bool pausestate = true;
-
-            PlayerPrefs.SetString(KEY_IS_PUX_CAN_MOVING, Lib.SerializeToString(pausestate));
+            PlayerPrefs.SetString(KEY_IS_PUX_CAN_MOVING, Lib.SerializeToString(true));
             Saving(PuckController.Instance.GameMode, false);
         }
     }

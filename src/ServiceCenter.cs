@@ -30,8 +30,7 @@ public class ServiceCenter : MonoBehaviour
     {
         get
         {
-            var isAuthenticated = Social.localUser.authenticated;
-            return isAuthenticated;
+            return Social.localUser.authenticated;
         }
     }
 

@@ -70,17 +70,17 @@ public class ScoreOutputController : MimelixMonoBehaviour
 
     public void SetScoreBest(string score,string best)
     {
-        char[] cS = score.ToString().ToCharArray();
+        char[] cS = score.ToCharArray();
 
         float totalWidthS = 0;
 
         foreach (char c in cS)
         {
-            int str = CharToInt(c);
+            int digit = CharToInt(c);
 
-            if (str >= 0)
+            if (digit >= 0)
             {
-                totalWidthS += digitsInfo[str].glyphWidth * lengthScale;
+                totalWidthS += digitsInfo[digit].glyphWidth * lengthScale;
             }
         }
         
@@ -88,19 +88,19 @@ public class ScoreOutputController : MimelixMonoBehaviour
 
         scoreOutputText.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, lenScore);
 
-        scoreOutputText.text = score.ToString();
+        scoreOutputText.text = score;
 
-        char[] cB = best.ToString().ToCharArray();
+        char[] cB = best.ToCharArray();
 
         float totalWidthB = 0;
 
         foreach (char c in cB)
         {
-            int str = CharToInt(c);
+            int digit = CharToInt(c);
 
-            if (str >= 0)
+            if (digit >= 0)
             {
-                totalWidthB += digitsInfo[str].glyphWidth * lengthScale;
+                totalWidthB += digitsInfo[digit].glyphWidth * lengthScale;
             }
         }
 
@@ -108,7 +108,7 @@ public class ScoreOutputController : MimelixMonoBehaviour
 
         bestOutputText.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, lenBest);
 
-        bestOutputText.text = best.ToString();
+        bestOutputText.text = best;
 
         // посчитать количество фиксированных символов счета и лучшего
 
@@ -154,8 +154,8 @@ public class ScoreOutputController : MimelixMonoBehaviour
 
     void OnEnable()
     {
-        string scoreTxt = GUIWrapper.Instance.ParameterBestScoreForDisplaying.ValueAsInteger.ToString();
-        string bestTxt = GUIWrapper.Instance.ParameterScore.ValueAsInteger.ToString();
-        SetScoreBest(bestTxt, scoreTxt);
+        string bestTxt = GUIWrapper.Instance.ParameterBestScoreForDisplaying.ValueAsInteger.ToString();
+        string scoreTxt = GUIWrapper.Instance.ParameterScore.ValueAsInteger.ToString();
+        SetScoreBest(scoreTxt, bestTxt);
     }
 }

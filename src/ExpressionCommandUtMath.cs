@@ -12,6 +12,9 @@ using UnityEngine;
 /// </summary>
 public class ExpressionCommandUtMath : ExpressionCommand
 {
+	// An operator or "=" that follows an operand; a sign right after one of them belongs to its literal.
+	private const string OPERATOR_PATTERN = "(?<=[^-+*/=])[-+*/=]";
+
 	//----------------------------------------------------------------
 	// Protected Methods 
 	//----------------------------------------------------------------
@@ -112,13 +115,13 @@ public class ExpressionCommandUtMath : ExpressionCommand
 				// For "x=a*-2", the split gives ["x","a","-2"]: a sign right after "=" or an operator
 				// stays with its literal; fewer than three pieces throws and ends up in the empty
 				// catch.
-				string[] stringSplit = Regex.Split(expression, "(?<=[^-+*/=])[-+*/=]");
+				string[] stringSplit = Regex.Split(expression, OPERATOR_PATTERN);
 				mResult = GetParameter(stringSplit[0]);
 				mOperandA = GetParameter(stringSplit[1]);
 				mOperandB = GetParameter(stringSplit[2]);
 				
 				// The operator is the one between the operands.
-				string operation = Regex.Matches(expression, "(?<=[^-+*/=])[-+*/=]")[1].Value;
+				string operation = Regex.Matches(expression, OPERATOR_PATTERN)[1].Value;
 				if(operation == "+")
 				{
 					mOperation += Add;
